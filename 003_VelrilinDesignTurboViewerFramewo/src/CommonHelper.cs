@@ -1,0 +1,116 @@
+using System;
+using System.IO;
+using System.Text;
+using System.Xml;
+using System.Xml.Serialization;
+using CSLib.Net.Annotations;
+
+namespace Velrilin.Design.TurboViewer.Framework
+{
+    public static class CommonHelper
+    {
+        private static readonly object _locker = new object();
+
+        public static void SaveXml(string path, Object item)
+        {
+            if (item == null)
+                return;
+
+            // The serializer uses the runtime type, so a derived object writes its own members.
+            var xmlSaver = new XmlSerializer(item.GetType());
+            FileStream stream = null;
+
+            try
+            {
+                // An existing file is deleted before writing; if writing then fails, the old file
+                // is gone and the error is only logged.
+                if (File.Exists(path))
+                {
+                    File.Delete(path);
+                }
+                else
+                {
+                    CreatePathIfNeeded(Path.GetDirectoryName(path));
+                }
+
+                stream = new FileStream(path, FileMode.Create, FileAccess.Write);
+
+                // The writer is never flushed or closed itself; output reaches the file only
+                // through the stream disposal below.
+                var writer = new XmlTextWriter(stream, Encoding.UTF8);
+
+                xmlSaver.Serialize(writer, item);
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine("Error saving file: {0}", (object)e);
+            }
+            finally
+            {
+                if (stream != null) stream.Dispose();
+            }
+        }
+
+        public static void CreatePathIfNeeded(String directory)
+        {
+            if (!String.IsNullOrEmpty(directory) && !Directory.Exists(directory))
+            {
+                Directory.CreateDirectory(directory);
+            }
+        }
+
+        public static String LoadVersion(String path)
+        {
+            var doc = new XmlDocument();
+            // No resolver, so external entities and DTDs in the file are not fetched.
+            doc.XmlResolver = null;
+            FileStream sr = null;
+            try
+            {
+                sr = new FileStream(path, FileMode.Open);
+                doc.Load(sr);
+                // Takes the first Version element anywhere in the document; a missing element ends
+                // in the catch and gives null.
+                var node = (XmlElement)doc.GetElementsByTagName("Version")[0];
+                return node.InnerText;
+            }
+            catch
+            {
+                return null;
+            }
+            finally
+            {
+                if (sr != null) sr.Dispose();
+            }
+        }
+
+        [CanBeNull]
+        public static object LoadXml(string path, [NotNull] Type type)
+        {
+            // One lock serialises loads only; saves do not take it.
+            lock (_locker)
+            {
+                if (path == null)
+                    return null;
+
+                var xmlSaver = new XmlSerializer(type);
+                FileStream stream = null;
+                try
+                {
+                    stream = new FileStream(path, FileMode.Open);
+
+                    return xmlSaver.Deserialize(stream);
+                }
+                catch (Exception)
+                {
+                    // Any failure, missing file or malformed XML alike, yields null.
+                    return null;
+                }
+                finally
+                {
+                    if (stream != null) stream.Dispose();
+                }
+            }
+        }
+    }
+}

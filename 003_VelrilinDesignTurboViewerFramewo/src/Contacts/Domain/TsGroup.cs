@@ -1,0 +1,22 @@
+namespace Velrilin.Design.TurboViewer.Framework.Contacts.Domain
+{
+    public class TsGroup
+    {
+        public TsGroup(string title)
+        {
+            Title = title;
+        }
+
+        public string Title { get; private set; }
+
+        public override bool Equals(object obj)
+        {
+            return Title.GetHashCode() == obj.GetHashCode();
+        }
+
+        public override int GetHashCode()
+        {
+            return Title != null ? Title.GetHashCode() : 0;
+        }
+    }
+}

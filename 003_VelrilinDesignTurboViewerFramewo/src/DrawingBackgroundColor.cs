@@ -1,0 +1,12 @@
+namespace Velrilin.Design.TurboViewer.Framework
+{
+    public enum DrawingBackgroundColor
+    {
+        White,
+        Beige,
+        Gray,
+        DarkBlue,
+        Blue,
+        Black
+    }
+}

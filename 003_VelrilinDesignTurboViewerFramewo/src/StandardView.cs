@@ -1,0 +1,20 @@
+namespace Velrilin.Design.TurboViewer.Framework
+{
+	public enum StandardView
+	{
+		Top,
+		Front,
+		Right,
+		Back,
+		Left,
+		Bottom,
+		/// <summary>
+		/// Isometric views start at 10, leaving 6 to 9 unused; the four isometric values run 10 to
+		/// 13.
+		/// </summary>
+		IsometricSE	= 10,
+		IsometricSW,
+		IsometricNW,
+		IsometricNE
+	};
+}

@@ -1,0 +1,10 @@
+namespace Velrilin.Design.TurboViewer
+{
+    internal enum ButtonSubset
+    {
+        Files,
+        Drawing,
+        Pdf,
+        Photo
+    }
+}
