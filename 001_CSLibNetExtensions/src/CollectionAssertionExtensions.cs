@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using CSLib.Net.Annotations;
+using NotNullAttribute = CSLib.Net.Annotations.NotNullAttribute;
 using CSLib.Net.Diagnostics;
 
 namespace CSLib.Net.Extensions

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using CSLib.Net.Annotations;
+using NotNullAttribute = CSLib.Net.Annotations.NotNullAttribute;
 using CSLib.Net.Diagnostics;
 using Velrilin.Design.TurboViewer.Framework.IoC.Fluent;
 
@@ -64,7 +65,7 @@ namespace Velrilin.Design.TurboViewer.Framework.IoC
         {
             Validate.ArgumentNotNull(instanceContainer, "instanceContainer");
 
-            CollectionValidate.NotContains(_childContainers, container => container != instanceContainer,
+            CollectionValidate.NotContains(_childContainers, container => container == instanceContainer,
                                            "The specified instance container was already added.");
 
             // Order matters: when several children can resolve the same type, the one added first
