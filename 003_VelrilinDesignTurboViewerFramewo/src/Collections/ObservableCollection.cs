@@ -8,6 +8,7 @@ using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using CSLib.Net.Annotations;
+using NotNullAttribute = CSLib.Net.Annotations.NotNullAttribute;
 
 #endregion
 

@@ -39,10 +39,10 @@ namespace Velrilin.Design.TurboViewer.Framework.FileSystem
       }
       else
       {
-        // For a folder only a new empty folder is created; its contents still go into the
-        // same-named source path as the walk continues.
+        // For a folder a new empty folder is created; the walk then copies its contents into it.
         var copyName = CurrentDestinationDirectory.GetUniqueDirectoryName(CurrentItem.Name + _fileCopyNameSuffix);
         CurrentDestinationDirectory.CreateDirectory(copyName);
+        PastedDirectoryName = copyName;
       }
       return true;
     }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
-using Velrilin.Design.TurboViewer.Framework.Xml;
 using System.Xml.Serialization;
 
 namespace Velrilin.Design.TurboViewer.Framework.FileSystem

@@ -127,8 +127,8 @@ namespace Velrilin.Design.TurboViewer.Framework.FileSystem
                 return null;
             }
 
-            // Replace removes CurrentFolder wherever it occurs in the path, not only as a prefix.
-            var name = directory.Path.Replace(CurrentFolder, string.Empty);
+            // As for files, the absolute path without its leading separator, so Path.Combine keeps the prefix.
+            var name = directory.Path.Substring(1);
             return Path.Combine(CurrentFolder, _cacheFolderName, name);
         }
 
@@ -161,7 +161,7 @@ namespace Velrilin.Design.TurboViewer.Framework.FileSystem
                 return null;
             }
 
-            var name = directory.Path.Replace(CurrentFolder, string.Empty);
+            var name = directory.Path.Substring(1);
             return Path.Combine(CurrentFolder, _markupFolderName, name);
         }
 

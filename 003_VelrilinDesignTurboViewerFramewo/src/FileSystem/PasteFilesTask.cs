@@ -30,6 +30,11 @@ namespace Velrilin.Design.TurboViewer.Framework.FileSystem
     }
 
     public IEnumerable<IFileSystemItem> Items { get { return _itemsToPaste; } }
+    /// <summary>
+    /// Set by the derived task when it pasted the current folder under another name; its
+    /// contents then go into that folder.
+    /// </summary>
+    protected string PastedDirectoryName { get; set; }
     [NotNull]
     protected IDirectory CurrentDestinationDirectory { get { return _destinationDirectory; } }
 
@@ -107,7 +112,8 @@ namespace Velrilin.Design.TurboViewer.Framework.FileSystem
           var originalDestinationDirectory = _destinationDirectory;
           // Children are pasted into the same-named folder in the destination; the previous
           // destination is restored after the subtree.
-          _destinationDirectory = _destinationDirectory.GetDirectory(item.Name);
+          _destinationDirectory = _destinationDirectory.GetDirectory(PastedDirectoryName ?? item.Name);
+          PastedDirectoryName = null;
           foreach (var sourcesItem in EnumerateFiles(subdirectory.GetItems()))
           {
             yield return sourcesItem;
@@ -158,7 +164,7 @@ namespace Velrilin.Design.TurboViewer.Framework.FileSystem
           {
             // Pasting a folder into itself or into one of its own subfolders would recurse
             // endlessly, so it is reported as an error.
-            if (sourceDirectory == _destinationDirectory || sourceDirectory.IsParentOf(_destinationDirectory))
+            if (Equals(sourceDirectory, _destinationDirectory) || sourceDirectory.IsParentOf(_destinationDirectory))
             {
               Suspend(_destinationDirectory, true);
               return;
