@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using Velrilin.Design.TurboViewer.Framework.Extensions;
 
 namespace Velrilin.Design.TurboViewer.Framework.Punchlist
 {

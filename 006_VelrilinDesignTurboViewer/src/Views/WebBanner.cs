@@ -10,7 +10,6 @@ using Cirrious.MvvmCross.Binding.Droid.BindingContext;
 using Cirrious.MvvmCross.Binding.Droid.Views;
 using Cirrious.MvvmCross.Droid.Fragging.Fragments;
 using Velrilin.Design.TurboViewer.Business.ViewModels;
-using Velrilin.Design.TurboViewer.Framework.Extensions;
 using Velrilin.Design.TurboViewer.Business.ViewModels.Popovers;
 
 
