@@ -167,17 +167,15 @@ namespace AppLimit.CloudComputing.SharpBox
             var buffer = new byte[_bufferSize];
             long done = 0;
             int read;
-            do
+            while ((read = source.Read(buffer, 0, buffer.Length)) > 0)
             {
-                read = source.Read(buffer, 0, buffer.Length);
                 target.Write(buffer, 0, read);
                 done += read;
                 if (progress != null)
                 {
-                    progress(sender, new FileDataTransferEventArgs(length == 0 ? 100 : (int) (done * 100 / length)));
+                    progress(sender, new FileDataTransferEventArgs((int) (done * 100 / length)));
                 }
             }
-            while (read > 0);
         }
     }
 
