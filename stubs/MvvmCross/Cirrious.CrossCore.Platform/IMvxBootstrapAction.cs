@@ -1,0 +1,8 @@
+// Stand-in for MvvmCross's Cirrious.CrossCore.Platform.IMvxBootstrapAction: a class in the app that setup finds and runs.
+namespace Cirrious.CrossCore.Platform
+{
+    public interface IMvxBootstrapAction
+    {
+        void Run();
+    }
+}

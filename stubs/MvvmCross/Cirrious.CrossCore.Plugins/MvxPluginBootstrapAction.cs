@@ -1,0 +1,15 @@
+// Stand-in for MvvmCross's Cirrious.CrossCore.Plugins.MvxPluginBootstrapAction<T>: an app class whose type argument names a plug-in to load at setup.
+using System.Reflection;
+using Cirrious.CrossCore.Platform;
+
+namespace Cirrious.CrossCore.Plugins
+{
+    public class MvxPluginBootstrapAction<TLoader> : IMvxBootstrapAction where TLoader : IMvxPluginLoader
+    {
+        public virtual void Run()
+        {
+            var loader = (IMvxPluginLoader)typeof(TLoader).GetField("Instance", BindingFlags.Public | BindingFlags.Static).GetValue(null);
+            loader.EnsureLoaded();
+        }
+    }
+}
