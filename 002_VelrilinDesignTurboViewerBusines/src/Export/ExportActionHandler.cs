@@ -78,7 +78,7 @@ namespace Velrilin.Design.TurboViewer.Business.Export
 
             // The unique name is computed on the calling thread before the background upload
             // starts.
-            var newFileName = currentDirectory.GetUniqueFileName(fileInfo.Name);
+            var newFileName = currentDirectory.GetUniqueFileName(fileInfo.Name, "");
 
             // Runs on a thread-pool task, so the error alert and progress start are issued from a
             // background thread.
@@ -95,7 +95,7 @@ namespace Velrilin.Design.TurboViewer.Business.Export
 
                 // Progress is polled every 200 ms through the lambda until a completion handler
                 // stops it.
-                _progressService.StartProgressWithRefreshInterval(200, ProgressState.Downloading, () => process.Progress);
+                _progressService.StartProgressWithRefreshInterval(200, ProgressState.Uploading, () => process.Progress);
                 process.Completed += this.OnUploadProcessCompleted;
                 process.Failed += this.OnUploadProcessFailed;
             });
@@ -164,7 +164,7 @@ namespace Velrilin.Design.TurboViewer.Business.Export
                     return;
                 }
 
-                _progressService.StartProgressWithRefreshInterval(200, ProgressState.Downloading, () => process.Progress);
+                _progressService.StartProgressWithRefreshInterval(200, ProgressState.Uploading, () => process.Progress);
                 process.Completed += this.OnUploadProcessCompleted;
                 process.Failed += this.OnUploadProcessFailed;
             });

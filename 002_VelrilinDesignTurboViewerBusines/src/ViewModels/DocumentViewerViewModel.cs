@@ -16,7 +16,6 @@ using Velrilin.Design.TurboViewer.Core.SettingsManager;
 using Velrilin.Design.TurboViewer.Core.UserInteraction;
 using Velrilin.Design.TurboViewer.Framework;
 using Velrilin.Design.TurboViewer.Framework.FileSystem;
-using Velrilin.Design.TurboViewer.Framework.Utils;
 using Velrilin.Design.TurboViewer.Navigation;
 using Velrilin.Design.TurboViewer.Business.ViewModels.Popovers;
 
@@ -26,7 +25,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels
     /// View model of the drawing screen. It exposes its loading progress through IProgressBar,
     /// reading the values live from the shared progress service.
     /// </summary>
-    public class DocumentViewerViewModel : ViewModelBase, IProgressBar
+    public partial class DocumentViewerViewModel : ViewModelBase, IProgressBar
     {
         public DocumentViewerViewModel()
         {
@@ -633,7 +632,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels
                                     (
                                     fileManagerTaskDialogViewModel,
                                     localTask.GetTaskName(),
-                                    DialogTypes.FileSystemOperationError,
+                                    DialogTypes.OkCancel,
                                     () => localTask.Resume(fileManagerTaskDialogViewModel.FileSystemItemName),
                                     localTask.Cancel
                                     );
@@ -779,11 +778,11 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels
             // them turns their tool on instead of off. This reads the backing fields directly, so
             // AddCloudCommand and AddAutoShapeCommand must already have been read once to create
             // them.
-            if (_addCloudCommand.InvertedExecute && (CommandID)(objects[0]) != CommandID.CreateCloud)
+            if (_addCloudCommand.InvertedExecute && (CommandID)(objects[0]) != CommandID.Cloud)
             {
                 _addCloudCommand.InvertedExecute = false;
             }
-            if (_addAutoShapeCommand.InvertedExecute && (int)objects[0] != (int)CommandID.CreateAutoShape)
+            if (_addAutoShapeCommand.InvertedExecute && (int)objects[0] != (int)CommandID.AutoShape)
             {
                 _addAutoShapeCommand.InvertedExecute = false;
             }
@@ -794,7 +793,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels
             var toolCandidate = objects[0] as CommandID? ?? (CommandID) (-1);
             switch (toolCandidate)
             {
-                case CommandID.CreateAutoShape:
+                case CommandID.AutoShape:
                     // Toggle: if the AutoShape tool was already on, the active tool is cleared
                     // (-1). Otherwise it becomes AutoShape. The flag then flips, so two presses in
                     // a row switch the tool on and off.
@@ -802,8 +801,8 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels
                     _addAutoShapeCommand.InvertedExecute = !_addAutoShapeCommand.InvertedExecute;
                     if ((int)objects[0] != DrawingController.GetLoopTool())
                     {
-                        DrawingController.SetActiveTool((int)CommandID.CreateAutoShape);
-                        DrawingController.SetLoopTool((int)CommandID.CreateAutoShape);
+                        DrawingController.SetActiveTool((int)CommandID.AutoShape);
+                        DrawingController.SetLoopTool((int)CommandID.AutoShape);
                     }
                     else
                     {
@@ -811,13 +810,13 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels
                         DrawingController.SetLoopTool(-1);
                     }
                     break;
-                case CommandID.CreateCloud:
+                case CommandID.Cloud:
                     activeTool = _addCloudCommand.InvertedExecute ? -1 : (int)objects[0];
                     _addCloudCommand.InvertedExecute = !_addCloudCommand.InvertedExecute;
                     if ((int)objects[0] != DrawingController.GetLoopTool())
                     {
-                        DrawingController.SetActiveTool((int)CommandID.CreateCloud);
-                        DrawingController.SetLoopTool((int)CommandID.CreateCloud);
+                        DrawingController.SetActiveTool((int)CommandID.Cloud);
+                        DrawingController.SetLoopTool((int)CommandID.Cloud);
                     }
                     else
                     {
@@ -825,7 +824,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels
                         DrawingController.SetLoopTool(-1);
                     }
                     break;
-                case CommandID.CreateLeader:
+                case CommandID.Leader:
                     activeTool = _addLeaderCommand.InvertedExecute ? -1 : (int)objects[0];
                     _addLeaderCommand.InvertedExecute = !_addLeaderCommand.InvertedExecute;
                     break;
@@ -884,7 +883,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels
         {
             if(!Mvx.Resolve<ISettingsManager>().MissingWarning)
                 return;
-            var missings = DrawingController.GetMissingsCount();
+            var missings = MissingDialogViewModel.MissingTypes.Sum(DrawingController.GetMissingsCount);
             // Nothing is shown when the warning setting is off or the count is zero or less.
             if(!(missings > 0))
                 return;
@@ -1025,7 +1024,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels
             if (unsupportedWarning != SupportedExtension.Supported)
             {
                 Mvx.Resolve<IUserInteraction>().AlertAsync(
-                    unsupportedWarning == SupportedExtension.TryUpgrade
+                    unsupportedWarning == SupportedExtension.Available
                         ? "This version doesn't support this file format. Please upgrade."
                         : "Unsupported source file format", string.Empty, "OK");
                 // AlertAsync is not awaited, so navigation back to the file manager happens while
@@ -1076,7 +1075,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels
         {
             var viewModel = new FileManagerTaskDialogViewModel(task);
             Mvx.Resolve<IUserInteraction>().ShowCustomDialog(viewModel, task.GetTaskName(),
-                DialogTypes.FileSystemOperationError,
+                DialogTypes.OkCancel,
                 () => task.Resume(task.Error == FileManagerError.ErrorTooManyItemsAreSkipped),
                 task.Cancel,
                 viewModel.SkipAction ? (Action)(() => task.Resume(true)) : null,

@@ -8,24 +8,19 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels
     using System.Threading;
     using System.Windows.Input;
     using Cirrious.CrossCore;
-    using Cirrious.MvvmCross.Plugins.Messenger;
     using Cirrious.MvvmCross.ViewModels;
 
     using Velrilin.Design.TurboViewer.Business.Models;
     using Velrilin.Design.TurboViewer.Business.ViewModels.Dialogs;
-    using Velrilin.Design.TurboViewer.Business.ViewModels.NavList;
     using Velrilin.Design.TurboViewer.Business.ViewModels.Popovers;
     using Velrilin.Design.TurboViewer.Core;
     using Velrilin.Design.TurboViewer.Core.Commands;
-    using Velrilin.Design.TurboViewer.Core.Localization;
     using Velrilin.Design.TurboViewer.Core.MVVM;
-    using Velrilin.Design.TurboViewer.Core.Services;
     using Velrilin.Design.TurboViewer.Core.SettingsManager;
     using Velrilin.Design.TurboViewer.Core.UserInteraction;
     using Velrilin.Design.TurboViewer.Framework;
     using Velrilin.Design.TurboViewer.Framework.Contacts.Repository;
     using Velrilin.Design.TurboViewer.Framework.FileSystem;
-    using Velrilin.TS.Localization;
 
 using AsyncCommand = Velrilin.Design.TurboViewer.Core.Commands.AsyncCommand;
 
@@ -546,7 +541,7 @@ using AsyncCommand = Velrilin.Design.TurboViewer.Core.Commands.AsyncCommand;
                             Mvx.Resolve<IUserInteraction>()
                                 .ShowPopover(
                                     new InfoViewModel(),
-                                    PopoverTypes.SplitLeft)));
+                                    PopoverTypes.Info)));
             }
         }
 

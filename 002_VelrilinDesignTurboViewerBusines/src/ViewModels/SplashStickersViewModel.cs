@@ -32,13 +32,13 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels
 			{
 				IsBuyAvailable = true;
 
-				if (AppEdition.ApplicationEdition == ApplicationEdition.ProXL)
+				if (AppEdition.ApplicationEdition == ApplicationEdition.ViewerPro)
 				{
 					FeaturePro = _unlocked;
 					FeatureX = _unlocked;
 				}
 
-				if (AppEdition.ApplicationEdition == ApplicationEdition.X)
+				if (AppEdition.ApplicationEdition == ApplicationEdition.ViewerX)
 				{
 					FeatureX = _unlocked;
 				}
@@ -47,7 +47,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels
 			{
 				IsBuyAvailable = false;
 
-				if (AppEdition.ApplicationEdition == ApplicationEdition.ProXL)
+				if (AppEdition.ApplicationEdition == ApplicationEdition.ViewerPro)
 				{
 					// Only the ProXL edition without stickers leaves the splash by itself, opening
 					// the file manager 3000 ms after construction.

@@ -54,7 +54,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Dialogs
             {
                 switch (task.Error)
                 {
-                    case FileManagerError.AccessDenied:
+                    case FileManagerError.UnexpectedError:
                         if (deleteTask)
                         {
                             _firstMessage = directoryTask ? "An error occurred while deleting directory." : "An error occurred while deleting file.";
@@ -75,7 +75,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Dialogs
 
                     // The '{0}' and '{1}' placeholders are filled at the end, and only when both
                     // item models are set. In this case only the move and copy branches set them.
-                    case FileManagerError.ReadOnly:
+                    case FileManagerError.UnauthorizedAccess:
                         if (task is CreateFolderTask)
                         {
                             _firstMessage = "Cannot create new folder here. '{0}' folder is read-only.";
@@ -104,7 +104,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Dialogs
                         }
                         break;
 
-                    case FileManagerError.CannotFindItem:
+                    case FileManagerError.ItemNotFound:
                         _firstMessage = "Could not find this item. It was either moved or deleted.";
                         break;
 
@@ -118,7 +118,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Dialogs
                         }
                         break;
 
-                    case FileManagerError.NameConflict:
+                    case FileManagerError.DuplicateName:
                         _firstMessage = directoryTask ? "There is already a folder with the same name in this location.": "There is already a file with the same name in this location.";
 
                         _currentItemModel = new FileManagerItemModel(task.CurrentItem);
@@ -133,7 +133,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Dialogs
                         }
                         break;
 
-                    case FileManagerError.SourceIsParent:
+                    case FileManagerError.DestinationFolderIsASubfolderOfTheSourceFolder:
                         _firstMessage = "The destination folder is a subfolder of the source folder.";
 
                         _currentItemModel = new FileManagerItemModel(task.CurrentItem);
@@ -142,7 +142,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Dialogs
                         IsCheckBoxVisible = true;
                         break;
 
-                    case FileManagerError.SourceIsTarget:
+                    case FileManagerError.TheCutPasteSourceIsTheSameAsDestination:
                         _firstMessage = directoryTask ? "The destination folder is the same as the source folder." : "The source and destination file names are the same.";
 
                         _currentItemModel = new FileManagerItemModel(task.CurrentItem);

@@ -1,6 +1,5 @@
 using System.Windows.Input;
 using Cirrious.CrossCore;
-using Velrilin.Design.TurboViewer.Business.ViewModels.Popovers.Areas;
 using Velrilin.Design.TurboViewer.Core.Commands;
 using Velrilin.Design.TurboViewer.Core.MVVM;
 using Velrilin.Design.TurboViewer.Core.UserInteraction;

@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using System.Windows.Input;
 using Cirrious.CrossCore;
 using Velrilin.Design.TurboViewer.Business.Models;
-using Velrilin.Design.TurboViewer.Business.ViewModels.Popovers.Areas;
 using Velrilin.Design.TurboViewer.Core.MVVM;
 using Velrilin.Design.TurboViewer.Core.UserInteraction;
 using Velrilin.Design.TurboViewer.Framework.Commands;

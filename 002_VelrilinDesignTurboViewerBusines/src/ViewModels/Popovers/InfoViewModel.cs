@@ -42,12 +42,12 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
                 NeedStickers = true;
                 // The Pro edition unlocks both features and the X edition unlocks only FeatureX.
                 // Any other edition keeps both locked.
-                if (AppEdition.ApplicationEdition == ApplicationEdition.TurboViewerPro)
+                if (AppEdition.ApplicationEdition == ApplicationEdition.ViewerPro)
                 {
                     FeaturePro = _unlocked;
                     FeatureX = _unlocked;
                 }
-                if (AppEdition.ApplicationEdition == ApplicationEdition.TurboViewerX)
+                if (AppEdition.ApplicationEdition == ApplicationEdition.ViewerX)
                 {
                     FeatureX = _unlocked;
                 }
@@ -57,10 +57,10 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
                 NeedStickers = false;
                 switch (AppEdition.ApplicationEdition)
                 {
-                    case ApplicationEdition.TurboViewerPro:
+                    case ApplicationEdition.ViewerPro:
                         LogoUrl = "res:@drawable/turboviewer_pro_icon_72x72";
                         break;
-                    case ApplicationEdition.TurboViewerX:
+                    case ApplicationEdition.ViewerX:
                         LogoUrl = "res:@drawable/turboviewerx_icon_72x72";
                         break;
                 }
@@ -83,10 +83,10 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
             {
                 switch (AppEdition.ApplicationEdition)
                 {
-                    case ApplicationEdition.TurboViewerPro:
+                    case ApplicationEdition.ViewerPro:
                         LogoUrl = "res:@drawable/turboviewer_pro_icon_72x72";
                         break;
-                    case ApplicationEdition.TurboViewerX:
+                    case ApplicationEdition.ViewerX:
                         LogoUrl = "res:@drawable/turboviewerx_icon_72x72";
                         break;
                 }

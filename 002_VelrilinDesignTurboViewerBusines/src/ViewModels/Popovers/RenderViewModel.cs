@@ -50,13 +50,13 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
 			ICommand currentMode = null;
 			switch (_drawingController.RenderMode)
 			{
-				case RenderMode.WireFrame:
+				case RenderMode.Wireframe:
 					currentMode = WireFrameCommand;
 					break;
 				case RenderMode.HiddenLine:
 					currentMode = HiddenLineCommand;
 					break;
-				case RenderMode.Xray:
+				case RenderMode.XRay:
 					currentMode = XRayCommand;
 					break;
 				case RenderMode.Shaded:
@@ -118,7 +118,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
 
 				// The flags above are set first and then only the render mode change is marshalled
 				// to the main thread.
-				InvokeOnMainThread(() => _drawingController.RenderMode = RenderMode.WireFrame);
+				InvokeOnMainThread(() => _drawingController.RenderMode = RenderMode.Wireframe);
 			}));
 
 		/// <summary>
@@ -158,7 +158,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
 			LightingSliderEnabled = false;
 			RenderingQualityChecked = _drawingController.IsQualityRenderEnabled;
 
-			InvokeOnMainThread(() => _drawingController.RenderMode = RenderMode.Xray);
+			InvokeOnMainThread(() => _drawingController.RenderMode = RenderMode.XRay);
 		}));
 
 		/// <summary>

@@ -230,12 +230,12 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
 
         private void NeIsoButtonClickCommandExecute(object[] obj)
         {
-            SetViewDirection(StandardView.NorthEast);
+            SetViewDirection(StandardView.IsometricNE);
         }
 
         private void NwIsoButtonClickCommandExecute(object[] obj)
         {
-            SetViewDirection(StandardView.NorthWest);
+            SetViewDirection(StandardView.IsometricNW);
         }
 
         private void OnViewItemClickCommandExecute(object obj)
@@ -276,7 +276,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
 
         private void SeIsoButtonClickCommandExecute(object[] obj)
         {
-            SetViewDirection(StandardView.SouthEast);
+            SetViewDirection(StandardView.IsometricSE);
         }
 
         private void SetViewDirection(StandardView standardView)
@@ -296,7 +296,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
         
         private void SwIsoButtonClickCommandExecute(object[] obj)
         {
-            SetViewDirection(StandardView.SouthWest);
+            SetViewDirection(StandardView.IsometricSW);
         }
 
 
