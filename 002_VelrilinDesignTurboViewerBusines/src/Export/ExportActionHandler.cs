@@ -139,9 +139,9 @@ namespace Velrilin.Design.TurboViewer.Business.Export
                         this.Upload(cloudDirectory, fileInfo, needOverwrite);
                     },
                     "Upload File",
-                    "Cancel",
                     "Override",
-                    "Keep both");
+                    "Keep both",
+                    "Cancel");
                 return;
             }
 
