@@ -9,12 +9,17 @@ namespace Velrilin.Design.TurboViewer.Framework
 {
     public class WebBannerHelper
     {
+        /// <summary>
+        /// The banner server's address; the device and the tests point it at the banner server they start.
+        /// </summary>
+        public static string ServerUrl { get; set; } = "http://127.0.0.1:8090/TurboApps/";
+
 		public static string Update(string appBannerVersion)
 		{
 			try
 			{
 				string latestVersion;
-			    if (!GetCurrentVersion("Test", "http://203.0.113.11/TurboApps/", out latestVersion))
+			    if (!GetCurrentVersion("Test", ServerUrl, out latestVersion))
                     return appBannerVersion;
 			    if (latestVersion.Equals(appBannerVersion))
 			        return appBannerVersion;
@@ -28,7 +33,7 @@ namespace Velrilin.Design.TurboViewer.Framework
 					File.Delete(packageFileFolderAfterExtract);
 				if (Directory.Exists(packageFileFolderAfterExtract))
 					Directory.Delete(packageFileFolderAfterExtract, true);
-				if (!Download("Test", latestVersion, "http://203.0.113.11/TurboApps/", packageFileFolder)) return appBannerVersion;
+				if (!Download("Test", latestVersion, ServerUrl, packageFileFolder)) return appBannerVersion;
 				if (File.Exists(zipPackageFile) == false)
 					return appBannerVersion;
 				Packing.ExtractZipFile(zipPackageFile, null, packageFileFolder);

@@ -131,8 +131,8 @@ namespace Velrilin.Design.TurboViewer.Framework.FileSystem
             if (getFile(fileName) == null)
                 return fileName;
 
-            var extension = Path.GetExtension(fileName);
-            var fileNameWithoutExtension = Path.GetFileNameWithoutExtension(fileName);
+            var extension = System.IO.Path.GetExtension(fileName);
+            var fileNameWithoutExtension = System.IO.Path.GetFileNameWithoutExtension(fileName);
 
             var name = string.Format(CultureInfo.InvariantCulture, "{0}{1}{2}", fileNameWithoutExtension, fileNameSuffix, extension);
             if (getFile(name) == null)

@@ -50,7 +50,7 @@ namespace Velrilin.Design.TurboViewer.Framework.FileSystem
         {
             get
             {
-                var extension = Path.GetExtension(Name);
+                var extension = System.IO.Path.GetExtension(Name);
                 return extension;
             }
         }

@@ -455,7 +455,7 @@ namespace Velrilin.Design.TurboViewer.Framework.FileSystem
 
             // Children are only walked when the saved entry says they were fetched, so unexplored
             // folders stay unexpanded in the cache.
-            if ( dirInfo.HasChildrens == nChildState.HasChildrens )
+            if ( dirInfo.HasChildrens == nChildState.HasChilds )
             {
                foreach ( ICloudFileSystemEntry entry in dirInfo )
                {
