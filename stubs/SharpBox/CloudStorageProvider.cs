@@ -184,7 +184,7 @@ namespace AppLimit.CloudComputing.SharpBox
             var listing = entries.ToDictionary(e => e.Key,
                 e => e.Value is CloudDirectoryEntry ? "folder" : e.Value.Modified.Ticks + " " + e.Value.Length);
 
-            var previous = cursor == null ? new Dictionary<string, string>() : Log.ReadListing(cursor);
+            var previous = string.IsNullOrEmpty(cursor) ? new Dictionary<string, string>() : Log.ReadListing(cursor);
             var changes = listing
                 .Where(e => !previous.ContainsKey(e.Key) || previous[e.Key] != e.Value)
                 .Select(e => new DropBoxHistoryChange(e.Key.ToLowerInvariant(), entries[e.Key]))

@@ -12,11 +12,11 @@ namespace Velrilin.Design.TurboViewer.Framework.FileSystem
     class CachedCloudFileInfo : ICloudFileSystemEntry
     {
         /// <summary>
-        /// Used only by deserialization; Properties stays null here, so Update and GetPropertyValue
-        /// must not be called on such an instance.
+        /// Used only by deserialization; the properties are not saved, so they start empty.
         /// </summary>
         public CachedCloudFileInfo()
         {
+            Properties = new Dictionary<string, object>();
         }
 
         public CachedCloudFileInfo(ICloudFileSystemEntry entry)

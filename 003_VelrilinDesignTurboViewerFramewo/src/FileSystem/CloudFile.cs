@@ -170,12 +170,11 @@ namespace Velrilin.Design.TurboViewer.Framework.FileSystem
             // present do nothing.
             if (State != CloudFileState.Missing)
                 return;
-            // Handlers are attached after the transfer has started on a background task, so a very
-            // fast finish could raise its event before they are attached.
-            _transferProcess = _fileSystem.Download(this);
-            _transferProcess.Completed += OnTransferCompleted;
-            _transferProcess.Failed += OnTransferFailed;
+            var transferProcess = _fileSystem.Download(this);
+            _transferProcess = transferProcess;
             State = CloudFileState.Downloading;
+            transferProcess.Completed += OnTransferCompleted;
+            transferProcess.Failed += OnTransferFailed;
         }
 
         public bool IsNewFileInfo()

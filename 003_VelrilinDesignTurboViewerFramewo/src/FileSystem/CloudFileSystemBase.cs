@@ -168,7 +168,7 @@ namespace Velrilin.Design.TurboViewer.Framework.FileSystem
                fs = null;
                // The history cursor is written before the tree, and LoadState reads them back in
                // that same order.
-               sw.Write(_historyCursor);
+               sw.Write(_historyCursor ?? string.Empty);
                rootEntryInfo.Serialize(sw);
             }
          }
@@ -183,6 +183,9 @@ namespace Velrilin.Design.TurboViewer.Framework.FileSystem
 
       internal CloudFileTransferProcess Download( CloudFile file )
       {
+         // Cached entries cannot transfer: the file's entry is taken from the opened storage.
+         OpenStorage();
+         file.Update(Storage.GetFolder(file.Parent.RemotePath).GetChild(file.Name, true));
          var process = new CloudFileTransferProcess();
          process.Download(file);
          return process;
@@ -446,7 +449,7 @@ namespace Velrilin.Design.TurboViewer.Framework.FileSystem
          var dirInfo = info as CachedCloudDirectoryInfo;
          if ( dirInfo != null )
          {
-            var key = path + dirInfo.Name + "/";
+            var key = GetEntryCacheKey(path, dirInfo);
 
             lock ( _syncRoot )
             {
@@ -792,8 +795,6 @@ namespace Velrilin.Design.TurboViewer.Framework.FileSystem
             var directoryInfo = LoadState();
             if ( directoryInfo != null )
             {
-               // The saved root has the name "/", so starting from "/" gives the key "//" rather
-               // than "/".
                BuildCache("/", directoryInfo);
             }
          }

@@ -11,16 +11,12 @@ namespace Velrilin.Design.TurboViewer.Framework.FileSystem
     /// Runs one download or upload on a background task and reports through Completed or Failed,
     /// raised on that task's thread.
     /// </summary>
-    class CloudFileTransferProcess : ICloudFileTransferProcess
+    partial class CloudFileTransferProcess : ICloudFileTransferProcess
     {
         /// <summary>
         /// Volatile because progress is written by the transfer thread and read by the UI.
         /// </summary>
         volatile int _progress;
-
-        public event EventHandler Completed;
-
-        public event EventHandler Failed;
 
         public bool IsActive { get; private set; }
 
@@ -159,15 +155,13 @@ namespace Velrilin.Design.TurboViewer.Framework.FileSystem
         void OnTransferComplete()
         {
             IsActive = false;
-            if (Completed != null)
-                Completed(this, EventArgs.Empty);
+            Raise(false);
         }
 
         void OnTransferFailed()
         {
             IsActive = false;
-            if (Failed != null)
-                Failed(this, EventArgs.Empty);
+            Raise(true);
         }
 
         void OnTransferProgressChanged(object sender, FileDataTransferEventArgs e)
