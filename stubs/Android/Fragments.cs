@@ -332,7 +332,17 @@ namespace Android.Support.V4.App
             fragment.Container = container;
             fragment.FragmentManager = this;
             _added.Add(fragment);
-            fragment.MoveToState(State);
+            try
+            {
+                fragment.MoveToState(State);
+            }
+            catch
+            {
+                // A fragment that cannot come up (e.g. no container) is not kept, so it does not fail again.
+                _added.Remove(fragment);
+                fragment.FragmentManager = null;
+                throw;
+            }
         }
 
         internal void RemoveFragment(Fragment fragment)
@@ -348,7 +358,7 @@ namespace Android.Support.V4.App
         {
             var root = ParentFragment != null ? ParentFragment.View : Activity?.Content;
             return root?.FindViewById(id) as Android.Views.ViewGroup ?? throw new InvalidOperationException(
-                "No view found for id 0x" + id.ToString("x") + " (" + Phone.Resources.EntryNameOrNull(id) + ") for fragment " + fragment.GetType().Name);
+                "No view found for id 0x" + id.ToString("x") + " (" + (Phone.Resources.EntryNameOrNull(id) ?? "unknown") + ") for fragment " + fragment.GetType().Name);
         }
     }
 

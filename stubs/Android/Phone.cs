@@ -65,7 +65,7 @@ namespace Android.App.StandIn
 
         internal static DisplayMetrics DisplayMetrics { get; } = new DisplayMetrics();
 
-        internal static Resources Resources => _resources ??= new Resources();
+        internal static Resources Resources => LazyInitializer.EnsureInitialized(ref _resources, () => new Resources());
 
         internal static AssetManager Assets { get; } = new AssetManager();
 
@@ -84,7 +84,10 @@ namespace Android.App.StandIn
             }
         }
 
-        /// <summary>Starts the app's activity marked MainLauncher, the way the launcher does, and waits until idle.</summary>
+        /// <summary>
+        /// Starts the app's activity marked MainLauncher, the way the launcher does, and waits until idle.
+        /// A fresh start: the activity stack, dialogs and errors are cleared and the app folder read anew.
+        /// </summary>
         public static void Start(Assembly app)
         {
             ResourceType ??= app.GetTypes().First(t => t.Name == "Resource" && t.GetNestedType("Layout") != null);
@@ -95,6 +98,8 @@ namespace Android.App.StandIn
             var launcher = app.GetTypes().Single(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
             Run(() =>
             {
+                _resources = null;
+                _manifest = null;
                 ActivityStack.Clear();
                 ShownDialogs.Clear();
                 UiErrors.Clear();
@@ -246,6 +251,7 @@ namespace Android.App.StandIn
                 var value = extra.Value switch
                 {
                     string[] items => "[" + string.Join(", ", items) + "]",
+                    bool flag => flag ? "true" : "false",
                     string or Java.Lang.ICharSequence => "\"" + extra.Value.ToString().Replace("\n", "\\n") + "\"",
                     _ => extra.Value.ToString()
                 };
