@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Velrilin.Design.TurboViewer.Navigation;
 using Xamarin.Contacts;
 
 namespace Velrilin.Design.TurboViewer.Framework.Contacts.Repository

@@ -205,6 +205,7 @@ namespace Velrilin.Design.TurboViewer.Framework.Contacts.Repository
             }
             var allitems = _allContactRef;
             var groups = GetGroups();
+            var items = new List<ContactWrapper>();
             foreach (var tempGroupItem in groups)
             {
             	var list = await GetMembersInGroup(tempGroupItem);
@@ -212,7 +213,7 @@ namespace Velrilin.Design.TurboViewer.Framework.Contacts.Repository
                 // yet matched to any group, and the shared _allContactRef list itself is never
                 // changed here.
                 allitems = allitems.Except(GetListOfMembersInGroup(tempGroupItem)).ToList();
-                await Task.Factory.StartNew(() =>
+                items.AddRange(await Task.Factory.StartNew(() =>
                 {
 
                     var select = list;
@@ -221,12 +222,10 @@ namespace Velrilin.Design.TurboViewer.Framework.Contacts.Repository
                     // effect.
                     select.Where(item => Contains(GetContactRef(item)));
                     return select.Select(item => new ContactWrapper(item, tempGroupItem.Title));
-                });
+                }));
             }
 
-            // The result is built only from address book entries that are not in _allContactRef;
-            // the grouped wrappers and allitems above do not reach the returned list.
-            var items = await Task.Factory.StartNew(() =>addressBook.Where(item => !Contains(GetContactRef(item))).Select(item => new ContactWrapper(item)).ToList());
+            items.AddRange(await Task.Factory.StartNew(() =>addressBook.Where(item => allitems.Contains(GetContactRef(item))).Select(item => new ContactWrapper(item)).ToList()));
             return items;
         }
 
