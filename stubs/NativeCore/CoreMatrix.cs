@@ -71,28 +71,37 @@ namespace Velrilin.Design.TurboViewer.Framework
         }
 
         /// <summary>
+        /// The screen-plane bounds {x0, y0, x1, y1} of the box from min to max under the matrix.
+        /// </summary>
+        public static double[] Bounds(float[] m, double[] min, double[] max)
+        {
+            var bounds = new[] { double.MaxValue, double.MaxValue, double.MinValue, double.MinValue };
+            for (int corner = 0; corner < 8; corner++)
+            {
+                var p = Transform(m, (corner & 1) == 0 ? min[0] : max[0], (corner & 2) == 0 ? min[1] : max[1], (corner & 4) == 0 ? min[2] : max[2]);
+                bounds[0] = Math.Min(bounds[0], p[0]);
+                bounds[1] = Math.Min(bounds[1], p[1]);
+                bounds[2] = Math.Max(bounds[2], p[0]);
+                bounds[3] = Math.Max(bounds[3], p[1]);
+            }
+            return bounds;
+        }
+
+        /// <summary>
         /// The matrix that shows the box from min to max, seen through the rotation, as large as fits
         /// a view of the given pixel size, centred, with the same scale on both screen axes.
         /// </summary>
         public static float[] Fit(double[] min, double[] max, float[] rotation, int viewWidth, int viewHeight)
         {
-            double x0 = double.MaxValue, y0 = double.MaxValue, x1 = double.MinValue, y1 = double.MinValue;
-            for (int corner = 0; corner < 8; corner++)
-            {
-                var p = Transform(rotation, (corner & 1) == 0 ? min[0] : max[0], (corner & 2) == 0 ? min[1] : max[1], (corner & 4) == 0 ? min[2] : max[2]);
-                x0 = Math.Min(x0, p[0]);
-                x1 = Math.Max(x1, p[0]);
-                y0 = Math.Min(y0, p[1]);
-                y1 = Math.Max(y1, p[1]);
-            }
+            var bounds = Bounds(rotation, min, max);
             double width = Math.Max(viewWidth, 1);
             double height = Math.Max(viewHeight, 1);
-            double pixelsPerUnit = Math.Min(width / Math.Max(x1 - x0, 1e-9), height / Math.Max(y1 - y0, 1e-9));
+            double pixelsPerUnit = Math.Min(width / Math.Max(bounds[2] - bounds[0], 1e-9), height / Math.Max(bounds[3] - bounds[1], 1e-9));
             double sx = 2 * pixelsPerUnit / width;
             double sy = 2 * pixelsPerUnit / height;
             var fit = Multiply(Scale(sx, sy, Math.Min(sx, sy)), rotation);
-            fit[12] = (float)(-sx * (x0 + x1) / 2);
-            fit[13] = (float)(-sy * (y0 + y1) / 2);
+            fit[12] = (float)(-sx * (bounds[0] + bounds[2]) / 2);
+            fit[13] = (float)(-sy * (bounds[1] + bounds[3]) / 2);
             return fit;
         }
     }

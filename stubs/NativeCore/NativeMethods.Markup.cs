@@ -105,8 +105,7 @@ namespace Velrilin.Design.TurboViewer.Framework
         /// </summary>
         public static bool SelectEntity(float screenX, float screenY, int flags)
         {
-            var scene = ActiveScene;
-            var hit = scene == null ? null : scene.Objects.LastOrDefault(o => Hits(o, screenX, screenY));
+            var hit = HitObject(screenX, screenY);
             _core.Selected = hit == null ? IntPtr.Zero : hit.Handle;
             if (hit != null)
             {
@@ -141,8 +140,7 @@ namespace Velrilin.Design.TurboViewer.Framework
 
         public static int HitEntityType(float screenX, float screenY, int flags)
         {
-            var scene = ActiveScene;
-            var hit = scene == null ? null : scene.Objects.LastOrDefault(o => Hits(o, screenX, screenY));
+            var hit = HitObject(screenX, screenY);
             return hit == null ? (int)CommandID.None : (int)hit.Type;
         }
 
@@ -434,6 +432,12 @@ namespace Velrilin.Design.TurboViewer.Framework
                 objects[index] = replacement;
             }
             current.Scene.Changed = true;
+        }
+
+        private static CoreMarkupObject HitObject(float screenX, float screenY)
+        {
+            var scene = ActiveScene;
+            return scene == null ? null : scene.Objects.LastOrDefault(o => Hits(o, screenX, screenY));
         }
 
         private static bool Hits(CoreMarkupObject item, float screenX, float screenY)

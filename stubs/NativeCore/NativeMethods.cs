@@ -536,17 +536,9 @@ namespace Velrilin.Design.TurboViewer.Framework
         /// </summary>
         public static void GetSceneExtentsScale(out double scaleX, out double scaleY)
         {
-            double x0 = double.MaxValue, y0 = double.MaxValue, x1 = double.MinValue, y1 = double.MinValue;
-            for (int corner = 0; corner < 8; corner++)
-            {
-                var p = CoreMatrix.Transform(Document.ViewMatrix, (corner & 1) == 0 ? Document.ExtMin[0] : Document.ExtMax[0], (corner & 2) == 0 ? Document.ExtMin[1] : Document.ExtMax[1], (corner & 4) == 0 ? Document.ExtMin[2] : Document.ExtMax[2]);
-                x0 = Math.Min(x0, p[0]);
-                x1 = Math.Max(x1, p[0]);
-                y0 = Math.Min(y0, p[1]);
-                y1 = Math.Max(y1, p[1]);
-            }
-            scaleX = Math.Min(1, (x1 - x0) / 2);
-            scaleY = Math.Min(1, (y1 - y0) / 2);
+            var bounds = CoreMatrix.Bounds(Document.ViewMatrix, Document.ExtMin, Document.ExtMax);
+            scaleX = Math.Min(1, (bounds[2] - bounds[0]) / 2);
+            scaleY = Math.Min(1, (bounds[3] - bounds[1]) / 2);
         }
 
         /// <summary>
