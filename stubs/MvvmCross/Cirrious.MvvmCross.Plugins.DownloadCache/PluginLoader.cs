@@ -1,4 +1,5 @@
-// Stand-in for MvvmCross's the DownloadCache plug-in: its loader (its Android part registers the image loader MvxImageView uses).
+// Stand-in for MvvmCross's DownloadCache plug-in: its loader (its Android part registers the image loader MvxImageView uses;
+// web addresses are not downloaded: the phone has no network).
 using Cirrious.CrossCore;
 using Cirrious.CrossCore.Plugins;
 

@@ -1,4 +1,5 @@
-// Stand-in for MvvmCross's File plug-in (IMvxFileStore and its store): reading files of the phone by path.
+// Stand-in for MvvmCross's File plug-in (IMvxFileStore and its store): reading files of the phone by path (used by
+// the DownloadCache plug-in's image loader).
 using Cirrious.CrossCore;
 using Cirrious.CrossCore.Plugins;
 
@@ -6,8 +7,6 @@ namespace Cirrious.MvvmCross.Plugins.File
 {
     public interface IMvxFileStore
     {
-        bool Exists(string path);
-
         bool TryReadBinaryFile(string path, out byte[] contents);
     }
 
@@ -16,11 +15,6 @@ namespace Cirrious.MvvmCross.Plugins.File
     /// </summary>
     public class MvxFileStore : IMvxFileStore
     {
-        public bool Exists(string path)
-        {
-            return System.IO.File.Exists(path);
-        }
-
         public bool TryReadBinaryFile(string path, out byte[] contents)
         {
             if (!System.IO.File.Exists(path))
