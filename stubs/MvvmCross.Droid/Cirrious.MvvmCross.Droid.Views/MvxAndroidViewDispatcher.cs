@@ -1,8 +1,10 @@
 // Stand-in for MvvmCross's MvxAndroidMainThreadDispatcher and MvxAndroidViewDispatcher: the UI thread of the phone,
 // and navigation handed to the presenter on it.
 using System;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 using Android.App;
+using Cirrious.CrossCore;
 using Cirrious.CrossCore.Core;
 using Cirrious.MvvmCross.ViewModels;
 
@@ -18,18 +20,27 @@ namespace Cirrious.MvvmCross.Droid.Views
         }
 
         /// <summary>
-        /// On the UI thread the action runs at once; from another thread it is queued on the UI thread.
+        /// On the UI thread the action runs at once; from another thread it is queued on the UI thread. As in
+        /// MvvmCross, an exception does not reach the caller: it is traced and thrown again on the UI thread's next
+        /// turn, where the phone reports it.
         /// </summary>
         public bool RequestMainThreadAction(Action action)
         {
             SynchronizationContext ui = Application.SynchronizationContext;
-            if (SynchronizationContext.Current == ui)
+            if (SynchronizationContext.Current != ui)
+            {
+                ui.Post(state => action(), null);
+                return true;
+            }
+            try
             {
                 action();
             }
-            else
+            catch (Exception e)
             {
-                ui.Post(state => action(), null);
+                Mvx.Error("Exception masked {0}: {1}", e.GetType().Name, e.Message);
+                ExceptionDispatchInfo error = ExceptionDispatchInfo.Capture(e);
+                ui.Post(state => error.Throw(), null);
             }
             return true;
         }

@@ -27,12 +27,6 @@ namespace Cirrious.CrossCore
             return result;
         }
 
-        public static bool CanResolve<T>() where T : class
-        {
-            object result;
-            return MvxIoCContainer.Current.TryResolve(typeof(T), out result);
-        }
-
         public static bool TryResolve<T>(out T resolved) where T : class
         {
             object result;
