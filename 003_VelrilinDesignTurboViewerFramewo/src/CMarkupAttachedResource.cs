@@ -55,9 +55,9 @@ namespace Velrilin.Design.TurboViewer.Framework
         }
 
         [NotNull]
-        public string Path { get; private set; }
+        public string Path { get; set; }
 
-        public CMarkupAttachedResourceType Type { get; private set; }
+        public CMarkupAttachedResourceType Type { get; set; }
 
         #region Private Methods
         [NotNull]

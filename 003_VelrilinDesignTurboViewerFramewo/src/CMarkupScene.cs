@@ -216,7 +216,7 @@ namespace Velrilin.Design.TurboViewer.Framework
 
                     if ( entity.Punchlist != null )
                     {
-                        drawingController.MarkupController.EditableSetPunchList( editableObject, entity.Punchlist );
+                        drawingController.MarkupController.EditableSetPunchList( editableObject, entity.Punchlist, false );
                     }
 
                     foreach ( CMarkupAttachedResource attachedResource in entity.AttachedResources )
@@ -234,8 +234,8 @@ namespace Velrilin.Design.TurboViewer.Framework
                     drawingController.MarkupController.SetEditableObjectMatrix( editableObject, entity.Matrix );
                     drawingController.MarkupController.SetEditableObjectAttachedViewMatrix( editableObject, entity.AttachedViewMatrix );
 
-                    drawingController.MarkupController.SetEditableObjectText( editableObject, entity.Text );
-                    drawingController.MarkupController.SetEditableObjectDescription( editableObject, entity.Description );
+                    drawingController.MarkupController.SetEditableObjectText( editableObject, entity.Text, false );
+                    drawingController.MarkupController.SetEditableObjectDescription( editableObject, entity.Description, false );
                     
                     // Only objects the core created are collected for regeneration.
                     entitiesList.Add( editableObject );

@@ -3432,7 +3432,7 @@ namespace Velrilin.Design.TurboViewer.Framework
         return;
       }
 
-      NativeMethods.SelectLayer(layerInfo.Index, false);
+      NativeMethods.SelectLayer(layerInfo.Index, layerInfo.Visible);
       Redraw();
     }
 

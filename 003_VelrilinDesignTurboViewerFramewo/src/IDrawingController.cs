@@ -168,6 +168,9 @@ namespace Velrilin.Design.TurboViewer.Framework
         DrawHiddenLine = DrawColorFrame | DrawDepthBody,
         DrawShaded = DrawColorBody,
 
+        Selected = 0x1000,
+        SectionGrid = 0x2000,
+
         DrawBackgroundForceWhite = 0x0100,
         DrawBackgroundForceBlack = 0x0200,
         DrawBackgroundTransparent = 0x0400,

@@ -8,8 +8,9 @@ namespace Velrilin.Design.TurboViewer.Framework
 		Back,
 		Left,
 		Bottom,
+		Perspective,
 		/// <summary>
-		/// Isometric views start at 10, leaving 6 to 9 unused; the four isometric values run 10 to
+		/// Isometric views start at 10, leaving 7 to 9 unused; the four isometric values run 10 to
 		/// 13.
 		/// </summary>
 		IsometricSE	= 10,
