@@ -74,6 +74,8 @@ namespace BannerServer
 
                 using (var response = context.Response)
                 {
+                    // One request a connection, so no client keeps a connection to a server that has stopped.
+                    response.KeepAlive = false;
                     Answer(context.Request, response);
                 }
             }

@@ -11,6 +11,8 @@ namespace Velrilin.Design.TurboViewer.Framework.FileSystem
 		UnexpectedError,
 		TheCutPasteSourceIsTheSameAsDestination,
 		ItemNotFound,
-		UnauthorizedAccess
+		UnauthorizedAccess,
+		DirectoryIsNotEmpty,
+		ErrorTooManyItemsAreSkipped
 	}
 }
