@@ -2558,6 +2558,9 @@ namespace Velrilin.Design.TurboViewer {
 			// aapt resource value: 0x7f03002e
 			public const int PropertiesTextTab_phone = 2130903086;
 			
+			// aapt resource value: 0x7f030041
+			public const int RemoveViewsFromListOrFavoritesDialog = 2130903105;
+			
 			// aapt resource value: 0x7f03002f
 			public const int Render = 2130903087;
 			
@@ -2582,8 +2585,14 @@ namespace Velrilin.Design.TurboViewer {
 			// aapt resource value: 0x7f030036
 			public const int SettingsDialogQualityTab = 2130903094;
 			
+			// aapt resource value: 0x7f030042
+			public const int SettingsDialogTemplate = 2130903106;
+			
 			// aapt resource value: 0x7f030037
 			public const int SettingsDialogWarningsTab = 2130903095;
+			
+			// aapt resource value: 0x7f030043
+			public const int ShowArchiveMessage = 2130903107;
 			
 			// aapt resource value: 0x7f030038
 			public const int Splash = 2130903096;
@@ -2608,6 +2617,9 @@ namespace Velrilin.Design.TurboViewer {
 			
 			// aapt resource value: 0x7f03003f
 			public const int ViewsHorz = 2130903103;
+			
+			// aapt resource value: 0x7f030044
+			public const int velrilin_ctr_save_view_dialog = 2130903108;
 			
 			// aapt resource value: 0x7f030040
 			public const int WebBanner = 2130903104;

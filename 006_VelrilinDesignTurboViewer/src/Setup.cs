@@ -20,11 +20,8 @@ using Cirrious.MvvmCross.Plugins.ResourceLoader;
 using Cirrious.MvvmCross.Plugins.Visibility;
 using Cirrious.MvvmCross.ViewModels;
 using Velrilin.Design.TurboViewer.Business;
-using Velrilin.Design.TurboViewer.Business.DI;
 using Velrilin.Design.TurboViewer.Business.Export;
 using Velrilin.Design.TurboViewer.Core;
-using Velrilin.Design.TurboViewer.Core.MvvmEx;
-using Velrilin.Design.TurboViewer.Core.MvvmEx.Binders.BindingDescriptions;
 using Velrilin.Design.TurboViewer.Core.SettingsManager;
 using Velrilin.Design.TurboViewer.Core.UserInteraction;
 using Velrilin.Design.TurboViewer.CustomControls;
@@ -113,10 +110,10 @@ namespace Velrilin.Design.TurboViewer
 
             InstanceContainer container = ApplicationBase.InstanceResolver;
 
-            container.RegisterType<IFileSystem>(localFileSystem, lifestyle: "Local");
+            container.RegisterType<IFileSystem>(localFileSystem, name: "Local");
             //register the same instance with its own type. 
             container.RegisterType<LocalFileSystem>(resolver => localFileSystem, singleton: true);
-            container.RegisterType<FileManager>(resolver => new FileManager(AppEdition.GetSupportedExtensions, " - Copy", resolver.ResolveAll<IFileSystem>(),
+            container.RegisterType<Framework.FileSystem.FileManager>(resolver => new Framework.FileSystem.FileManager(AppEdition.GetSupportedExtensions, " - Copy", resolver.ResolveAll<IFileSystem>(),
                 false) {CurrentDirectory = localFileSystem.RootDirectory}, singleton: true);
 
             //Initialize Drawing Controller
@@ -141,7 +138,7 @@ namespace Velrilin.Design.TurboViewer
                 //Initialize Drobbox Cloud File System
                 var dropBoxFileSystem = new DropboxFileSystem(AppEdition.GetDropboxSettings.Item1, AppEdition.GetDropboxSettings.Item2, localFileSystem, ".CloudStorages");
                 dropBoxFileSystem.Initialize();
-                container.RegisterType<IFileSystem>(dropBoxFileSystem, lifestyle: "Dropbox");
+                container.RegisterType<IFileSystem>(dropBoxFileSystem, name: "Dropbox");
                 //register the same instance with its own type. 
                 container.RegisterType<DropboxFileSystem>(dropBoxFileSystem);
             }
@@ -151,7 +148,7 @@ namespace Velrilin.Design.TurboViewer
                 //Initialize Box.Net Cloud File System
                 var boxNetFileSystem = new BoxNetApiFileSystem(AppEdition.GetBoxNetSettings.Item1, AppEdition.GetBoxNetSettings.Item2, AppEdition.GetBoxNetSettings.Item3, localFileSystem, ".CloudStorages");
                 boxNetFileSystem.Initialize();
-                container.RegisterType<IFileSystem>(boxNetFileSystem, lifestyle: "Box.Net");
+                container.RegisterType<IFileSystem>(boxNetFileSystem, name: "Box.Net");
                 //register the same instance with its own type. 
                 container.RegisterType<BoxNetApiFileSystem>(boxNetFileSystem);
             }
@@ -276,7 +273,7 @@ namespace Velrilin.Design.TurboViewer
 
         private void InitializeEdition()
         {
-            var edition = ApplicationEdition.TurboViewer;
+            var edition = ApplicationEdition.Viewer;
 
 #if FULLVERSION
             edition = ApplicationEdition.Full;

@@ -10,7 +10,7 @@ namespace Velrilin.Design.TurboViewer
     [Activity(NoHistory = true, MainLauncher = true, Theme = "@style/BaseTheme")]
     public class SplashScreen : MvxSplashScreenActivity
     {
-        public SplashScreen() : base(Resource.Layout.SplashScreen)
+        public SplashScreen() : base(Resource.Layout.Splash)
         {
         }
     }

@@ -7,14 +7,12 @@ using Android.Widget;
 using Velrilin.Design.TurboViewer.Core;
 using Velrilin.Design.TurboViewer.Framework;
 using Velrilin.Design.TurboViewer.Framework.FileSystem;
-using Velrilin.Design.TurboViewer.Localization;
 using Velrilin.Design.TurboViewer.Navigation.Indoor;
 using System;
 using System.Threading;
 using Java.Nio;
 using Environment = Android.OS.Environment;
 using Path = System.IO.Path;
-using Velrilin.Design.TurboViewer.Framework.Utilities;
 
 namespace Velrilin.Design.TurboViewer.Drawing
 {
@@ -104,7 +102,7 @@ namespace Velrilin.Design.TurboViewer.Drawing
 			var markup = MarkupController.GetEditableObjectStruct(context);
 			// Only create textures for text
 			var type = markup.Type;
-			if (type != Framework.MarkupObjectType.Text)
+			if (type != Framework.CommandID.Text)
 			{
 				return;
 			}
@@ -139,7 +137,7 @@ namespace Velrilin.Design.TurboViewer.Drawing
 			var markup = MarkupController.GetEditableObjectStruct(context);
 			// Only create textures for text
 			var type = markup.Type;
-			if (type != Framework.MarkupObjectType.Text)
+			if (type != Framework.CommandID.Text)
 			{
 				return;
 			}

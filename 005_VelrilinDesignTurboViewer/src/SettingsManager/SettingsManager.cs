@@ -1,7 +1,7 @@
 using System;
 using Android.Content;
 using Android.Preferences;
-using Velrilin.Design.TurboViewer.Core.ApplicationBase;
+using static Velrilin.Design.TurboViewer.Core.ApplicationBase;
 using Velrilin.Design.TurboViewer.Core.SettingsManager;
 using Velrilin.Design.TurboViewer.Framework;
 using Velrilin.Design.TurboViewer.Framework.IoC;

@@ -26,19 +26,19 @@ namespace Velrilin.Design.TurboViewer.UserInteraction
 			{
 				case PopoverTypes.AnnotationFill:
 					return new MyFragment();
-				case PopoverTypes.EditProperties:
+				case PopoverTypes.Edit:
 					return new EditableObjectProperties();
 				case PopoverTypes.Layers:
 					return new Layers();
 				case PopoverTypes.Layouts:
 					return new Layouts();
 				case PopoverTypes.Views:
-					return new Views.PopoverViews.Views();
-				case PopoverTypes.RenderView:
+					return new global::Velrilin.Design.TurboViewer.Views.PopoverViews.Views();
+				case PopoverTypes.Renderer:
 					return new Render();
-				case PopoverTypes.ExportView:
+				case PopoverTypes.Exporter:
 					return new ExportView();
-				case PopoverTypes.ModularDynamicsSettings:
+				case PopoverTypes.Settings:
 					return new Settings();
 				// Help and Info both open the Info fragment.
 				case PopoverTypes.Help:
@@ -49,9 +49,10 @@ namespace Velrilin.Design.TurboViewer.UserInteraction
 				// GroupViewModel to Group.
 				case PopoverTypes.EditGroup:
 					return new AddressBook();
+				case PopoverTypes.WelcomeInfo:
 				case PopoverTypes.Info:
 					return new Info();
-				case PopoverTypes.ContactManagerSetup:
+				case PopoverTypes.NavListRightPanel:
 					return new SetupContactManager();
 				// Unlisted popup types, including AnnotationFill, fall back to MyFragment rather
 				// than failing.
@@ -91,7 +92,7 @@ namespace Velrilin.Design.TurboViewer.UserInteraction
 				return new Layouts();
 
 			if (viewModel.GetType() == typeof(ViewsDialogViewModel))
-				return new Views.PopoverViews.Views();
+				return new global::Velrilin.Design.TurboViewer.Views.PopoverViews.Views();
 
 			if (viewModel.GetType() == typeof(RenderViewModel))
 				return new Render();

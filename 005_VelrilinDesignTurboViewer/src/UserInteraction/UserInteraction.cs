@@ -8,19 +8,16 @@ using Android.App;
 using Android.Widget;
 using Android.Content;
 using Android.Views;
-using Android.Views.Animations;
 using Android.OS;
 using Android.Content.Res;
 using Android.Content.PM;
 
 using Xamarin.Contacts;
 
-using Android.Graphics.Drawables;
 using Cirrious.CrossCore;
 using Velrilin.Design.TurboViewer.Core.UserInteraction;
 using Cirrious.CrossCore.Droid.Platform;
 using Cirrious.MvvmCross.ViewModels;
-using Velrilin.Design.TurboViewer.Core.Interfaces;
 using Cirrious.MvvmCross.Droid.Fragging;
 using Velrilin.Design.TurboViewer.Views.PopoverViews;
 using Android.Support.V4.App;
@@ -28,7 +25,6 @@ using Velrilin.Design.TurboViewer.Views;
 using Velrilin.Design.TurboViewer.Views.TabFragments;
 using Velrilin.Design.TurboViewer.Framework.FileSystem;
 
-using Android.Support.V4.Content.Res;
 using Android.Preferences;
 using Velrilin.Design.TurboViewer.CustomControls.Dialogs;
 using Velrilin.Design.TurboViewer.Business.ViewModels.Popovers;
@@ -38,7 +34,6 @@ using Android.Webkit;
 using Android.Net;
 using Android.Graphics;
 using Android.Provider;
-using Velrilin.Design.TurboViewer.Business.ViewModels.TabViewModels;
 
 using Fragment = Android.Support.V4.App.Fragment;
 using FragmentTransaction = Android.Support.V4.App.FragmentTransaction;
@@ -107,7 +102,7 @@ namespace Velrilin.Design.TurboViewer.UserInteraction
             {
                 // Read from resources, so the value follows the resource qualifiers of the current
                 // activity's configuration.
-                return (CurrentActivity as Activity).Resources.GetBoolean(Resource.Boolean.IsTabletDevice);
+                return (CurrentActivity as Activity).Resources.GetBoolean(Resource.Boolean.is_tablet);
             }
         }
 
@@ -280,13 +275,13 @@ namespace Velrilin.Design.TurboViewer.UserInteraction
 		/// </summary>
 		public void ShowSetupContactManagerPopover()
 		{
-			this.ShowPopover(new CMRequestAccessViewModel(), PopoverTypes.CMDeniedAccess);
+			this.ShowPopover(new CMRequestAccessViewModel(), PopoverTypes.NavListRightPanel);
 		}
 		
 		public void ShowBanner()
         {
             FragmentTransaction banner = CurrentFragmentActivity.SupportFragmentManager.BeginTransaction();
-            banner.Add(Resource.Id.WebBannerFrame, new WebBanner(), _webBanner);
+            banner.Add(Resource.Id.WebBanner, new WebBanner(), _webBanner);
             banner.Commit();
         }
 
@@ -321,7 +316,7 @@ namespace Velrilin.Design.TurboViewer.UserInteraction
             // Set before Commit, so the view model is available while the fragment is attaching.
             CurrentBrowserViewModel = viewModel;
             browser.SetTransition(FragmentTransaction.TransitFragmentFade);
-            browser.Add(Resource.Id.BrowserFrame, newBrowser, _browserPopover);
+            browser.Add(Resource.Id.BrowserFragmentFrame, newBrowser, _browserPopover);
             browser.Commit();
         }
 
@@ -358,7 +353,7 @@ namespace Velrilin.Design.TurboViewer.UserInteraction
             // The transaction comes from the manager that holds the "Child" fragment. Reusing the
             // same tag lets the next call find the fragment that replaced it.
             var transition = fragment.ChildFragmentManager.FindFragmentByTag(_childFragment).FragmentManager.BeginTransaction();
-            transition.SetCustomAnimations(Resource.Animator.slide_in_to_left, Resource.Animator.slide_out_to_left);
+            transition.SetCustomAnimations(Resource.Animator.slide_in_left_enter, Resource.Animator.slide_in_left_exit);
             transition.Replace(Resource.Id.PopoverChildFrame, FragmentFactory.GetFragment(nextViewModel), _childFragment);
             transition.Commit();
         }
@@ -375,7 +370,7 @@ namespace Velrilin.Design.TurboViewer.UserInteraction
             CurrentPopoverChildViewModel = previousViewModel;
 
             var transition = fragment.ChildFragmentManager.FindFragmentByTag(_childFragment).FragmentManager.BeginTransaction();
-            transition.SetCustomAnimations(Resource.Animator.slide_in_from_right, Resource.Animator.slide_out_from_right);
+            transition.SetCustomAnimations(Resource.Animator.slide_in_right_enter, Resource.Animator.slide_in_right_exit);
             transition.Replace(Resource.Id.PopoverChildFrame, FragmentFactory.GetFragment(previousViewModel), _childFragment);
             transition.Commit();
         }
@@ -596,14 +591,14 @@ namespace Velrilin.Design.TurboViewer.UserInteraction
                         {
                             if (answer != null)
                             {
-                                answer(ConfirmThreeButtonsResponse.Yes);
+                                answer(ConfirmThreeButtonsResponse.Button1);
                             }
                         })
                     .SetNegativeButton(negative, (_1, _2) =>
                         {
                             if (answer != null)
                             {
-                                answer(ConfirmThreeButtonsResponse.No);
+                                answer(ConfirmThreeButtonsResponse.Button2);
                             }
                         })
                     .SetNeutralButton(neutral, (_1, _2) =>
@@ -642,7 +637,7 @@ namespace Velrilin.Design.TurboViewer.UserInteraction
             var transition = fragment.ChildFragmentManager.BeginTransaction();
             // This tag lives in the popover's child manager, which is separate from the activity's
             // manager, so the outer popover can still be found by the same tag.
-            transition.Replace(Resource.Id.DialogListFrame, new LayoutsDialogUnitListFragment(), _fragmentPopover);
+            transition.Replace(Resource.Id.ControlPlaceholderFrame, new LayoutsDialogUnitListFragment(), _fragmentPopover);
             transition.Commit();
         }
 
@@ -651,7 +646,7 @@ namespace Velrilin.Design.TurboViewer.UserInteraction
             var fragment = CurrentFragmentActivity.SupportFragmentManager.FindFragmentByTag(_fragmentPopover);
 
             var transition = fragment.ChildFragmentManager.BeginTransaction();
-            transition.Replace(Resource.Id.DialogListFrame, new LayoutsDialogItemListTabFragment(), _fragmentPopover);
+            transition.Replace(Resource.Id.ControlPlaceholderFrame, new LayoutsDialogItemListTabFragment(), _fragmentPopover);
             transition.Commit();
         }
 		
@@ -747,14 +742,14 @@ namespace Velrilin.Design.TurboViewer.UserInteraction
             int popoverResource = -1;
 
             // On tablets each popover type has its own frame. On phones every type shares
-            // PopoverFrame.
+            // FullscreenFragmentFrame.
             if (IsTabletDevice)
             {
                 switch (popoverType)
                 {
                     case PopoverTypes.ShareApp:
                     case PopoverTypes.SaveImage:
-                        popoverResource = Resource.Id.ShareFrame;
+                        popoverResource = Resource.Id.topRightFragmentFrame;
                         break;
                     case PopoverTypes.LayoutDialog:
                     case PopoverTypes.GroupViews:
@@ -762,21 +757,21 @@ namespace Velrilin.Design.TurboViewer.UserInteraction
                     case PopoverTypes.LayoutViewCollection:
                     case PopoverTypes.OpenDocuments:
                     case PopoverTypes.EmailView:
-                        popoverResource = Resource.Id.UnitListFrame;
+                        popoverResource = Resource.Id.LeftPopoverFrame;
                         break;
                     case PopoverTypes.OpenUrl:
-                        popoverResource = Resource.Id.EmailFrame;
+                        popoverResource = Resource.Id.RightPopoverFrame;
                         break;
-                    case PopoverTypes.About:
+                    case PopoverTypes.Info:
                     case PopoverTypes.WelcomeInfo:
-                    case PopoverTypes.CMDeniedAccess:
-                        popoverResource = Resource.Id.InfoTextFrame;
+                    case PopoverTypes.NavListRightPanel:
+                        popoverResource = Resource.Id.centerFragmentFrame;
                         break;
                 }
             }
             else
             {
-                popoverResource = Resource.Id.PopoverFrame;
+                popoverResource = Resource.Id.FullscreenFragmentFrame;
             }
 
             if (popoverResource == -1)

@@ -171,24 +171,24 @@ namespace Velrilin.Design.TurboViewer.InAppPurchase
     
 		/// <summary>
 		/// Monthly and yearly subscriptions of one tier map to the same edition; None and unknown
-		/// values give Undefined.
+		/// values give Viewer.
 		/// </summary>
 		public static ApplicationEdition Edition(this PurchaseProductType product)
 		{
 			PurchaseProductType value = product;
 			switch (value) {
 			case PurchaseProductType.TurboViewerXUpgrade:
-				return ApplicationEdition.TurboViewX;
+				return ApplicationEdition.ViewerX;
 			case PurchaseProductType.TurboViewerProUpgrade:
-				return ApplicationEdition.TurboViewPro;
+				return ApplicationEdition.ViewerPro;
 			case PurchaseProductType.TurboSitePlusMonthSubscription:
 			case PurchaseProductType.TurboSitePlusYearSubscription:
-				return ApplicationEdition.TurboSitePlus;
+				return ApplicationEdition.SitePlus;
 			case PurchaseProductType.TurboSiteProMonthSubscription:
 			case PurchaseProductType.TurboSiteProYearSubscription:
-				return ApplicationEdition.TurboSitePro;
+				return ApplicationEdition.SitePro;
 			default:
-				return ApplicationEdition.Undefined;
+				return ApplicationEdition.Viewer;
 			}
 		}
 

@@ -56,10 +56,10 @@ namespace Velrilin.Design.TurboViewer.UserInteraction
             MvxFragment newFragment = FragmentFactory.GetFragment(viewModel);
 
             FragmentTransaction transaction = popover.ChildFragmentManager.BeginTransaction();
-            transaction.SetCustomAnimations(Resource.Animation.slide_in_left, Resource.Animation.slide_out_left);
+            transaction.SetCustomAnimations(Resource.Animator.slide_in_left_enter, Resource.Animator.slide_in_left_exit);
             // The tag must match the one CloseCurrentViewModel looks up, or the fragment can no
             // longer be removed.
-            transaction.Replace(Resource.Id.contactmanager_content_frame, newFragment, "ContactManagerFragment");
+            transaction.Replace(Resource.Id.ChildFrame, newFragment, "ContactManagerFragment");
             transaction.Commit();
         }
 
@@ -75,7 +75,7 @@ namespace Velrilin.Design.TurboViewer.UserInteraction
             {
                 FragmentTransaction transaction = popover.ChildFragmentManager.BeginTransaction();
                 // Slides out to the right, the reverse of the left slide used when showing.
-                transaction.SetCustomAnimations(Resource.Animation.slide_in_right, Resource.Animation.slide_out_right);
+                transaction.SetCustomAnimations(Resource.Animator.slide_in_right_enter, Resource.Animator.slide_in_right_exit);
                 transaction.Remove(fragment);
                 transaction.Commit();
             }

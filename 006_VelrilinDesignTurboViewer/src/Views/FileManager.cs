@@ -2,7 +2,7 @@ using Android.App;
 using Android.Content.PM;
 using Android.OS;
 using Android.Views;
-using Cirrious.MvvmCross.Droid.Fragging.Fragments;
+using Cirrious.MvvmCross.Droid.Fragging;
 using Velrilin.Design.TurboViewer.Business.ViewModels;
 using Velrilin.Design.TurboViewer.Core.MVVM;
 
@@ -18,6 +18,11 @@ namespace Velrilin.Design.TurboViewer.Views
     public class FileManager : MvxFragmentActivity
     {
         public FileManagerViewModel FileManagerViewModel => (FileManagerViewModel)ViewModel;
+
+        protected override void OnViewModelSet()
+        {
+            SetContentView(Resource.Layout.FileManagerView);
+        }
 
         /// <summary>
         /// Every menu item opens the settings activity, because the only item added is the settings

@@ -28,7 +28,7 @@ namespace Velrilin.Design.TurboViewer.Views
             ViewModel = new WebBannerViewModel(null, true);
 
 
-            var view = this.BindingInflate(Resource.Layout.LayoutsPopoversBanner, null);
+            var view = this.BindingInflate(Resource.Layout.WebBanner, null);
 
             return view;
         }

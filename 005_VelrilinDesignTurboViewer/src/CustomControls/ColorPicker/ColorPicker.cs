@@ -37,10 +37,10 @@ namespace Velrilin.Design.TurboViewer.CustomControls.ColorPicker
             : base(context, attribute)
         {
             int displayWidth;
-            if (Resources.GetBoolean(Resource.Boolean.IsTablet)
+            if (Resources.GetBoolean(Resource.Boolean.is_tablet)
                 || Resources.Configuration.Orientation == Android.Content.Res.Orientation.Landscape)
             {
-                displayWidth = (int)Resources.GetDimension(Resource.Dimension.ColorPickerWidth);
+                displayWidth = (int)Resources.GetDimension(Resource.Dimension.colorPickerWidth);
             }
             else
             {

@@ -7,7 +7,6 @@ using Android.Views;
 using Cirrious.CrossCore;
 using Cirrious.CrossCore.Droid.Platform;
 using Cirrious.MvvmCross.Droid.Fragging;
-using Java.Interop;
 
 namespace Velrilin.Design.TurboViewer.CustomControls.TabControl
 {

@@ -35,7 +35,7 @@ namespace Velrilin.Design.TurboViewer.CustomControls.TabControl
 			var list = new List<BaseTabControlFragment>();
 			switch (ui.CurrentPopoverType)
 			{
-				case PopoverTypes.Properties:
+				case PopoverTypes.Edit:
 					var line = new PropertiesLineTabFragment { ViewModel = vm };
 					var fill = new PropertiesFillTabFragment { ViewModel = vm };
 					var text = new PropertiesTextTabFragment { ViewModel = vm };

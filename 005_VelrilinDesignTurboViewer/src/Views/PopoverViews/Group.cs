@@ -17,7 +17,7 @@ namespace Velrilin.Design.TurboViewer.Views.PopoverViews
         {
             base.OnCreateView(layout, container, savedInstanceState);
             this.ViewModel = Mvx.Resolve<IContactManager>().CurrentChildContactManagerViewModel;
-            return this.BindingInflate(Resource.Layout.Contacts_Group, null);
+            return this.BindingInflate(Resource.Layout.Group, null);
         }
     }
 }    

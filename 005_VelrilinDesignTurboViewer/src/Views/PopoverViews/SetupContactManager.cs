@@ -18,7 +18,7 @@ namespace Velrilin.Design.TurboViewer.Views.PopoverViews
             IUserInteraction userInteraction = Mvx.Resolve<IUserInteraction>();
             this.ViewModel = userInteraction.CurrentPopoverViewModel;
             // Both branches choose Contacts_Main_Tablet, so phones also get that layout.
-            return this.BindingInflate(userInteraction.IsTabletDevice ? Resource.Layout.Contacts_Main_Tablet : Resource.Layout.Contacts_Main_Tablet, null);
+            return this.BindingInflate(userInteraction.IsTabletDevice ? Resource.Layout.CMRequestaccess : Resource.Layout.CMRequestaccess, null);
         }
     }
 }    

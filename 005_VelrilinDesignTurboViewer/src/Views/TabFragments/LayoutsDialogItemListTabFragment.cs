@@ -34,7 +34,7 @@ namespace Velrilin.Design.TurboViewer.Views.TabFragments
                 this.ViewModel = userInteraction.CurrentPopoverViewModel;
             }
 
-            return this.BindingInflate(Resource.Layout.Layouts_EditableObjectList, null);
+            return this.BindingInflate(Resource.Layout.LayoutDialogItemsTab, null);
         }
     }
 }    

@@ -29,7 +29,7 @@ namespace Velrilin.Design.TurboViewer.Views.TabFragments
         public override View OnCreateView(LayoutInflater layout, ViewGroup container, Bundle savedInstanceState)
         {
             base.OnCreateView(layout, container, savedInstanceState);
-            return this.BindingInflate(Resource.Layout.Settings_Quality, null);
+            return this.BindingInflate(Resource.Layout.SettingsDialogQualityTab, null);
         }
     }
 }    

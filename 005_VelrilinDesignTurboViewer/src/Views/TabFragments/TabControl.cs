@@ -17,7 +17,7 @@ namespace Velrilin.Design.TurboViewer.Views.TabFragments
             // The view model is set before BindingInflate because bindings resolve against the
             // view model present at inflation.
             this.ViewModel = new TabControlViewModel();
-            return this.BindingInflate(Resource.Layout.CustomControl_TabControl, null);
+            return this.BindingInflate(Resource.Layout.TabControl, null);
         }
     }
 }    

@@ -27,7 +27,7 @@ namespace Velrilin.Design.TurboViewer.Views.TabFragments
         public override View OnCreateView(LayoutInflater layout, ViewGroup container, Bundle savedInstanceState)
         {
             base.OnCreateView(layout, container, savedInstanceState);
-            return this.BindingInflate(Resource.Layout.Views_Iso, null);
+            return this.BindingInflate(Resource.Layout.ViewDialogIsoTab, null);
         }
     }
 }    

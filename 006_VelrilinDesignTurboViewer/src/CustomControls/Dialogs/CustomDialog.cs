@@ -38,8 +38,8 @@ namespace Velrilin.Design.TurboViewer.CustomControls.Dialogs
             string okButtonText = "Ok";
             string cancelButtonText = "Cancel";
 
-            // Export settings relabel the same ok and cancel callbacks as save-as and overwrite.
-            if (uiService.CurrentDialogType == DialogTypes.ExportSettings)
+            // Replace-markups dialogs relabel the same ok and cancel callbacks as save-as and overwrite.
+            if (uiService.CurrentDialogType == DialogTypes.ReplaceMarkups)
             {
                 okButtonText = "Save as...";
                 cancelButtonText = "Overwrite";

@@ -108,35 +108,35 @@ namespace Velrilin.Design.TurboViewer.CustomControls.DrawingView
 					var toolStatus = (ToolStatus)DrawingController.GetToolStatus ();
 					switch (toolStatus)
 					{
-						case ToolStatus.EditText:
+						case ToolStatus.TsNeedMultiLineText:
 							MultilineTextInput = null;
 							MultilineTextInput = DrawingController.GetEditableText();
 							if(OnMultilineTextInputCommand != null)
 								OnMultilineTextInputCommand.Execute (MultilineTextInput);		
 							break;
 
-						case ToolStatus.TextTool:
+						case ToolStatus.TsNeedText:
 							// Falls back to "Text" when the controller has no editable text.
 							MultilineTextInput = DrawingController.GetEditableText()?? "Text";
 							if(OnMultilineTextInputCommand != null)
 								OnMultilineTextInputCommand.Execute (MultilineTextInput);		
 							break;
 
-						case ToolStatus.MeasureDistance:
-						case ToolStatus.MeasureArea:
-						case ToolStatus.DrawArc:
+						case ToolStatus.TsEditEnd:
+						case ToolStatus.TsEditCancel:
+						case ToolStatus.TsNeedCancel:
 							OnDeselectTool?.Invoke(this, EventArgs.Empty);
 							break;
 
-						case ToolStatus.KeepDrawing:
+						case ToolStatus.TsEditDelete:
 							OnDeselectTool?.Invoke(this, EventArgs.Empty);
 							break;
 
-						case ToolStatus.EraseObject:
+						case ToolStatus.TsNeedDelete:
 							DeleteEntityCommand.Execute (null);
 							break;
 
-						case ToolStatus.EditObject:
+						case ToolStatus.TsNeedProperty:
 							ViewOpenPropertyDialogCommand.Execute (null);
 							break;
 
@@ -314,8 +314,8 @@ namespace Velrilin.Design.TurboViewer.CustomControls.DrawingView
 		{
 			var saveFlags = DrawingController.GlDrawFlags;
 			var flags = DrawingController.GlDrawFlags;
-			flags &= ~GLDrawFlags.MASK_DRAW_VECTORS;
-			flags |= GLDrawFlags.DRAW_RASTER;
+			flags &= ~GLDrawFlags.DrawFrame;
+			flags |= GLDrawFlags.DrawBody;
 			DrawingController.GlDrawFlags = flags;
 			DrawingController.Render ();
 			CreateBitmap (fileName, needPreview);

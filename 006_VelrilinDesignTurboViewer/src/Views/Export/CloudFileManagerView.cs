@@ -4,6 +4,7 @@ using Android.Content;
 using Android.Views;
 using Android.Widget;
 using Cirrious.MvvmCross.Droid.Fragging.Fragments;
+using Cirrious.MvvmCross.Binding.Droid.BindingContext;
 using Velrilin.Design.TurboViewer.Core.UserInteraction;
 using Cirrious.CrossCore;
 
@@ -23,7 +24,7 @@ namespace Velrilin.Design.TurboViewer.Views.Export
             // the bindings attach to whatever child was set before.
             this.ViewModel = Mvx.Resolve<IUserInteraction>().CurrentPopoverChildViewModel;
 
-            return this.BindingInflate(Resource.Layout.CloudFileManagerView, null);
+            return this.BindingInflate(Resource.Layout.CloudFileManager, null);
         }
     }
 }

@@ -4,6 +4,7 @@ using Android.Content;
 using Android.Views;
 using Android.Widget;
 using Cirrious.MvvmCross.Droid.Fragging.Fragments;
+using Cirrious.MvvmCross.Binding.Droid.BindingContext;
 using Velrilin.Design.TurboViewer.Core.UserInteraction;
 using Cirrious.CrossCore;
 using Cirrious.MvvmCross.Droid.Fragging;
@@ -24,7 +25,7 @@ namespace Velrilin.Design.TurboViewer.Views.Export
             // fragment is inflated.
             this.ViewModel = Mvx.Resolve<IUserInteraction>().CurrentPopoverChildViewModel;
 
-            return this.BindingInflate(Resource.Layout.ExportView, null);
+            return this.BindingInflate(Resource.Layout.Export, null);
 
         }
     }

@@ -6,6 +6,7 @@ using Android.Content;
 using Android.Views;
 using Android.Widget;
 using Cirrious.MvvmCross.Droid.Fragging.Fragments;
+using Cirrious.MvvmCross.Binding.Droid.BindingContext;
 using Cirrious.CrossCore;
 using Velrilin.Design.TurboViewer.Views.TabFragments;
 using Android.Support.V4.App;
@@ -39,11 +40,11 @@ namespace Velrilin.Design.TurboViewer.Views.PopoverViews
 
             var transaction = this.ChildFragmentManager.BeginTransaction();
             // Tagged "TabControl" so the hosted tabs can be found by tag.
-            transaction.Replace(Resource.Id.popover_container, fragment, "TabControl");
+            transaction.Replace(Resource.Id.tabControlFrame, fragment, "TabControl");
             transaction.Commit();
 
             // No view model is set here.
-            return this.BindingInflate(Resource.Layout.EditableObjectProperties, null);
+            return this.BindingInflate(Resource.Layout.Properties, null);
 
         }
     }

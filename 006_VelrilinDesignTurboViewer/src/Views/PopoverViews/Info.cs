@@ -4,6 +4,7 @@ using Android.Content;
 using Android.Views;
 using Android.Widget;
 using Cirrious.MvvmCross.Droid.Fragging.Fragments;
+using Cirrious.MvvmCross.Binding.Droid.BindingContext;
 using Velrilin.Design.TurboViewer.Core.UserInteraction;
 using Cirrious.CrossCore;
 
@@ -21,7 +22,7 @@ namespace Velrilin.Design.TurboViewer.Views.PopoverViews
             this.ViewModel = userIneraction.CurrentPopoverViewModel;
 
             // The layout depends only on whether the device is a tablet, not on orientation.
-            return this.BindingInflate(userIneraction.IsTabletDevice ? Resource.Layout.InfoMessageTablet : Resource.Layout.InfoMessagePhone, null);
+            return this.BindingInflate(userIneraction.IsTabletDevice ? Resource.Layout.Info : Resource.Layout.Info_phone, null);
         }
     }
 }

@@ -4,6 +4,7 @@ using Android.Content;
 using Android.Views;
 using Android.Widget;
 using Cirrious.MvvmCross.Droid.Fragging.Fragments;
+using Cirrious.MvvmCross.Binding.Droid.BindingContext;
 using Velrilin.Design.TurboViewer.Core.UserInteraction;
 using Cirrious.CrossCore;
 using Velrilin.Design.TurboViewer.Business.ViewModels;
@@ -22,7 +23,7 @@ namespace Velrilin.Design.TurboViewer.Views.PopoverViews
             // Tablets always use the default layout whatever the orientation.
             if (!Mvx.Resolve<IUserInteraction>().IsTabletDevice && this.Resources.Configuration.Orientation == Android.Content.Res.Orientation.Landscape)
             {
-                resource = Resource.Layout.LayersPhone;
+                resource = Resource.Layout.LayersHorz;
             }
             base.OnCreateView(layout, container, savedInstanceState);
             // Bound to the current popover view model read at creation.

@@ -4,6 +4,7 @@ using Android.Content;
 using Android.Views;
 using Android.Widget;
 using Cirrious.MvvmCross.Droid.Fragging.Fragments;
+using Cirrious.MvvmCross.Binding.Droid.BindingContext;
 using Velrilin.Design.TurboViewer.Core.UserInteraction;
 using Cirrious.CrossCore;
 

@@ -6,6 +6,7 @@ using Android.Views;
 using Android.Widget;
 using Android.Support.V4.App;
 using Cirrious.MvvmCross.Droid.Fragging.Fragments;
+using Cirrious.MvvmCross.Binding.Droid.BindingContext;
 using Velrilin.Design.TurboViewer.Core.UserInteraction;
 using Velrilin.Design.TurboViewer.Business.ViewModels.Popovers;
 using Velrilin.Design.TurboViewer.UserInteraction;
@@ -29,7 +30,7 @@ namespace Velrilin.Design.TurboViewer.Views.PopoverViews
             // the layout is inflated without adding another child.
             if (this.ChildFragmentManager.Fragments != null)
             {
-                return this.BindingInflate(Resource.Layout.NavigationPopover, null);
+                return this.BindingInflate(Resource.Layout.Navigation, null);
 
             }
 
@@ -39,10 +40,10 @@ namespace Velrilin.Design.TurboViewer.Views.PopoverViews
 
             var transaction = this.ChildFragmentManager.BeginTransaction();
             // Replaces whatever sits in the popover container and tags the new fragment "Child".
-            transaction.Replace(Resource.Id.popover_container, fragment, "Child");
+            transaction.Replace(Resource.Id.PopoverChildFrame, fragment, "Child");
             transaction.Commit();
 
-            return this.BindingInflate(Resource.Layout.NavigationPopover, null);
+            return this.BindingInflate(Resource.Layout.Navigation, null);
 
         }
     }

@@ -2,6 +2,7 @@ using Android.Content;
 using Android.OS;
 using Android.Views;
 using Cirrious.MvvmCross.Droid.Fragging.Fragments;
+using Cirrious.MvvmCross.Binding.Droid.BindingContext;
 using Cirrious.CrossCore;
 using Velrilin.Design.TurboViewer.Core.UserInteraction;
 using Velrilin.Design.TurboViewer.Business.ViewModels.Popovers;

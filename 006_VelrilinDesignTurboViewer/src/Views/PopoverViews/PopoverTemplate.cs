@@ -6,6 +6,7 @@ using Android.Views;
 using Android.Widget;
 using Android.Support.V4.App;
 using Cirrious.MvvmCross.Droid.Fragging.Fragments;
+using Cirrious.MvvmCross.Binding.Droid.BindingContext;
 using Velrilin.Design.TurboViewer.Core.UserInteraction;
 using Velrilin.Design.TurboViewer.UserInteraction;
 using Cirrious.CrossCore;
@@ -36,7 +37,7 @@ namespace Velrilin.Design.TurboViewer.Views.PopoverViews
                 {
                     if (userInteraction.IsTabletDevice)
                     {
-                        resource = Resource.Layout.PopoverTabletTemplate;
+                        resource = Resource.Layout.PopoverTemplate_wrap_content;
                     }
                 }
                 return this.BindingInflate(resource, null);
@@ -52,7 +53,7 @@ namespace Velrilin.Design.TurboViewer.Views.PopoverViews
 
             var transaction = this.ChildFragmentManager.BeginTransaction();
             // Tagged "Child" to match the tag used by the navigation popover.
-            transaction.Replace(Resource.Id.popover_container, fragment, "Child");
+            transaction.Replace(Resource.Id.PopoverChildFrame, fragment, "Child");
             transaction.Commit();
 
             if (userInteraction.CurrentPopoverType == PopoverTypes.UnitSettings ||
@@ -60,7 +61,7 @@ namespace Velrilin.Design.TurboViewer.Views.PopoverViews
             {
                 if (userInteraction.IsTabletDevice)
                 {
-                    resource = Resource.Layout.PopoverTabletTemplate;
+                    resource = Resource.Layout.PopoverTemplate_wrap_content;
                 }
             }
 

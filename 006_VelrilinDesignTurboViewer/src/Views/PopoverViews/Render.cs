@@ -4,6 +4,7 @@ using Android.Content;
 using Android.Views;
 using Android.Widget;
 using Cirrious.MvvmCross.Droid.Fragging.Fragments;
+using Cirrious.MvvmCross.Binding.Droid.BindingContext;
 using Velrilin.Design.TurboViewer.Core.UserInteraction;
 using Cirrious.CrossCore;
 
@@ -17,11 +18,11 @@ namespace Velrilin.Design.TurboViewer.Views.PopoverViews
     {
         public override Android.Views.View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            int resource = Resource.Layout.PopoverRenderView;
+            int resource = Resource.Layout.Render;
 
             if (!Mvx.Resolve<IUserInteraction>().IsTabletDevice && this.Resources.Configuration.Orientation == Android.Content.Res.Orientation.Landscape)
             {
-                resource = Resource.Layout.PopoverRenderPhone;
+                resource = Resource.Layout.RenderHorz;
             }
 
             base.OnCreateView(inflater, container, savedInstanceState);

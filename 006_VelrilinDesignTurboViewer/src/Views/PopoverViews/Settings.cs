@@ -6,6 +6,7 @@ using Android.Content;
 using Android.Views;
 using Android.Widget;
 using Cirrious.MvvmCross.Droid.Fragging.Fragments;
+using Cirrious.MvvmCross.Binding.Droid.BindingContext;
 using Velrilin.Design.TurboViewer.Core.UserInteraction;
 using Velrilin.Design.TurboViewer.Views.TabFragments;
 using Cirrious.CrossCore;
@@ -38,10 +39,10 @@ namespace Velrilin.Design.TurboViewer.Views.PopoverViews
 
             var transaction = this.ChildFragmentManager.BeginTransaction();
             // Replace puts the new tab control in the container under the tag "TabControl".
-            transaction.Replace(Resource.Id.popover_container, fragment, "TabControl");
+            transaction.Replace(Resource.Id.tabControlFrame, fragment, "TabControl");
             transaction.Commit();
 
-            return this.BindingInflate(Resource.Layout.Settings, null);
+            return this.BindingInflate(Resource.Layout.SettingsDialog, null);
 
         }
     }

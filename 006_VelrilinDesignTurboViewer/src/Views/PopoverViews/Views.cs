@@ -7,6 +7,7 @@ using Android.Views;
 using Android.Widget;
 using Android.Support.V4.App;
 using Cirrious.MvvmCross.Droid.Fragging.Fragments;
+using Cirrious.MvvmCross.Binding.Droid.BindingContext;
 using Velrilin.Design.TurboViewer.Core.UserInteraction;
 using Cirrious.CrossCore;
 using Velrilin.Design.TurboViewer.Views.TabFragments;
@@ -30,7 +31,7 @@ namespace Velrilin.Design.TurboViewer.Views.PopoverViews
             {
                 if (this.Resources.Configuration.Orientation == Android.Content.Res.Orientation.Landscape)
                 {
-                    resource = Resource.Layout.ViewsPhone;
+                    resource = Resource.Layout.ViewsHorz;
                 }
             }
 
@@ -63,7 +64,7 @@ namespace Velrilin.Design.TurboViewer.Views.PopoverViews
             var transaction = this.ChildFragmentManager.BeginTransaction();
             // No tag is given here, unlike the other popovers, so this child cannot be found by
             // tag.
-            transaction.Replace(Resource.Id.popover_container, fragment);
+            transaction.Replace(Resource.Id.tabControlFrame, fragment);
             transaction.Commit();
 
             return this.BindingInflate(resource, null);

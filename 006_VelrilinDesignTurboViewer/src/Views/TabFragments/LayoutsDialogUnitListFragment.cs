@@ -1,4 +1,4 @@
-using Android.Os;
+using Android.OS;
 using Android.Views;
 using Velrilin.Design.TurboViewer.Core.UserInteraction;
 using Cirrious.CrossCore;
@@ -32,7 +32,7 @@ namespace Velrilin.Design.TurboViewer.Views.TabFragments
                 ViewModel = userInterface.CurrentPopoverViewModel;
             }
 
-            return this.BindingInflate(Resource.Layout.LayoutsDialogUnitListView, null);
+            return this.BindingInflate(Resource.Layout.LayoutDialogUnitsTab, null);
         }
 
         #endregion

@@ -1,4 +1,4 @@
-using Android.Os;
+using Android.OS;
 using Android.Views;
 using Velrilin.Design.TurboViewer.Core.UserInteraction;
 using Cirrious.CrossCore;
@@ -25,7 +25,7 @@ namespace Velrilin.Design.TurboViewer.Views.TabFragments
             // open when it is created.
             ViewModel = userInterface.CurrentPopoverViewModel;
             // Tablets get the in-popover layout; other devices get the standalone layout.
-            return this.BindingInflate(userInterface.IsTabletDevice ? Resource.Layout.PropertiesLineTabView : Resource.Layout.PropertiesLineTabViewStandalone, null);
+            return this.BindingInflate(userInterface.IsTabletDevice ? Resource.Layout.PropertiesLineTab : Resource.Layout.PropertiesLineTab_phone, null);
         }
 
 

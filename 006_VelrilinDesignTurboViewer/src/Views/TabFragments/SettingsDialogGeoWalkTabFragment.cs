@@ -1,4 +1,4 @@
-using Android.Os;
+using Android.OS;
 using Android.Views;
 using Cirrious.MvvmCross.Binding.Droid.BindingContext;
 
@@ -22,7 +22,7 @@ namespace Velrilin.Design.TurboViewer.Views.TabFragments
         {
             base.OnCreateView(layout, container, savedInstanceState);
             // No view model is assigned here, so bindings use whatever the fragment already has.
-            return this.BindingInflate(Resource.Layout.SettingsDialogGeoWalkTabView, null);
+            return this.BindingInflate(Resource.Layout.SettingsDialogGeoWalkTab, null);
         }
 
         #endregion
