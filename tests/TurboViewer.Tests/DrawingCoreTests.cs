@@ -5,7 +5,9 @@ using System.Threading;
 using Velrilin.Design.TurboViewer.Framework;
 using Velrilin.Design.TurboViewer.Framework.FileSystem;
 using Velrilin.Design.TurboViewer.Framework.Punchlist;
-using Velrilin.Design.TurboViewer.Navigation.Indoor;
+using DeviceProgram;
+using Velrilin.Design.TurboViewer.Core;
+using Velrilin.Design.TurboViewer.Drawing;
 using Xunit;
 
 namespace TurboViewer.Tests
@@ -19,23 +21,23 @@ namespace TurboViewer.Tests
     [Collection("LocalFileSystem")]
     public class DrawingCoreTests : IDisposable
     {
-        private readonly string _device = Path.Combine(Path.GetTempPath(), "tv-core-" + Guid.NewGuid().ToString("N"));
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "tv-core-" + Guid.NewGuid().ToString("N"));
+        private readonly Device _device = new Device(TextWriter.Null);
         private DrawingController _controller;
         private int _loaded;
         private int _failed;
 
         public DrawingCoreTests()
         {
-            LocalFileSystem.AbsolutePathExternalStorageDirectory = Path.Combine(_device, "sdcard");
-            var fileSystem = new LocalFileSystem();
-            fileSystem.Initialize();
-            File.Copy(Path.Combine(AppContext.BaseDirectory, "Data", "Plan.dxf"), Path.Combine(fileSystem.GetRootPath(), "Plan.dxf"));
+            // Setup copies Plan.dxf from the app's DocumentsDefault onto the phone's storage.
+            _device.Start(_folder);
         }
 
         public void Dispose()
         {
             _controller?.Dispose();
-            Directory.Delete(_device, true);
+            _device.Stop();
+            Directory.Delete(_folder, true);
         }
 
         [Fact]
@@ -198,8 +200,7 @@ namespace TurboViewer.Tests
         {
             if (_controller == null)
             {
-                _controller = new DrawingController(null);
-                _controller.SetUIScale(2);
+                _controller = ApplicationBase.InstanceResolver.Resolve<DrawingController>();
                 _controller.SetViewSize(800, 600);
                 _controller.IsOpenGlViewInitialized = true;
                 _controller.FileLoadingComplete += (s, e) =>
@@ -229,44 +230,17 @@ namespace TurboViewer.Tests
 
         /// <summary>
         /// The app started again: the controller is disposed (its markup saved) and a new one opens
-        /// the drawing.
+        /// the drawing, in the edition that was in force.
         /// </summary>
         private void Reopen(string name)
         {
+            var edition = (AppEdition.ApplicationBaseEdition, AppEdition.ApplicationEdition);
             _controller.Dispose();
             _controller = null;
+            _device.Stop();
+            _device.Start(_folder);
+            (AppEdition.ApplicationBaseEdition, AppEdition.ApplicationEdition) = edition;
             Open(name);
-        }
-
-        /// <summary>
-        /// TEMPORARY, until the app project builds: stands for the app's DrawingController (005
-        /// Drawing/DrawingController.cs) with the same constructor and paths (the documents folder
-        /// on external storage, the main thread being the caller's); textures are not made. Remove it
-        /// and use Velrilin.Design.TurboViewer.Drawing.DrawingController once the app compiles.
-        /// </summary>
-        private class DrawingController : DrawingControllerBase
-        {
-            public DrawingController(IHardwareMotionManager hardwareMotionManager) : base(hardwareMotionManager)
-            {
-            }
-
-            public override string GetPathToDocumentsDirectory() => Path.Combine(LocalFileSystem.AbsolutePathExternalStorageDirectory, "TurboViewer");
-
-            public override string GetPathToTempDirectory(bool bclearcontent = true) => Path.GetTempPath();
-
-            public override void InvokeInMainThread(Action action) => action();
-
-            public override void AddEntityTextureToLoadList(int objectId, string strTexturePath) => NativeMethods.AddEntityTextureToLoadList(objectId, strTexturePath);
-
-            public override void LoadMaterialTextures() { }
-
-            public override void LoadEntityTextures() { }
-
-            public override int LoadTextureAndGetId(string filePath) => 0;
-
-            public override void CreateEntityLabelTexture(IntPtr context, bool createTextureFromHtml = false) { }
-
-            public override void CreateEntityMarkerTexture(IntPtr context) { }
         }
     }
 }
