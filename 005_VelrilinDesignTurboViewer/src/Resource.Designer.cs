@@ -2052,6 +2052,9 @@ namespace Velrilin.Design.TurboViewer {
 			// aapt resource value: 0x7f0c0010
 			public const int include1 = 2131492880;
 			
+			// aapt resource value: 0x7f0c00be
+			public const int indicator = 2131493054;
+			
 			// aapt resource value: 0x7f0c0047
 			public const int infoWndId = 2131492935;
 			
@@ -2166,6 +2169,9 @@ namespace Velrilin.Design.TurboViewer {
 			// aapt resource value: 0x7f0c00b0
 			public const int proSticker = 2131493040;
 			
+			// aapt resource value: 0x7f0c00bd
+			public const int progressBar1 = 2131493053;
+			
 			// aapt resource value: 0x7f0c0044
 			public const int relativeLayout1 = 2131492932;
 			
@@ -2210,6 +2216,9 @@ namespace Velrilin.Design.TurboViewer {
 			
 			// aapt resource value: 0x7f0c00a6
 			public const int seekBar2 = 2131493030;
+			
+			// aapt resource value: 0x7f0c00bf
+			public const int seekBar3 = 2131493055;
 			
 			// aapt resource value: 0x7f0c004f
 			public const int splashHolder = 2131492943;

@@ -8,13 +8,14 @@
 //   show                 nothing more
 //   tap ID               clicks the view with that id name
 //   type ID TEXT         sets the view's text, as typing does
-//   item ID N            clicks item N of the list with that id name
+//   item ID N            clicks item N of the list (or the strip, as of tabs) with that id name
 //   dialog BUTTON-TEXT   presses that button of the newest dialog
 //   menu TEXT            picks that item of the top activity's options menu
 //   back                 the Back key
 // The screen: "activity NAME", then a line per view that has an id (kind, id name, "text", checked or
-// unchecked, disabled, gone or invisible - its views then hidden -, image=its ImageUrl), a list's items
-// as [index] with their texts; then each dialog: its title, message, [buttons] and views.
+// unchecked, disabled, gone or invisible - its views then hidden -, image=its ImageUrl), a list's (or a
+// strip's) items as [index] with their texts and checks; then each dialog: its title, message, [buttons]
+// and views.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -183,6 +184,11 @@ namespace DeviceProgram
 
         private static string Item(View view, int position)
         {
+            var strip = Strip(view);
+            if (strip != null && position >= 0 && position < strip.Count)
+            {
+                return strip[position].PerformClick() ? null : "nothing listens to a tap on item " + position;
+            }
             if (view is not AdapterView list || position < 0 || position >= list.ChildCount)
             {
                 return "no item " + position;
@@ -253,6 +259,15 @@ namespace DeviceProgram
                 }
                 return;
             }
+            var strip = Strip(view);
+            if (strip != null)
+            {
+                for (var position = 0; position < strip.Count; position++)
+                {
+                    text.Append("    [").Append(position).Append("] ").AppendLine(string.Join(" | ", Texts(strip[position])));
+                }
+                return;
+            }
             foreach (var child in Children(view))
             {
                 Describe(child, text);
@@ -266,7 +281,31 @@ namespace DeviceProgram
                 return Enumerable.Empty<string>();
             }
             var own = view is TextView textView && textView.Text.Length > 0 ? new[] { textView.Text } : Enumerable.Empty<string>();
+            if (view is CompoundButton button)
+            {
+                own = own.Append(button.Checked ? "checked" : "unchecked");
+            }
             return own.Concat(Children(view).SelectMany(Texts));
+        }
+
+        /// <summary>
+        /// A strip (such as a tab strip) is a view group with an id, with no view inside that has one, whose
+        /// innermost views are all text views: its items are those, in order. Null for any other view.
+        /// </summary>
+        private static IList<View> Strip(View view)
+        {
+            if (view is AdapterView || view is not ViewGroup || IdName(view) == null)
+            {
+                return null;
+            }
+            var inside = Descendants(view).ToList();
+            var items = inside.Where(child => child is not ViewGroup).ToList();
+            return items.Count > 0 && items.All(item => item is TextView) && inside.All(child => IdName(child) == null) ? items : null;
+        }
+
+        private static IEnumerable<View> Descendants(View view)
+        {
+            return Children(view).SelectMany(child => Descendants(child).Prepend(child));
         }
 
         private static IEnumerable<View> Children(View view)

@@ -12,8 +12,9 @@ namespace Cirrious.MvvmCross.Binding.Bindings
     /// <summary>
     /// A target property gets the source value (through the converter, if any) whenever the source changes; when
     /// the platform names a change event for it, the target's value goes back to the source when that event fires.
-    /// A target that is an event, not a property, runs the source's ICommand when it fires (CanExecute, then
-    /// Execute with null), and the platform may name a bool property of the target that follows CanExecute.
+    /// A target that is an event, not a property, runs the source's ICommand (through the converter, if any) when
+    /// it fires (CanExecute, then Execute with null), and the platform may name a bool property of the target that
+    /// follows CanExecute.
     /// </summary>
     public sealed class MvxBinding : IDisposable
     {
@@ -112,14 +113,14 @@ namespace Cirrious.MvvmCross.Binding.Bindings
             }
             object value;
             _source.TryGetValue(out value);
+            if (_converter != null)
+            {
+                value = _converter.Convert(value, _targetEvent != null ? typeof(ICommand) : _targetProperty.PropertyType, _description.ConverterParameter, CultureInfo.CurrentUICulture);
+            }
             if (_targetEvent != null)
             {
                 SetCommand(value as ICommand);
                 return;
-            }
-            if (_converter != null)
-            {
-                value = _converter.Convert(value, _targetProperty.PropertyType, _description.ConverterParameter, CultureInfo.CurrentUICulture);
             }
             _updatingTarget = true;
             try

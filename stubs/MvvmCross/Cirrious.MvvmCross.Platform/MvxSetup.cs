@@ -7,6 +7,7 @@ using Cirrious.CrossCore;
 using Cirrious.CrossCore.Platform;
 using Cirrious.CrossCore.Plugins;
 using Cirrious.MvvmCross.Binding;
+using Cirrious.MvvmCross.Binding.ValueConverters;
 using Cirrious.MvvmCross.ViewModels;
 
 namespace Cirrious.MvvmCross.Platform
@@ -14,8 +15,9 @@ namespace Cirrious.MvvmCross.Platform
     public abstract class MvxSetup
     {
         /// <summary>
-        /// Trace, platform services, converters and plug-ins; then the bootstrap actions of the app's assembly,
-        /// the app (built and initialized, which registers its start), the view dispatcher, and last InitializeLastChance.
+        /// Trace, platform services, converters (the assemblies' and CommandParameter) and plug-ins; then the
+        /// bootstrap actions of the app's assembly, the app (built and initialized, which registers its start), the
+        /// view dispatcher, and last InitializeLastChance.
         /// </summary>
         public virtual void Initialize()
         {
@@ -26,6 +28,7 @@ namespace Cirrious.MvvmCross.Platform
             {
                 registry.AddOrOverwriteFrom(assembly);
             }
+            registry.AddOrOverwrite("CommandParameter", new MvxCommandParameterValueConverter());
             Mvx.RegisterSingleton(registry);
             Mvx.RegisterSingleton<IMvxPluginManager>(CreatePluginManager());
             PerformBootstrapActions();

@@ -14,7 +14,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
 {
     /// <summary>
     /// Lists the drawing's layouts and the measuring units. A layout pick goes straight to the
-    /// drawing controller, while a unit pick only updates SelectedUnit.
+    /// drawing controller, and a unit pick becomes the active markup scene's units.
     /// </summary>
     public class LayoutsDialogViewModel : PopoverViewModel<LayoutItem>
     {
@@ -138,6 +138,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
         {
             var item = obj as UnitItem;
             SelectedUnit = item;
+            _drawingController.MarkupController.SetMarkupSceneUnits(_drawingController.MarkupController.GetActiveMarkUpScene(), (UnitsValue)UnitsFormats.IndexOf(item));
 
             var userType = Mvx.Resolve<IUserInteraction>();
             userType.HideUnitsFrame();

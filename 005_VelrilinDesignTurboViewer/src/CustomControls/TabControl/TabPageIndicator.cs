@@ -4,7 +4,7 @@ using Android.Content;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using Velrilin.Design.TurboViewer.Framework.Commands;
+using System.Windows.Input;
 using Velrilin.Design.TurboViewer.Views.TabFragments;
 using Java.Lang;
 
@@ -58,7 +58,7 @@ namespace Velrilin.Design.TurboViewer.CustomControls.TabControl
 			}
 		}
 
-		public DelegateCommand TabSelected { get; set; }
+		public ICommand TabSelected { get; set; }
 
 		/// <summary>
 		/// Rebuilds every tab; TabList must not be null and must hold at least _selectedTabIndex +

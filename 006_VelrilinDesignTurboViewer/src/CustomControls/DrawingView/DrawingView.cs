@@ -128,7 +128,7 @@ namespace Velrilin.Design.TurboViewer.CustomControls.DrawingView
 							OnDeselectTool?.Invoke(this, EventArgs.Empty);
 							break;
 
-						case ToolStatus.TsEditDelete:
+						case ToolStatus.TsPointInsert:
 							OnDeselectTool?.Invoke(this, EventArgs.Empty);
 							break;
 

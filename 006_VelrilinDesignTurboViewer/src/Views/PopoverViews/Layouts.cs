@@ -21,6 +21,8 @@ namespace Velrilin.Design.TurboViewer.Views.PopoverViews
             base.OnCreateView(layout, container, savedInstanceState);
 
             this.ViewModel = Mvx.Resolve<IUserInteraction>().CurrentPopoverViewModel;
+            // The layout list fills the placeholder that the units list later swaps with.
+            Mvx.Resolve<IUserInteraction>().HideUnitsFrame();
 
             return this.BindingInflate(Resource.Layout.Layouts, null);
 
