@@ -1,12 +1,15 @@
 // Stand-in for Android's Android.Webkit (WebView, WebViewClient, WebSettings, URLUtil, MimeTypeMap),
-// Android.Net.Uri and Android.Net.Http.SslError. The WebView shows no page: LoadUrl reports the page
-// finished (WebViewClient.OnPageFinished) on the UI thread's next turn. A sign-in page - an address
+// Android.Net.Uri and Android.Net.Http.SslError. The WebView draws no page: LoadUrl reports the page
+// finished (WebViewClient.OnPageFinished) on the UI thread's next turn. A file page (file:// address) is
+// read for its links (<a href>); a tap on the web view lands on the page's first link, which the client
+// sees in ShouldOverrideUrlLoading and, unless it takes it over, is loaded. A sign-in page - an address
 // with an oauth_callback or redirect_uri parameter - is followed straight to that callback as if the
 // user agreed: to oauth_callback with the page's oauth_token, to redirect_uri with code=authorized
 // (and the page's state); the client sees the callback in ShouldOverrideUrlLoading and, unless it
 // takes it over, in OnPageFinished.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Android.App.StandIn;
@@ -21,6 +24,7 @@ namespace Android.Webkit
     public class WebView : ViewGroup
     {
         private WebViewClient _client;
+        private List<string> _links = new List<string>();
 
         public WebView(Context context) : base(context)
         {
@@ -45,9 +49,25 @@ namespace Android.Webkit
             Phone.UiThread.Post(_ => Load(url), null);
         }
 
+        /// <summary>A tap follows the page's first link; without one it is a plain click.</summary>
+        public override bool PerformClick()
+        {
+            var link = _links.FirstOrDefault();
+            if (link == null)
+            {
+                return base.PerformClick();
+            }
+            if (_client?.ShouldOverrideUrlLoading(this, link) != true)
+            {
+                LoadUrl(link);
+            }
+            return true;
+        }
+
         private void Load(string url)
         {
             Url = url;
+            _links = Links(url);
             _client?.OnPageFinished(this, url);
             var query = Query(url);
             string callback;
@@ -63,6 +83,19 @@ namespace Android.Webkit
             {
                 Load(callback);
             }
+        }
+
+        /// <summary>The absolute addresses of a file page's links, in page order; none for other pages.</summary>
+        private static List<string> Links(string url)
+        {
+            System.Uri page;
+            if (!System.Uri.TryCreate(url, UriKind.Absolute, out page) || !page.IsFile || !File.Exists(page.LocalPath))
+            {
+                return new List<string>();
+            }
+            return Regex.Matches(File.ReadAllText(page.LocalPath), "<a\\s[^>]*href\\s*=\\s*[\"']([^\"']*)[\"']", RegexOptions.IgnoreCase)
+                .Select(match => new System.Uri(page, match.Groups[1].Value).AbsoluteUri)
+                .ToList();
         }
 
         private static Dictionary<string, string> Query(string url)

@@ -51,6 +51,8 @@ namespace Velrilin.Design.TurboViewer.Core.UserInteraction
 
         void CloseBrowser();
 
+        void ShowBanner();
+
         void ShowNextFragment(MvxViewModel nextViewModel);
 
         void ShowPreviousFragment(MvxViewModel previousViewModel);

@@ -108,6 +108,8 @@ using AsyncCommand = Velrilin.Design.TurboViewer.Core.Commands.AsyncCommand;
             _fsgController.SetSortingQuery(NameProperty, NameProperty, true, true);
 
             IsBuyAvailable = AppEdition.IsShowStickerPro || AppEdition.IsShowStickerSitePro;
+            if (AppEdition.IsWebBannerAllowed)
+                Mvx.Resolve<IUserInteraction>().ShowBanner();
 
             _fileManager = InstanceResolver.Resolve<FileManager>();
             _updateAsyncCommand = new AsyncCommand(UpdateCurrentItems);
