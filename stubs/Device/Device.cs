@@ -13,8 +13,7 @@
 //   menu TEXT            picks that item of the top activity's options menu
 //   back                 the Back key
 // The screen: "activity NAME", then a line per view that has an id (kind, id name, "text", checked or
-// unchecked, disabled, gone or invisible - its views then hidden -, image=its ImageUrl, url=the page a web
-// view shows), a list's items
+// unchecked, disabled, gone or invisible - its views then hidden -, image=its ImageUrl), a list's items
 // as [index] with their texts; then each dialog: its title, message, [buttons] and views.
 using System;
 using System.Collections.Generic;
@@ -232,6 +231,7 @@ namespace DeviceProgram
                 {
                     text.Append(" image=").Append(image.ImageUrl);
                 }
+                // A web view: url=the page it shows.
                 if (view is Android.Webkit.WebView web && web.Url != null)
                 {
                     text.Append(" url=").Append(web.Url);
