@@ -31,6 +31,7 @@ using BannerServer;
 using Cirrious.CrossCore.Core;
 using Cirrious.MvvmCross.Binding.Droid.Views;
 using Velrilin.Design.TurboViewer;
+using Velrilin.Design.TurboViewer.Core;
 using Velrilin.Design.TurboViewer.Framework;
 
 namespace DeviceProgram
@@ -61,7 +62,12 @@ namespace DeviceProgram
             Phone.DeviceFolder = folder;
             Phone.AppFolder = FindAppFolder();
             Phone.Out = _out;
-            // A new process: the setup runs again.
+            // A new process: the setup runs again. The last run's drawing controller ends with its
+            // process, so its finalizer must not destroy the native core this run uses.
+            if (ApplicationBase.InstanceResolver != null && ApplicationBase.InstanceResolver.TryResolve(out IDrawingController controller))
+            {
+                GC.SuppressFinalize(controller);
+            }
             MvxSingleton.ClearAllSingletons();
             Phone.Start(typeof(Setup).Assembly);
             Phone.WaitForIdle();

@@ -1,7 +1,8 @@
 // Stand-in for the native CAD core's drawing document: what the core knows of an open drawing. A
 // DXF text file (group-code/value line pairs) gives the layer and view names of its TABLES section,
-// the layout names of its LAYOUT objects, and the header's extents ($EXTMIN, $EXTMAX), units
-// ($INSUNITS, numbered as UnitsValue) and measurement system ($MEASUREMENT, as MeasurementValue).
+// the layout names of its LAYOUT objects, the header's extents ($EXTMIN, $EXTMAX), units
+// ($INSUNITS, numbered as UnitsValue) and measurement system ($MEASUREMENT, as MeasurementValue),
+// and the files it refers to: external references (XREF blocks) and raster images (IMAGEDEF objects).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -52,6 +53,12 @@ namespace Velrilin.Design.TurboViewer.Framework
         public int OrthoSection;
         public bool SectionInverted;
         public int SectionFlags;
+
+        /// <summary>
+        /// The files the drawing refers to that are not there, by kind: 0 fonts (none: the stand-in
+        /// draws no text), 1 external references, 2 raster images.
+        /// </summary>
+        public readonly List<string>[] Missings = { new List<string>(), new List<string>(), new List<string>() };
 
         /// <summary>
         /// Every markup scene made for this document, in creation order, and the one attached to each
@@ -125,8 +132,9 @@ namespace Velrilin.Design.TurboViewer.Framework
                 return null;
             }
 
-            // Each LAYER or VIEW table entry, LAYOUT object and header variable keeps the last value
-            // of each of its group codes; a LAYOUT's last code 1 is its AcDbLayout name.
+            // Each LAYER or VIEW table entry, BLOCK, LAYOUT or IMAGEDEF object and header variable
+            // keeps the last value of each of its group codes; a LAYOUT's last code 1 is its
+            // AcDbLayout name, an IMAGEDEF's and an XREF block's (flag 4) code 1 their file's path.
             var header = new Dictionary<string, Dictionary<int, string>>();
             var entries = new List<KeyValuePair<string, Dictionary<int, string>>>();
             Dictionary<int, string> entry = null;
@@ -147,7 +155,8 @@ namespace Velrilin.Design.TurboViewer.Framework
                     {
                         table = null;
                     }
-                    else if ((section == "TABLES" && kind == table && (kind == "LAYER" || kind == "VIEW")) || (section == "OBJECTS" && kind == "LAYOUT"))
+                    else if ((section == "TABLES" && kind == table && (kind == "LAYER" || kind == "VIEW")) || (section == "OBJECTS" && (kind == "LAYOUT" || kind == "IMAGEDEF"))
+                        || (section == "BLOCKS" && kind == "BLOCK"))
                     {
                         entry = new Dictionary<int, string>();
                         entries.Add(new KeyValuePair<string, Dictionary<int, string>>(kind, entry));
@@ -173,6 +182,16 @@ namespace Velrilin.Design.TurboViewer.Framework
             }
 
             var document = new CoreDocument { Path = path };
+            foreach (var item in entries.Where(e => e.Key == "BLOCK" || e.Key == "IMAGEDEF").ToList())
+            {
+                string file;
+                entries.Remove(item);
+                if (item.Value.TryGetValue(1, out file) && (item.Key == "IMAGEDEF" || ((int)Number(item.Value, 70, 0) & 4) != 0)
+                    && !File.Exists(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(path), file)))
+                {
+                    document.Missings[item.Key == "BLOCK" ? 1 : 2].Add(file);
+                }
+            }
             foreach (var item in entries)
             {
                 string name;

@@ -368,16 +368,17 @@ namespace Velrilin.Design.TurboViewer.Framework
         }
 
         /// <summary>
-        /// Nothing is missing: the stand-in needs no fonts and resolves no external references.
+        /// The files of that kind (0 fonts, 1 external references, 2 raster images) the open drawing
+        /// refers to and its folder lacks; the stand-in needs no fonts.
         /// </summary>
         public static int GetMissingsCount(int type)
         {
-            return 0;
+            return type >= 0 && type < Document.Missings.Length ? Document.Missings[type].Count : 0;
         }
 
         public static string GetMissingName(int type, int index)
         {
-            return null;
+            return type >= 0 && type < Document.Missings.Length ? Document.Missings[type].ElementAtOrDefault(index) : null;
         }
 
         /// <summary>

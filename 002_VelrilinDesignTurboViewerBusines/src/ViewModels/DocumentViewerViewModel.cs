@@ -1026,10 +1026,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels
                 Mvx.Resolve<IUserInteraction>().AlertAsync(
                     unsupportedWarning == SupportedExtension.Available
                         ? "This version doesn't support this file format. Please upgrade."
-                        : "Unsupported source file format", string.Empty, "OK");
-                // AlertAsync is not awaited, so navigation back to the file manager happens while
-                // the alert is still showing.
-                LoadFileManagerCommand.Execute(null);
+                        : "Unsupported source file format", string.Empty, "OK").ContinueWith(alert => LoadFileManagerCommand.Execute(null));
                 return;
             }
 
