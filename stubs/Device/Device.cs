@@ -6,7 +6,7 @@
 // starts the app's MainLauncher activity as the launcher does and waits until the phone is idle.
 // Execute(command) runs one command and returns the screen after it:
 //   show                 nothing more
-//   tap ID               clicks the view with that id name
+//   tap ID [N]           clicks the view with that id name (the Nth such view, from 0, when N is given)
 //   type ID TEXT         sets the view's text, as typing does
 //   item ID N            clicks item N of the list with that id name
 //   dialog BUTTON-TEXT   presses that button of the newest dialog
@@ -14,7 +14,8 @@
 //   back                 the Back key
 // The screen: "activity NAME", then a line per view that has an id (kind, id name, "text", checked or
 // unchecked, disabled, gone or invisible - its views then hidden -, image=its ImageUrl), a list's items
-// as [index] with their texts; then each dialog: its title, message, [buttons] and views.
+// as [index] with their texts (and checked or unchecked for each check box or toggle in them); then each
+// dialog: its title, message, [buttons] and views.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -135,6 +136,9 @@ namespace DeviceProgram
                 case "tap" when parts.Length == 2:
                     Phone.Run(() => problem = OnView(parts[1], view => view.PerformClick() ? null : "nothing listens to a tap on " + parts[1]));
                     break;
+                case "tap" when parts.Length == 3 && int.TryParse(parts[2], out var nth):
+                    Phone.Run(() => problem = OnView(parts[1], view => view.PerformClick() ? null : "nothing listens to a tap on " + parts[1], nth));
+                    break;
                 case "type" when parts.Length >= 2:
                     Phone.Run(() => problem = OnView(parts[1], view => Type(view, parts.Length == 3 ? parts[2] : string.Empty)));
                     break;
@@ -165,10 +169,10 @@ namespace DeviceProgram
             return problem;
         }
 
-        private static string OnView(string idName, Func<View, string> action)
+        private static string OnView(string idName, Func<View, string> action, int nth = 0)
         {
-            var view = Roots().Select(root => FindByName(root, idName)).FirstOrDefault(found => found != null);
-            return view == null ? "no view " + idName + " on the screen" : action(view);
+            var view = Roots().SelectMany(root => FindAllByName(root, idName)).ElementAtOrDefault(nth);
+            return view == null ? "no view " + idName + (nth > 0 ? " " + nth : string.Empty) + " on the screen" : action(view);
         }
 
         private static string Type(View view, string text)
@@ -200,17 +204,18 @@ namespace DeviceProgram
                 .Where(view => view != null);
         }
 
-        private static View FindByName(View view, string idName)
+        /// <summary>The visible views with that id name, in screen order.</summary>
+        private static IEnumerable<View> FindAllByName(View view, string idName)
         {
             if (view.Visibility != ViewStates.Visible)
             {
-                return null;
+                return Enumerable.Empty<View>();
             }
             if (IdName(view) == idName)
             {
-                return view;
+                return new[] { view };
             }
-            return Children(view).Select(child => FindByName(child, idName)).FirstOrDefault(found => found != null);
+            return Children(view).SelectMany(child => FindAllByName(child, idName));
         }
 
         private static void Describe(View view, StringBuilder text)
@@ -266,6 +271,10 @@ namespace DeviceProgram
                 return Enumerable.Empty<string>();
             }
             var own = view is TextView textView && textView.Text.Length > 0 ? new[] { textView.Text } : Enumerable.Empty<string>();
+            if (view is CompoundButton button)
+            {
+                own = own.Append(button.Checked ? "checked" : "unchecked");
+            }
             return own.Concat(Children(view).SelectMany(Texts));
         }
 

@@ -11,16 +11,19 @@ namespace Velrilin.Design.TurboViewer.CustomControls.ExpandableListView
     /// <summary>
     /// The rows of an expandable list over a bindable list of groups, each group being the list of
     /// its children: a group row is the group template bound to the group, a child row the item
-    /// template bound to the child.
+    /// template bound to the child. Every group is shown open: a tap on a group goes to the list's
+    /// GroupClick command, so the adapter opens each group whenever the groups change.
     /// </summary>
     public class ExpandableListViewAdapter : BaseExpandableListAdapter
     {
         private readonly Context _context;
+        private readonly Android.Widget.ExpandableListView _listView;
         private IEnumerable _itemsSource;
 
         public ExpandableListViewAdapter(Context context, Android.Widget.ExpandableListView listView)
         {
             _context = context;
+            _listView = listView;
             GroupCollapseClick = true;
             GroupExpandClick = true;
         }
@@ -107,6 +110,15 @@ namespace Velrilin.Design.TurboViewer.CustomControls.ExpandableListView
         public override View GetChildView(int groupPosition, int childPosition, bool isLastChild, View convertView, ViewGroup parent)
         {
             return new MvxListItemView(_context, ItemTemplateId, GetRawItem(groupPosition, childPosition));
+        }
+
+        public override void NotifyDataSetChanged()
+        {
+            base.NotifyDataSetChanged();
+            for (var groupPosition = 0; groupPosition < GroupCount; groupPosition++)
+            {
+                _listView.ExpandGroup(groupPosition);
+            }
         }
 
         private object GetRawGroup(int groupPosition)

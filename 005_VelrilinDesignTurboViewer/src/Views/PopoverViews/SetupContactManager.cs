@@ -17,7 +17,7 @@ namespace Velrilin.Design.TurboViewer.Views.PopoverViews
             base.OnCreateView(layout, container, savedInstanceState);
             IUserInteraction userInteraction = Mvx.Resolve<IUserInteraction>();
             this.ViewModel = userInteraction.CurrentPopoverViewModel;
-            // Both branches choose Contacts_Main_Tablet, so phones also get that layout.
+            // Both branches choose CMRequestaccess, so phones also get that layout.
             return this.BindingInflate(userInteraction.IsTabletDevice ? Resource.Layout.CMRequestaccess : Resource.Layout.CMRequestaccess, null);
         }
     }
