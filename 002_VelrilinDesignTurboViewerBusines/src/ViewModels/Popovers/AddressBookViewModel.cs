@@ -234,6 +234,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
 					                                        // Addresses are marked invited only after the user
 					                                        // confirms.
 					                                        recipients.ForEach(email => _contactRepository.MarkPersonInvited(email));
+					                                        _contactRepository.SaveContactsList();
 				                                        }
 			                                        });
 		}
@@ -264,6 +265,8 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
 					contactItem.Checked = false;
 				}
 			}
+			// The imported contacts leave the list.
+			UpdateItems();
 
 			Mvx.Resolve<IContactManager>().CloseCurrentViewModel();
 		}

@@ -145,8 +145,9 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
 			}
 
 			// The old group is removed before AddGroup, so saving an edit under the same name does
-			// not count as a duplicate.
-			if (!string.IsNullOrEmpty(_oldName))
+			// not count as a duplicate. A new name is tried (and let go) first, so a name another
+			// group has leaves the old group as it was.
+			if (!string.IsNullOrEmpty(_oldName) && (_oldName == GroupName || (_contactRepository.AddGroup(GroupName) && _contactRepository.RemoveGroup(GroupName))))
 			{
 				_contactRepository.RemoveGroup(_oldName);
 			}

@@ -358,14 +358,15 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
         public List<string> GetSelectedMail()
         {
             var res = new List<string>();
-            // Only the flat-mode cache is read. If the flat list has never been loaded, the result
-            // is empty.
-            if (_repositoryContactItems == null)
+            // The cache of the mode on screen holds the checks. If it has never been loaded, the
+            // result is empty.
+            var items = GroupAvailable ? _repositoryGroupContactItems : _repositoryContactItems;
+            if (items == null)
             {
                 return res;
             }
             var contacts =
-                _repositoryContactItems.Where(item => item.Checked).Select(item => item.Tag);
+                items.Where(item => item.Checked).Select(item => item.Tag);
             foreach (var contact in contacts)
             {
                 var emails = contact.Emails;
@@ -577,10 +578,8 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
             {
 				if (sender is GroupViewModel)
 				{
-					// This writes the field, not the property, so the setter's re-sort, reload and
-					// change notification are skipped. The UpdateItems call below then reloads
-					// once, in grouped mode.
-					_groupAvailable = true;
+					// The list turns to grouped mode: the setter re-sorts by group and tells the view.
+					GroupAvailable = true;
 				}
                 UpdateItems();
             }
