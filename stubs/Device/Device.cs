@@ -236,6 +236,11 @@ namespace DeviceProgram
                 {
                     text.Append(" image=").Append(image.ImageUrl);
                 }
+                // A web view: url=the page it shows.
+                if (view is Android.Webkit.WebView web && web.Url != null)
+                {
+                    text.Append(" url=").Append(web.Url);
+                }
                 if (!view.Enabled)
                 {
                     text.Append(" disabled");
