@@ -176,6 +176,15 @@ namespace Velrilin.Design.TurboViewer.UserInteraction
                     CurrentDialogType = dialogType;
                     switch (dialogType)
                     {
+                        case DialogTypes.OkCancel:
+                            layoutId = Resource.Layout.TaskDialog;
+                            break;
+                        case DialogTypes.ReplaceMarkups:
+                            layoutId = Resource.Layout.ReplaceMarkupDialog;
+                            break;
+                        case DialogTypes.Missings:
+                            layoutId = Resource.Layout.MissingDialog;
+                            break;
                         case DialogTypes.DisplaySettings:
                             layoutId = Resource.Layout.SettingsDialogTemplate;
                             break;

@@ -35,7 +35,7 @@ namespace Cirrious.MvvmCross.Binding.Bindings
         }
 
         /// <summary>
-        /// False when the root or an object on the way is null, or a property on the path does not exist.
+        /// False when the root or an object on the way is null, or a property on the path does not exist or throws.
         /// </summary>
         public bool TryGetValue(out object value)
         {
@@ -53,7 +53,10 @@ namespace Cirrious.MvvmCross.Binding.Bindings
                     value = null;
                     return false;
                 }
-                value = property.GetValue(value);
+                if (!TryRead(property, value, out value))
+                {
+                    return false;
+                }
             }
             return true;
         }
@@ -118,12 +121,33 @@ namespace Cirrious.MvvmCross.Binding.Bindings
                     _subscriptions.Add(new KeyValuePair<INotifyPropertyChanged, PropertyChangedEventHandler>(notifying, handler));
                 }
                 PropertyInfo property = MvxReflection.FindProperty(current.GetType(), segment);
-                current = property == null || !property.CanRead ? null : property.GetValue(current);
+                if (property == null || !property.CanRead || !TryRead(property, current, out current))
+                {
+                    current = null;
+                }
             }
             Action changed = Changed;
             if (changed != null)
             {
                 changed();
+            }
+        }
+
+        /// <summary>
+        /// A getter that throws gives no value, with a warning, as MvvmCross's property source bindings do.
+        /// </summary>
+        private static bool TryRead(PropertyInfo property, object owner, out object value)
+        {
+            try
+            {
+                value = property.GetValue(owner);
+                return true;
+            }
+            catch (TargetInvocationException e)
+            {
+                Mvx.Warning("Binding: reading {0} on {1} failed: {2}", property.Name, owner.GetType().Name, e.InnerException.Message);
+                value = null;
+                return false;
             }
         }
 
