@@ -1,7 +1,8 @@
 // Stand-in for Android's Android.Content.Res (Resources, AssetManager, Configuration, TypedArray),
 // Android.Util.DisplayMetrics and Android.Resource. Resource ids are the app's Resource class constants
-// (found by reflection on Phone.ResourceType); values come from <AppFolder>/Resources/values/*.xml and
-// assets from <AppFolder>/Assets/. The phone is a 480x800 portrait screen at density 1.5.
+// (found by reflection on Phone.ResourceType) and android:id/list; values come from
+// <AppFolder>/Resources/values/*.xml and assets from <AppFolder>/Assets/. The phone is a 480x800
+// portrait screen at density 1.5.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -27,6 +28,7 @@ namespace Android
         public sealed class Id
         {
             public const int Content = 16908290;
+            public const int List = 16908298;
         }
     }
 }
@@ -73,6 +75,8 @@ namespace Android.Content.Res
                     Add(xmlType, field.Name, (int)field.GetValue(null));
                 }
             }
+            // android:id/list, the list of a ListActivity or PreferenceActivity.
+            Add("id", "list", Android.Resource.Id.List);
             var folder = Path.Combine(Phone.AppFolder ?? string.Empty, "Resources", "values");
             var files = Directory.Exists(folder) ? Directory.GetFiles(folder, "*.xml") : new string[0];
             foreach (var element in files.SelectMany(file => XDocument.Load(file).Root.Elements()))

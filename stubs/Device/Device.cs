@@ -14,7 +14,7 @@
 //   back                 the Back key
 // The screen: "activity NAME", then a line per view that has an id (kind, id name, "text", checked or
 // unchecked, disabled, gone or invisible - its views then hidden -, image=its ImageUrl), a list's items
-// as [index] with their texts; then each dialog: its title, message, [buttons] and views.
+// as [index] with their texts and check states; then each dialog: its title, message, [buttons] and views.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -266,6 +266,10 @@ namespace DeviceProgram
                 return Enumerable.Empty<string>();
             }
             var own = view is TextView textView && textView.Text.Length > 0 ? new[] { textView.Text } : Enumerable.Empty<string>();
+            if (view is CompoundButton button)
+            {
+                own = own.Append(button.Checked ? "checked" : "unchecked");
+            }
             return own.Concat(Children(view).SelectMany(Texts));
         }
 

@@ -71,8 +71,8 @@ namespace Velrilin.Design.TurboViewer.Framework.FileSystem
         {
             if (_items.Count <= 1)
             {
-                // With a single item or none, the name follows the type of CurrentItem.
-                return CurrentItem is IDirectory ? "Delete Folder" : "Delete File";
+                // With a single item or none, the name follows the type of that item.
+                return _items.Exists(item => item is IDirectory) ? "Delete Folder" : "Delete File";
             }
 
             return "Delete Multiple Items";

@@ -3,8 +3,11 @@ using Android.Content.PM;
 using Android.OS;
 using Android.Views;
 using Cirrious.MvvmCross.Droid.Fragging;
+using Velrilin.Design.TurboViewer.Business.Models;
 using Velrilin.Design.TurboViewer.Business.ViewModels;
+using Velrilin.Design.TurboViewer.Core.Commands;
 using Velrilin.Design.TurboViewer.Core.MVVM;
+using Velrilin.Design.TurboViewer.CustomControls;
 
 namespace Velrilin.Design.TurboViewer.Views
 {
@@ -22,6 +25,18 @@ namespace Velrilin.Design.TurboViewer.Views
         protected override void OnViewModelSet()
         {
             SetContentView(Resource.Layout.FileManagerView);
+            var files = (VelrilinMvxGridView)FindViewById(Resource.Id.ListView);
+            // After a refresh or a page of the preview the view model scrolls the list to the item.
+            FileManagerViewModel.SetSelectedItemAction = files.SetSelection;
+            // In edit mode a tap checks or unchecks the item, as a list in multiple-choice mode does.
+            files.ItemClick = new Command(items =>
+            {
+                var item = (FileManagerItemModel)items[0];
+                if (FileManagerViewModel.IsEditing)
+                    item.Checked = !item.Checked;
+                else
+                    FileManagerViewModel.ItemClickCommand.Execute(item);
+            });
         }
 
         /// <summary>

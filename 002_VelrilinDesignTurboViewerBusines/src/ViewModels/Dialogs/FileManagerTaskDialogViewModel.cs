@@ -183,10 +183,10 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Dialogs
                 var deletedItems = deleteFilesTask.DeletedItems;
 
                 // For three items, this reads "Are you sure you want to delete these 3 items?".
-                // For one item, the wording depends on whether the task's current item is a
-                // directory.
+                // For one item, the wording depends on whether that item is a directory (the task
+                // has no current item before it runs).
                 _firstMessage = deletedItems.Count > 1 ? string.Format(CultureInfo.InvariantCulture, "Are you sure you want to delete these {0} items?", deletedItems.Count) :
-                                                         directoryTask ? "Are you sure you want to delete this folder?" : "Are you sure you want to delete this file?";
+                                                         deletedItems.Exists(item => item is IDirectory) ? "Are you sure you want to delete this folder?" : "Are you sure you want to delete this file?";
                
                var items = new StringBuilder(_firstMessage);
 
