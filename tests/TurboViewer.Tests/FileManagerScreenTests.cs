@@ -13,8 +13,8 @@ namespace TurboViewer.Tests
     /// The file manager screen driven through the device as a user does it, on a phone whose storage
     /// root holds the folder Sub (with Other.dxf) and the drawings Plan.dxf and Site.dxf. Buttons
     /// (designer ids): ParentFM up, button10 edit, button11 new folder, button12 search, button13
-    /// preview, button6 open in, buttonInfo, button8 buy; in edit mode button14 copy, button15 cut,
-    /// button16 paste, button17 delete, button18 rename, and a tap on a row checks it.
+    /// preview, button6 open in, buttonInfo, button8 buy; in edit mode each row's check box checkBox1
+    /// and button14 copy, button15 cut, button16 paste, button17 delete, button18 rename.
     /// </summary>
     [Collection("LocalFileSystem")]
     public class FileManagerScreenTests : IDisposable
@@ -32,7 +32,8 @@ namespace TurboViewer.Tests
             Directory.CreateDirectory(Path.Combine(_root, "Sub"));
             File.WriteAllText(Path.Combine(_root, "Sub", "Other.dxf"), "other");
             File.Copy(Path.Combine(_root, "Plan.dxf"), Path.Combine(_root, "Site.dxf"));
-            Do("tap buttonLoadFile");
+            // The contact manager's prompt comes first; Cancel closes it.
+            Do("tap buttonLoadFile", "tap button2");
         }
 
         public void Dispose()
@@ -49,7 +50,7 @@ namespace TurboViewer.Tests
             Assert.Contains("  TextView Navigator \"" + _root + "\"", screen);
             Assert.Equal(new[] { "[0] Sub", "[1] Plan.dxf", "[2] Site.dxf" }, Rows(screen));
 
-            screen = Do("item ListView 0");
+            screen = Do("item mvx_MvxGridView1 0");
             Assert.Contains("  TextView Navigator \"" + Path.Combine(_root, "Sub") + "\"", screen);
             Assert.Equal(new[] { "[0] Other.dxf" }, Rows(screen));
 
@@ -76,7 +77,7 @@ namespace TurboViewer.Tests
             var screen = Do("tap button13");
             Assert.Contains("  TextView fileName \"Plan.dxf\"", screen);
             Assert.Contains("  MvxImageView imageView1 image=res:@drawable/document_dxf_64", screen);
-            Assert.Contains("  TextView fileName \"Site.dxf\"", Do("item ListView 2"));
+            Assert.Contains("  TextView fileName \"Site.dxf\"", Do("item mvx_MvxGridView1 2"));
         }
 
         [Fact]
@@ -95,7 +96,7 @@ namespace TurboViewer.Tests
         [Fact]
         public void RenamesTheCheckedFileKeepingItsExtension()
         {
-            Assert.Equal("[1] checked | Plan.dxf", Rows(Do("tap button10", "item ListView 1"))[1]);
+            Assert.Equal("[1] checked | Plan.dxf", Rows(Do("tap button10", "tap checkBox1 1"))[1]);
             var screen = Do("tap button18");
             Assert.Contains("dialog \"Rename File\" \"\" [Ok] [Cancel] [Skip]", screen);
             Assert.Contains("  EditText editText1 \"Plan\"", screen);
@@ -108,11 +109,11 @@ namespace TurboViewer.Tests
         [Fact]
         public void CopiesAndCutsCheckedFilesIntoAFolder()
         {
-            Do("tap button10", "item ListView 1", "tap button14", "tap button10", "item ListView 0", "tap button10", "tap button16");
+            Do("tap button10", "tap checkBox1 1", "tap button14", "item mvx_MvxGridView1 0", "tap button16");
             Assert.True(File.Exists(Path.Combine(_root, "Sub", "Plan.dxf")));
             Assert.True(File.Exists(Path.Combine(_root, "Plan.dxf")));
 
-            var screen = Do("tap ParentFM", "item ListView 2", "tap button15", "tap button10", "item ListView 0", "tap button10", "tap button16");
+            var screen = Do("tap ParentFM", "tap checkBox1 2", "tap button15", "item mvx_MvxGridView1 0", "tap button16");
             Assert.True(File.Exists(Path.Combine(_root, "Sub", "Site.dxf")));
             Assert.False(File.Exists(Path.Combine(_root, "Site.dxf")));
             Assert.Equal(new[] { "[0] unchecked | Other.dxf", "[1] unchecked | Plan.dxf", "[2] unchecked | Site.dxf" }, Rows(screen));
@@ -124,7 +125,7 @@ namespace TurboViewer.Tests
             var plan = File.ReadAllText(Path.Combine(_root, "Plan.dxf"));
             File.WriteAllText(Path.Combine(_root, "Sub", "Plan.dxf"), "old plan");
             File.WriteAllText(Path.Combine(_root, "Sub", "Site.dxf"), "old site");
-            Do("tap button10", "item ListView 1", "item ListView 2", "tap button14", "tap button10", "item ListView 0", "tap button10");
+            Do("tap button10", "tap checkBox1 1", "tap checkBox1 2", "tap button14", "item mvx_MvxGridView1 0");
 
             // Skip keeps the existing file; the next conflict asks again.
             var screen = Do("tap button16");
@@ -149,7 +150,7 @@ namespace TurboViewer.Tests
         [Fact]
         public void DeletesTheCheckedFolderOnlyAfterConfirming()
         {
-            var screen = Do("tap button10", "item ListView 0", "tap button17");
+            var screen = Do("tap button10", "tap checkBox1 0", "tap button17");
             Assert.Contains("dialog \"Delete Folder\" \"\" [Ok] [Cancel]", screen);
             Assert.Contains("  TextView textView1 \"Are you sure you want to delete this folder?\\nSub\\n\"", screen);
             Do("dialog Cancel");
@@ -163,7 +164,7 @@ namespace TurboViewer.Tests
         [Fact]
         public void OpenInHandsTheSelectedFileToAnotherApp()
         {
-            Do("item ListView 2", "tap button6");
+            Do("item mvx_MvxGridView1 2", "tap button6");
             Assert.Contains("phone: VIEW (chooser \"Open with\") data=file://" + Path.Combine(_root, "Site.dxf"), _phone.ToString());
         }
 
@@ -174,9 +175,10 @@ namespace TurboViewer.Tests
         }
 
         [Fact]
-        public void BuyShowsUntilTheProUpgradeIsBought()
+        public void BuyShowsUntilTheProUpgradeIsBoughtAndOpensThePurchaseList()
         {
             Assert.Contains("  Button button8 \"Buy\"", Do("show"));
+            Assert.Equal("activity iap_list", Do("tap button8")[0]);
 
             Mvx.Resolve<ISettingsManager>().Purchase(PurchaseProductType.TurboViewerProUpgrade.ProductId());
             _device.Start(_folder);
@@ -212,7 +214,7 @@ namespace TurboViewer.Tests
         /// <summary>The file list's rows without their dates.</summary>
         private static string[] Rows(string[] screen)
         {
-            return screen.SkipWhile(line => line != "  VelrilinMvxGridView ListView").Skip(1).TakeWhile(line => line.StartsWith("    [", StringComparison.Ordinal))
+            return screen.SkipWhile(line => line != "  VelrilinMvxGridView mvx_MvxGridView1").Skip(1).TakeWhile(line => line.StartsWith("    [", StringComparison.Ordinal))
                 .Select(line => line.Substring(4, line.LastIndexOf(" | ", StringComparison.Ordinal) - 4)).ToArray();
         }
     }
