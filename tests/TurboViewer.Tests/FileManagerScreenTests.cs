@@ -109,11 +109,14 @@ namespace TurboViewer.Tests
         [Fact]
         public void CopiesAndCutsCheckedFilesIntoAFolder()
         {
-            Do("tap button10", "tap checkBox1 1", "tap button14", "item mvx_MvxGridView1 0", "tap button16");
+            var screen = Do("tap button10", "tap checkBox1 1", "tap button14", "item mvx_MvxGridView1 0");
+            // Nothing is checked in the folder entered, so the commands on checked items are off.
+            Assert.Contains("  Button button14 \"Copy\" disabled", screen);
+            Do("tap button16");
             Assert.True(File.Exists(Path.Combine(_root, "Sub", "Plan.dxf")));
             Assert.True(File.Exists(Path.Combine(_root, "Plan.dxf")));
 
-            var screen = Do("tap ParentFM", "tap checkBox1 2", "tap button15", "item mvx_MvxGridView1 0", "tap button16");
+            screen = Do("tap ParentFM", "tap checkBox1 2", "tap button15", "item mvx_MvxGridView1 0", "tap button16");
             Assert.True(File.Exists(Path.Combine(_root, "Sub", "Site.dxf")));
             Assert.False(File.Exists(Path.Combine(_root, "Site.dxf")));
             Assert.Equal(new[] { "[0] unchecked | Other.dxf", "[1] unchecked | Plan.dxf", "[2] unchecked | Site.dxf" }, Rows(screen));

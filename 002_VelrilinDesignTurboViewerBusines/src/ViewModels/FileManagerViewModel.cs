@@ -933,7 +933,6 @@ using AsyncCommand = Velrilin.Design.TurboViewer.Core.Commands.AsyncCommand;
                         continue;
 
                     _checkedItems.Add(item.FileSystemItem.Path);
-                    IsAnyItemChecked = true;
                 }
 
                 if (isSilent)
