@@ -215,7 +215,7 @@ namespace DeviceProgram
                 .Where(view => view != null);
         }
 
-        /// <summary>The visible views with that id name, in screen order.</summary>
+        /// <summary>The visible views with that id name, in screen order (of a frame's children, the top one first).</summary>
         private static IEnumerable<View> FindAllByName(View view, string idName)
         {
             if (view.Visibility != ViewStates.Visible)
@@ -226,7 +226,9 @@ namespace DeviceProgram
             {
                 return new[] { view };
             }
-            return Children(view).SelectMany(child => FindAllByName(child, idName));
+            // A frame draws its later children over the earlier ones (a popover over the screen it opens on).
+            var children = view is FrameLayout ? Children(view).Reverse() : Children(view);
+            return children.SelectMany(child => FindAllByName(child, idName));
         }
 
         private static void Describe(View view, StringBuilder text)

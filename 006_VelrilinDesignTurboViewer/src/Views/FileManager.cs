@@ -5,6 +5,7 @@ using Android.Views;
 using Cirrious.MvvmCross.Droid.Fragging;
 using Velrilin.Design.TurboViewer.Business.ViewModels;
 using Velrilin.Design.TurboViewer.Core.MVVM;
+using Velrilin.Design.TurboViewer.CustomControls;
 
 namespace Velrilin.Design.TurboViewer.Views
 {
@@ -22,6 +23,8 @@ namespace Velrilin.Design.TurboViewer.Views
         protected override void OnViewModelSet()
         {
             SetContentView(Resource.Layout.FileManagerView);
+            // After a refresh or a page of the preview the view model scrolls the file list to the item.
+            FileManagerViewModel.SetSelectedItemAction = ((VelrilinMvxGridView)FindViewById(Resource.Id.mvx_MvxGridView1)).SetSelection;
         }
 
         /// <summary>
