@@ -3,11 +3,8 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using Android.App.StandIn;
 using Cirrious.CrossCore;
-using Cirrious.MvvmCross.Droid.Fragging;
 using DeviceProgram;
-using Velrilin.Design.TurboViewer.Business.ViewModels;
 using Velrilin.Design.TurboViewer.Core;
 using Velrilin.Design.TurboViewer.Core.SettingsManager;
 using Velrilin.Design.TurboViewer.Framework;
@@ -231,15 +228,50 @@ namespace TurboViewer.Tests
         }
 
         [Fact]
-        public void ATapArchiveIsUnpackedBesideItAndOpened()
+        public void ATapArchiveIsUnpackedBesideItOrOverAnExistingDrawingOrBesideItUnderANewName()
         {
             Pack("House.tap", "House.dxf", File.ReadAllText(Path.Combine(Documents, "Plan.dxf")));
             Start();
 
             var screen = Open("House.tap");
             Assert.Contains("  TextView fileName \"House.dxf\"", screen);
-            Assert.True(File.Exists(Path.Combine(Documents, "House.dxf")));
             Assert.Equal(new[] { "0", "Walls", "Furniture" }, Controller.Layers.Select(layer => layer.Name));
+
+            // Now the drawing is there, changed: the archive may overwrite it or go beside it.
+            File.WriteAllText(Path.Combine(Documents, "House.dxf"), "  0\nSECTION\n  2\nTABLES\n  0\nTABLE\n  2\nLAYER\n  0\nLAYER\n  2\nOld\n  0\nENDTAB\n  0\nENDSEC\n  0\nEOF\n");
+            _device.Execute("tap buttonLoadFile");
+            screen = Open("House.tap");
+            Assert.Contains("dialog \"Save file\" \"\" [Save as...] [Overwrite]", screen);
+            Assert.Contains("  TextView textView2 \"House.dxf\"", screen);
+            _device.Execute("dialog Save as...");
+            _device.Execute("type editText1 House2");
+            Assert.Contains("  TextView fileName \"House2.dxf\"", Lines(_device.Execute("dialog Ok")));
+            Assert.Contains("\nOld\n", File.ReadAllText(Path.Combine(Documents, "House.dxf")));
+
+            _device.Execute("tap buttonLoadFile");
+            Open("House.tap");
+            Assert.Contains("  TextView fileName \"House.dxf\"", Lines(_device.Execute("dialog Overwrite")));
+            Assert.Equal(new[] { "0", "Walls", "Furniture" }, Controller.Layers.Select(layer => layer.Name));
+        }
+
+        [Fact]
+        public void MissingReferencesAreWarnedOfUnlessTheWarningIsOff()
+        {
+            File.Copy(Path.Combine(AppContext.BaseDirectory, "Data", "Site.dxf"), Path.Combine(Documents, "Site.dxf"));
+            Start();
+
+            var screen = Open("Site.dxf");
+            Assert.Contains("dialog \"Warning\" \"\" [Ok]", screen);
+            Assert.Contains("    [0] survey.dwg", screen);
+            Assert.Contains("    [1] photo.jpg", screen);
+
+            _device.Execute("dialog Ok");
+            _device.Execute("tap button8");
+            _device.Execute("item indicator 1");
+            _device.Execute("tap toggleButton3");
+            _device.Execute("back");
+            _device.Execute("tap buttonLoadFile");
+            Assert.DoesNotContain(Open("Site.dxf"), line => line.StartsWith("dialog"));
         }
 
         [Fact]
@@ -257,22 +289,19 @@ namespace TurboViewer.Tests
             Assert.True(Directory.Exists(CacheFolder("Chair.skp")));
         }
 
-        /// <summary>The phone started afresh, on the file manager.</summary>
+        /// <summary>The phone started afresh, on the file manager (its contact manager prompt cancelled).</summary>
         private void Start()
         {
             _device.Start(_folder);
             _device.Execute("tap buttonLoadFile");
+            _device.Execute("tap button2");
         }
 
-        /// <summary>Selects the file in the file manager and opens it, as its Open button does.</summary>
+        /// <summary>Picks the file in the file manager's grid and opens it.</summary>
         private string[] Open(string name)
         {
-            _device.Execute("show");
-            Phone.Run(() =>
-            {
-                var files = (FileManagerViewModel)((MvxFragmentActivity)Phone.TopActivity).ViewModel;
-                files.SelectedItem = files.Files.First(item => item.FileSystemItem.Name == name);
-            });
+            var row = Lines(_device.Execute("show")).Single(line => line.StartsWith("    [") && line.Contains("] " + name + " |"));
+            _device.Execute("item mvx_MvxGridView1 " + row.Substring(5, row.IndexOf(']') - 5));
             return Lines(_device.Execute("tap buttonLoadFile"));
         }
 

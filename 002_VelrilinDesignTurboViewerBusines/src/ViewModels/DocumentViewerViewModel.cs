@@ -679,7 +679,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels
             // write on disk, which differs from it after a rename.
             var drawingFile = Packing.GetSourceFileName(tapFilePath);
             var path = Path.Combine(tapFileStorage, drawingFileName);
-            Packing.UnpackSourceFile(tapFilePath, tapFileStorage, drawingFile, drawingFileName, false);
+            Packing.UnpackSourceFile(tapFilePath, tapFileStorage, drawingFile, drawingFileName, true);
             IFile file = new LocalFile(InstanceResolver.Resolve<LocalFileSystem>(), new FileInfo(path));
 
             // File info is saved before the markups are unpacked, because the markup target
