@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -8,6 +9,7 @@ using DeviceProgram;
 using Velrilin.Design.TurboViewer.Core;
 using Velrilin.Design.TurboViewer.Core.SettingsManager;
 using Velrilin.Design.TurboViewer.Framework;
+using Velrilin.Design.TurboViewer.Framework.FileSystem;
 using Velrilin.Design.TurboViewer.InAppPurchase;
 using Xunit;
 
@@ -310,12 +312,12 @@ namespace TurboViewer.Tests
         {
             var source = Path.Combine(_folder, drawing);
             File.WriteAllText(source, content);
-            Packing.PackDirectory(Path.Combine(Documents, tap), new[] { source }, new string[0], new string[0], string.Empty, new System.Collections.Generic.List<string>());
+            Packing.PackDirectory(Path.Combine(Documents, tap), new[] { source }, new string[0], new string[0], string.Empty, new List<string>());
         }
 
         private string CacheFolder(string name)
         {
-            return new Velrilin.Design.TurboViewer.Framework.FileSystem.LocalFile(new Velrilin.Design.TurboViewer.Framework.FileSystem.LocalFileSystem(), new FileInfo(Path.Combine(Documents, name))).CacheFolderPath;
+            return new LocalFile(new LocalFileSystem(), new FileInfo(Path.Combine(Documents, name))).CacheFolderPath;
         }
 
         private static bool[] LayersVisible()
