@@ -1788,14 +1788,56 @@ namespace Velrilin.Design.TurboViewer {
 		
 		public class Id {
 			
+			// aapt resource value: 0x7f0c00c5
+			public const int AddAngle = 2131493061;
+			
 			// aapt resource value: 0x7f0c0017
 			public const int AddAutoShape = 2131492887;
+			
+			// aapt resource value: 0x7f0c00c1
+			public const int AddCircle = 2131493057;
 			
 			// aapt resource value: 0x7f0c0018
 			public const int AddCloud = 2131492888;
 			
+			// aapt resource value: 0x7f0c00c4
+			public const int AddDimension = 2131493060;
+			
+			// aapt resource value: 0x7f0c00c7
+			public const int AddHighlighter = 2131493063;
+			
 			// aapt resource value: 0x7f0c0019
 			public const int AddLeader = 2131492889;
+			
+			// aapt resource value: 0x7f0c00c0
+			public const int AddLine = 2131493056;
+			
+			// aapt resource value: 0x7f0c00c6
+			public const int AddPerimeter = 2131493062;
+			
+			// aapt resource value: 0x7f0c00c2
+			public const int AddRectangle = 2131493058;
+			
+			// aapt resource value: 0x7f0c00c9
+			public const int AddSectionEdit = 2131493065;
+			
+			// aapt resource value: 0x7f0c00cd
+			public const int AddSectionPlane = 2131493069;
+			
+			// aapt resource value: 0x7f0c00c8
+			public const int AddSectionShow = 2131493064;
+			
+			// aapt resource value: 0x7f0c00ca
+			public const int AddSectionXY = 2131493066;
+			
+			// aapt resource value: 0x7f0c00cc
+			public const int AddSectionXZ = 2131493068;
+			
+			// aapt resource value: 0x7f0c00cb
+			public const int AddSectionYZ = 2131493067;
+			
+			// aapt resource value: 0x7f0c00c3
+			public const int AddText = 2131493059;
 			
 			// aapt resource value: 0x7f0c0027
 			public const int BrowserFragmentFrame = 2131492903;

@@ -1,7 +1,8 @@
 // Stand-in for Android's Android.Widget layouts and simple widgets (text, buttons, check boxes,
 // images, seek bar) and Android.Text (TextChangedEventArgs, Html). A widget keeps its state
 // (text, hint, checked, progress) and raises its change events; inflated from XML it reads
-// android:text, android:hint, android:checked, android:max and android:progress.
+// android:text, android:hint, android:checked, android:max and android:progress. A touch on a seek
+// bar moves its thumb.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -290,6 +291,16 @@ namespace Android.Widget
         }
 
         public event EventHandler<ProgressChangedEventArgs> ProgressChanged;
+
+        /// <summary>A finger on the bar moves the thumb there: X across the bar's width is 0..Max.</summary>
+        public override bool OnTouchEvent(Android.Views.MotionEvent e)
+        {
+            if (Enabled && Width > 0)
+            {
+                Progress = (int)Math.Round(e.GetX() * Max / Width);
+            }
+            return true;
+        }
 
         internal override void OnProgressChanged(int progress)
         {

@@ -9,15 +9,19 @@
 //   tap ID [N]           clicks the view with that id name (the Nth such view, from 0, when N is given)
 //   type ID TEXT         sets the view's text, as typing does
 //   item ID N            clicks item N of the list (or the strip, as of tabs) with that id name
+//   touch ID X Y         a finger down and up at X,Y (the view's own pixels) on the view with that id name
 //   dialog BUTTON-TEXT   presses that button of the newest dialog
 //   menu TEXT            picks that item of the top activity's options menu
 //   back                 the Back key
 // The screen: "activity NAME", then a line per view that has an id (kind, id name, "text", checked or
 // unchecked, disabled, gone or invisible - its views then hidden -, image=its ImageUrl), a list's (or a
 // strip's) items as [index] with their texts (and checked or unchecked for each check box or toggle in
-// them); then each dialog: its title, message, [buttons] and views.
+// them; selected for a list's selected item); then each dialog: its title, message, [buttons] and views. A text
+// box made in code without an id (an input prompt's) is shown and typed to as EditText; a colour
+// picker shows its colour index as color=, a seek bar its position as progress=.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -32,12 +36,14 @@ using Cirrious.CrossCore.Core;
 using Cirrious.MvvmCross.Binding.Droid.Views;
 using Velrilin.Design.TurboViewer;
 using Velrilin.Design.TurboViewer.Core;
+using Velrilin.Design.TurboViewer.CustomControls.ColorPicker;
 using Velrilin.Design.TurboViewer.Framework;
 
 namespace DeviceProgram
 {
     public class Device
     {
+        private static long _touchTime;
         private readonly TextWriter _out;
         private BannerHttpServer _bannerServer;
 
@@ -151,6 +157,11 @@ namespace DeviceProgram
                 case "item" when parts.Length == 3 && int.TryParse(parts[2], out var position):
                     Phone.Run(() => problem = OnView(parts[1], view => Item(view, position)));
                     break;
+                case "touch" when parts.Length == 3 && parts[2].Split(' ') is [var xText, var yText]
+                    && float.TryParse(xText, NumberStyles.Float, CultureInfo.InvariantCulture, out var x)
+                    && float.TryParse(yText, NumberStyles.Float, CultureInfo.InvariantCulture, out var y):
+                    Phone.Run(() => problem = OnView(parts[1], view => Touch(view, x, y)));
+                    break;
                 case "dialog" when parts.Length >= 2:
                     var buttonText = string.Join(" ", parts.Skip(1));
                     Phone.Run(() => problem = Phone.Dialogs.LastOrDefault() is AlertDialog alert && alert.PressButton(buttonText) ? null : "no dialog button " + buttonText);
@@ -170,7 +181,7 @@ namespace DeviceProgram
                     Phone.Back();
                     break;
                 default:
-                    return "commands: show, tap ID, type ID TEXT, item ID N, dialog BUTTON-TEXT, menu TEXT, back, quit";
+                    return "commands: show, tap ID, type ID TEXT, item ID N, touch ID X Y, dialog BUTTON-TEXT, menu TEXT, back, quit";
             }
             return problem;
         }
@@ -179,6 +190,21 @@ namespace DeviceProgram
         {
             var view = Roots().SelectMany(root => FindAllByName(root, idName)).ElementAtOrDefault(nth);
             return view == null ? "no view " + idName + (nth > 0 ? " " + nth : string.Empty) + " on the screen" : action(view);
+        }
+
+        /// <summary>
+        /// A finger down, then up at the same place, through the view's DispatchTouchEvent as the phone
+        /// delivers them: a view that does not take the down gets no more of the touch. Each touch starts a
+        /// second after the last one, so two touches are never taken for a double tap.
+        /// </summary>
+        private static string Touch(View view, float x, float y)
+        {
+            _touchTime += 1000;
+            if (view.DispatchTouchEvent(MotionEvent.Obtain(_touchTime, _touchTime, MotionEventActions.Down, x, y, 0)))
+            {
+                view.DispatchTouchEvent(MotionEvent.Obtain(_touchTime, _touchTime + 100, MotionEventActions.Up, x, y, 0));
+            }
+            return null;
         }
 
         private static string Type(View view, string text)
@@ -254,6 +280,14 @@ namespace DeviceProgram
                 {
                     text.Append(" url=").Append(web.Url);
                 }
+                if (view is ColorPicker picker)
+                {
+                    text.Append(" color=").Append(picker.SelectedColorIndex);
+                }
+                if (view is SeekBar seekBar)
+                {
+                    text.Append(" progress=").Append(seekBar.Progress);
+                }
                 if (!view.Enabled)
                 {
                     text.Append(" disabled");
@@ -272,7 +306,9 @@ namespace DeviceProgram
             {
                 for (var position = 0; position < list.ChildCount; position++)
                 {
-                    text.Append("    [").Append(position).Append("] ").AppendLine(string.Join(" | ", Texts(list.GetChildAt(position))));
+                    var row = list.GetChildAt(position);
+                    var selected = Descendants(row).Prepend(row).Any(child => child.Selected) ? new[] { "selected" } : new string[0];
+                    text.Append("    [").Append(position).Append("] ").AppendLine(string.Join(" | ", Texts(row).Concat(selected)));
                 }
                 return;
             }
@@ -330,12 +366,12 @@ namespace DeviceProgram
             return view is ViewGroup group ? Enumerable.Range(0, group.ChildCount).Select(group.GetChildAt) : Enumerable.Empty<View>();
         }
 
-        /// <summary>Null for a view without an id of the app.</summary>
+        /// <summary>Null for a view without an id of the app, EditText for a text box made without an id.</summary>
         private static string IdName(View view)
         {
             if (view.Id == -1 || view.Id == Android.Resource.Id.Content)
             {
-                return null;
+                return view.Id == -1 && view is EditText ? "EditText" : null;
             }
             try
             {

@@ -63,7 +63,8 @@ namespace Velrilin.Design.TurboViewer.Framework
         }
 
         /// <summary>
-        /// The tool that becomes active again after each inserted object.
+        /// The tool that stays active after each object it inserts; any other tool ends with its
+        /// object.
         /// </summary>
         public static void SetLoopTool(int id)
         {
@@ -365,7 +366,7 @@ namespace Velrilin.Design.TurboViewer.Framework
 
         /// <summary>
         /// The gesture's object joins its scene selected; text objects then wait for their text
-        /// (TsNeedText), others are done (TsEditEnd). The loop tool becomes the active tool.
+        /// (TsNeedText), others are done (TsEditEnd). Only the loop tool stays active.
         /// </summary>
         private static void CommitInsert()
         {
@@ -382,7 +383,10 @@ namespace Velrilin.Design.TurboViewer.Framework
             Insert(item, index);
             Record(() => Remove(item), () => Insert(item, index));
             _core.Selected = item.Handle;
-            _core.ActiveTool = _core.LoopTool;
+            if (_core.ActiveTool != _core.LoopTool)
+            {
+                _core.ActiveTool = -1;
+            }
             bool needsText = item.Type == CommandID.Text || item.Type == CommandID.Leader || item.Type == CommandID.Leader2;
             SetStatus(needsText ? ToolStatus.TsNeedText : ToolStatus.TsEditEnd);
         }

@@ -655,7 +655,8 @@ namespace Velrilin.Design.TurboViewer.Framework
 
         /// <summary>
         /// With a markup tool active, a gesture places a new object's points; otherwise it moves the
-        /// camera.
+        /// camera, and the status starts again from TsUndefined, so the end of the gesture reports
+        /// only what the gesture did (a selection, or nothing).
         /// </summary>
         public static void OnTouchInputStarted(TouchLocation[] locations, int count)
         {
@@ -664,6 +665,10 @@ namespace Velrilin.Design.TurboViewer.Framework
             {
                 _core.PendingInsert = new CoreMarkupObject { Scene = scene, Type = (CommandID)_core.ActiveTool, Properties = scene.Defaults, Description = _core.AutoDescription };
                 AddTouchPoint(locations[0]);
+            }
+            else
+            {
+                SetStatus(ToolStatus.TsUndefined);
             }
         }
 

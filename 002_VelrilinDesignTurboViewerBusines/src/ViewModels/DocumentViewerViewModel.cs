@@ -799,7 +799,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels
                     // a row switch the tool on and off.
                     activeTool = _addAutoShapeCommand.InvertedExecute ? -1 : (int)objects[0];
                     _addAutoShapeCommand.InvertedExecute = !_addAutoShapeCommand.InvertedExecute;
-                    if ((int)objects[0] != DrawingController.GetLoopTool())
+                    if (activeTool != -1)
                     {
                         DrawingController.SetActiveTool((int)CommandID.AutoShape);
                         DrawingController.SetLoopTool((int)CommandID.AutoShape);
@@ -813,7 +813,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels
                 case CommandID.Cloud:
                     activeTool = _addCloudCommand.InvertedExecute ? -1 : (int)objects[0];
                     _addCloudCommand.InvertedExecute = !_addCloudCommand.InvertedExecute;
-                    if ((int)objects[0] != DrawingController.GetLoopTool())
+                    if (activeTool != -1)
                     {
                         DrawingController.SetActiveTool((int)CommandID.Cloud);
                         DrawingController.SetLoopTool((int)CommandID.Cloud);
@@ -829,13 +829,12 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels
                     _addLeaderCommand.InvertedExecute = !_addLeaderCommand.InvertedExecute;
                     break;
                 default:
-                    activeTool = -1;
+                    activeTool = (int)toolCandidate;
                     break;
             }
 
-            // This call runs after the switch and sets the active tool again, so the toggle result
-            // in activeTool always wins over the SetActiveTool calls made in the AutoShape and
-            // Cloud cases. Only the loop tool keeps what those cases set.
+            // This call runs after the switch and sets the active tool again; in the AutoShape and
+            // Cloud cases it is the toggle result those cases set with the loop tool.
             DrawingController.SetActiveTool(activeTool);
             MarkupsToolsetVisibility = false;
         }
@@ -930,9 +929,9 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels
         {
             // A non-string parameter gives the input dialog no initial text.
             var text = obj[0] as string;
-            // Flips the same leader toggle that AddEditMarkupEntity reads, so the next leader
-            // press follows the text entry.
-            _addLeaderCommand.InvertedExecute = !_addLeaderCommand.InvertedExecute;
+            // Clears the leader toggle that AddEditMarkupEntity reads: the text entry ends the
+            // inserted object, so the next leader press turns the tool on.
+            _addLeaderCommand.InvertedExecute = false;
             Mvx.Resolve<IUserInteraction>().Input(null, AddEditableText, null, "Text", "OK",
                 "Cancel", text);
             DrawingController.SelectedEntityFinishEditing(true);

@@ -107,7 +107,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
 				var lineStyle = new ListImageItem(_lines[i], ImageItemTypes.LineStyleImageItems);
 				_lineStyleArray.Add(lineStyle);
 				// A LineStyleIndex of -1 falls back to the first entry, as with the arrows.
-				if (i == _editableProperties.LineStyleIndex || (_editableProperties.LineStyleIndex == -1 & i == 0)) {
+				if (_lines[i] == _editableProperties.LineStyleIndex || (_editableProperties.LineStyleIndex == -1 & i == 0)) {
 					_selectedLineStyleItem = lineStyle;
 					_selectedLineStyleItem.Selected = true;
 				}

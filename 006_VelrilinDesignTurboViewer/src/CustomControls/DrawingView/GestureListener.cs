@@ -40,12 +40,12 @@ namespace Velrilin.Design.TurboViewer.CustomControls.DrawingView
 
 		#region IOnGestureListener
 
-		public  bool OnDown (MotionEvent e){return true;}
+		public  bool OnDown (MotionEvent e){return false;}
 		public  bool OnFling (MotionEvent e1, MotionEvent e2, float velocityX, float velocityY){return true;}
 		public  void OnLongPress (MotionEvent e){}
 		public  bool OnScroll (MotionEvent e1, MotionEvent e2, float distanceX, float distanceY){return true;}
 		public  void OnShowPress (MotionEvent e){}
-		public  bool OnSingleTapUp (MotionEvent e){return true;}
+		public  bool OnSingleTapUp (MotionEvent e){return false;}
 
 		#endregion
 	}
