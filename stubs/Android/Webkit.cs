@@ -3,10 +3,9 @@
 // finished (WebViewClient.OnPageFinished) on the UI thread's next turn. A file page (file:// address) is
 // read for its links (<a href>); a tap on the web view lands on the page's first link, which the client
 // sees in ShouldOverrideUrlLoading and, unless it takes it over, is loaded. A sign-in page - an address
-// with an oauth_callback or redirect_uri parameter - is followed straight to that callback as if the
-// user agreed: to oauth_callback with the page's oauth_token, to redirect_uri with code=authorized
-// (and the page's state); the client sees the callback in ShouldOverrideUrlLoading and, unless it
-// takes it over, in OnPageFinished.
+// with a redirect_uri parameter, which the SharpBox stand-in gives the whole callback address in - is
+// followed straight to that callback as if the user agreed; the client sees the callback in
+// ShouldOverrideUrlLoading and, unless it takes it over, in OnPageFinished.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -69,17 +68,8 @@ namespace Android.Webkit
             Url = url;
             _links = Links(url);
             _client?.OnPageFinished(this, url);
-            var query = Query(url);
             string callback;
-            if (query.TryGetValue("oauth_callback", out callback))
-            {
-                callback = Append(callback, "oauth_token", query.GetValueOrDefault("oauth_token"));
-            }
-            else if (query.TryGetValue("redirect_uri", out callback))
-            {
-                callback = Append(Append(callback, "code", "authorized"), "state", query.GetValueOrDefault("state"));
-            }
-            if (callback != null && _client?.ShouldOverrideUrlLoading(this, callback) != true)
+            if (Query(url).TryGetValue("redirect_uri", out callback) && _client?.ShouldOverrideUrlLoading(this, callback) != true)
             {
                 Load(callback);
             }
@@ -107,11 +97,6 @@ namespace Android.Webkit
                     .Select(pair => pair.Split('=', 2))
                     .GroupBy(pair => System.Uri.UnescapeDataString(pair[0]))
                     .ToDictionary(group => group.Key, group => System.Uri.UnescapeDataString(group.First().ElementAtOrDefault(1) ?? string.Empty));
-        }
-
-        private static string Append(string url, string name, string value)
-        {
-            return value == null ? url : url + (url.Contains('?') ? "&" : "?") + name + "=" + System.Uri.EscapeDataString(value);
         }
     }
 

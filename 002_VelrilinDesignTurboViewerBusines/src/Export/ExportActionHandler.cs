@@ -101,7 +101,7 @@ namespace Velrilin.Design.TurboViewer.Business.Export
             });
         }
 
-        public void SendToCloud(ExportFileType fileType, IDirectory currentDirectory, bool overwrite, Action closePopover)
+        public void SendToCloud(ExportFileType fileType, IDirectory currentDirectory, bool overwrite, Action closePopover, List<string> emailList = null)
         {
             var fileInfo = GetFileInfo(fileType);
 
@@ -111,6 +111,7 @@ namespace Velrilin.Design.TurboViewer.Business.Export
             }
 
             var cloudDirectory = (CloudDirectory)currentDirectory;
+            _emailList = emailList;
 
             // On a name clash the user chooses. Button1 uploads with overwrite and Button2 uploads
             // without it. Any other answer returns, leaving the popover open.
@@ -146,17 +147,18 @@ namespace Velrilin.Design.TurboViewer.Business.Export
             }
 
             // upload if file doesn't exist
+            closePopover();
             this.Upload(cloudDirectory, fileInfo, false);
         }
         
         /// <summary>
-        /// Uploads under the local file name, unlike SendToCloudCreateNew.
+        /// Uploads under the local file name; without overwrite, under a name not taken there yet.
         /// </summary>
         private void Upload(CloudDirectory cloudDirectory, FileSystemInfo fileInfo, bool overwrite)
         {
             Task.Factory.StartNew(() =>
             {
-                var process = cloudDirectory.Upload(fileInfo.FullName, fileInfo.Name, overwrite);
+                var process = cloudDirectory.Upload(fileInfo.FullName, overwrite ? fileInfo.Name : cloudDirectory.GetUniqueFileName(fileInfo.Name, string.Empty), overwrite);
 
                 if (process == null)
                 {
@@ -198,7 +200,7 @@ namespace Velrilin.Design.TurboViewer.Business.Export
 
             if (!string.IsNullOrEmpty(link))
             {
-                _sender.SendEmail(process, link);
+                _sender.SendEmail(process, link, _emailList);
             }
         }
 
@@ -300,5 +302,6 @@ namespace Velrilin.Design.TurboViewer.Business.Export
         private readonly IExportAction _sender = ApplicationBase.InstanceResolver.Resolve<IExportAction>();
         private readonly IDrawingController _drawingController = ApplicationBase.InstanceResolver.Resolve<IDrawingController>();
         private readonly IProgressService _progressService = ApplicationBase.InstanceResolver.Resolve<IProgressService>();
+        private List<string> _emailList;
     }
 }

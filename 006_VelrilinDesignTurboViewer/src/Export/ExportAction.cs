@@ -37,12 +37,11 @@ namespace Velrilin.Design.TurboViewer.Export
         };        
 
         /// <summary>
-        /// The recipient list is ignored here: the mail opens with an empty subject and body and no
-        /// Bcc recipients.
+        /// The mail opens with an empty subject and body.
         /// </summary>
         public void SendEmail(List<string> emailList = null)
         {
-            Sender(string.Empty, string.Empty);
+            Sender(string.Empty, string.Empty, emailList);
         }
 
         public void SendEmailInvitation(List<string> emails)
@@ -96,8 +95,7 @@ namespace Velrilin.Design.TurboViewer.Export
         }
 
         /// <summary>
-        /// Shares a cloud link rather than the file itself; the recipient list is not passed on, so
-        /// the mail opens without Bcc recipients.
+        /// Shares a cloud link rather than the file itself.
         /// </summary>
         public void SendEmail(ICloudFileTransferProcess process, string link, List<string> emailList)
         {
@@ -109,7 +107,7 @@ namespace Velrilin.Design.TurboViewer.Export
                  process.FileName,
                  GetMailFooter());
 
-            Sender(subject, message);
+            Sender(subject, message, emailList);
         }
 
         /// <summary>

@@ -210,6 +210,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
                 _previousViewModels.Push(CurrentViewModel);
                 // Choosing ManageContacts opens the contacts step in edit mode.
                 _peopleGroupViewModel.IsEditMode = _destinationInfo.DestinationType == ExportDestinationType.ManageContacts;
+                _peopleGroupViewModel.NextCommand = _peopleGroupViewModel.IsEditMode ? null : NextCommand;
                 Mvx.Resolve<IUserInteraction>().ShowNextFragment(_peopleGroupViewModel);
                 CurrentViewModel = _peopleGroupViewModel;
             }
@@ -280,13 +281,13 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
         {
             // The upload targets the folder currently open in the picker. The popover closes only
             // from the completion callback.
-            _exportActionHandler.SendToCloud(_exportFileType, _cloudFileManagerViewModel.CurrentDirectory,false,()=>ClosePopover(null));
+            _exportActionHandler.SendToCloud(_exportFileType, _cloudFileManagerViewModel.CurrentDirectory,false,()=>ClosePopover(null), _peopleGroupViewModel.GetSelectedMail());
         }
 
         private bool NextCommandCanExecute(object obj)
         {
-            // Always true, so Next is always enabled and its button always visible.
-            return true;
+            // Only the contacts step moves on without an item, and not when managing contacts.
+            return CurrentViewModel == _peopleGroupViewModel && _destinationInfo.DestinationType != ExportDestinationType.ManageContacts;
         }
 
         private bool DoneCommandCanExecute(object obj)
