@@ -75,25 +75,25 @@ namespace Velrilin.Design.TurboViewer.Resources
 
             if (theme == "Sci-Fi")
             {
-                _alarmId = _soundPool.Load(activity, Resource.Raw.scifi_alarm, 1);
-                _clickId = _soundPool.Load(activity, Resource.Raw.scifi_click, 1);
-                _dingId = _soundPool.Load(activity, Resource.Raw.scifi_ding, 1);
-                _flyoutId = _soundPool.Load(activity, Resource.Raw.scifi_flyout, 1);
-                _notifyId = _soundPool.Load(activity, Resource.Raw.scifi_notify, 1);
-                _startTsId = _soundPool.Load(activity, Resource.Raw.scifi_start_ts, 1);
-                _startTrId = _soundPool.Load(activity, Resource.Raw.scifi_start_tr, 1);
-                _startTvId = _soundPool.Load(activity, Resource.Raw.scifi_start_tv, 1);
+                _alarmId = _soundPool.Load(activity, Resource.Raw.Alarm_Robo, 1);
+                _clickId = _soundPool.Load(activity, Resource.Raw.Click_Robo, 1);
+                _dingId = _soundPool.Load(activity, Resource.Raw.Ding_Robo, 1);
+                _flyoutId = _soundPool.Load(activity, Resource.Raw.Flyout_Robo, 1);
+                _notifyId = _soundPool.Load(activity, Resource.Raw.Notify_Robo, 1);
+                _startTsId = _soundPool.Load(activity, Resource.Raw.Start_TurboSite_Robo, 1);
+                _startTrId = _soundPool.Load(activity, Resource.Raw.Start_TurboReview_Robo, 1);
+                _startTvId = _soundPool.Load(activity, Resource.Raw.Start_TurboViewer_Robo, 1);
             }
             else if (theme == "Default")
             {
-                _alarmId = _soundPool.Load(activity, Resource.Raw.alarm, 1);
-                _clickId = _soundPool.Load(activity, Resource.Raw.click, 1);
-                _dingId = _soundPool.Load(activity, Resource.Raw.ding, 1);
-                _flyoutId = _soundPool.Load(activity, Resource.Raw.flyout, 1);
-                _notifyId = _soundPool.Load(activity, Resource.Raw.notify, 1);
-                _startTsId = _soundPool.Load(activity, Resource.Raw.start_ts, 1);
-                _startTrId = _soundPool.Load(activity, Resource.Raw.start_tr, 1);
-                _startTvId = _soundPool.Load(activity, Resource.Raw.start_tv, 1);
+                _alarmId = _soundPool.Load(activity, Resource.Raw.Alarm_Simple, 1);
+                _clickId = _soundPool.Load(activity, Resource.Raw.Click_Simple, 1);
+                _dingId = _soundPool.Load(activity, Resource.Raw.Ding_Simple, 1);
+                _flyoutId = _soundPool.Load(activity, Resource.Raw.Flyout_Simple, 1);
+                _notifyId = _soundPool.Load(activity, Resource.Raw.Notify_Simple, 1);
+                _startTsId = _soundPool.Load(activity, Resource.Raw.Start_TurboSite_Simple, 1);
+                _startTrId = _soundPool.Load(activity, Resource.Raw.Start_TurboReview_Simple, 1);
+                _startTvId = _soundPool.Load(activity, Resource.Raw.Start_TurboViewer_Simple, 1);
             }
 
             var mgr = (AudioManager)activity.GetSystemService(Context.AudioService);
