@@ -34,7 +34,7 @@ namespace Android.App
 
         public string Theme { get; set; }
 
-        /// <summary>SingleTop, SingleTask and SingleInstance bring an existing instance to the top.</summary>
+        /// <summary>SingleTop and SingleInstance bring an existing instance to the top.</summary>
         public LaunchMode LaunchMode { get; set; }
     }
 
@@ -52,8 +52,6 @@ namespace Android.App
         public Intent Intent { get; set; }
 
         public bool IsFinishing { get; private set; }
-
-        public Application Application => Phone.App;
 
         internal FrameLayout Content
         {
@@ -88,11 +86,6 @@ namespace Android.App
         public void StartActivityForResult(Intent intent, int requestCode)
         {
             Phone.StartActivity(intent, requestCode);
-        }
-
-        public void RunOnUiThread(Action action)
-        {
-            Phone.RunOnUiThread(action);
         }
 
         /// <summary>Leaves the screen on the UI thread's next turn.</summary>
@@ -240,9 +233,6 @@ namespace Android.App
         /// <summary>Stand-in: the view shown in the dialog's body.</summary>
         public View ContentView { get; private set; }
 
-        /// <summary>Stand-in: whether Back cancels the dialog.</summary>
-        public bool Cancelable { get; private set; } = true;
-
         public event EventHandler DismissEvent;
 
         public event EventHandler CancelEvent;
@@ -255,11 +245,6 @@ namespace Android.App
         public void SetContentView(View view)
         {
             ContentView = view;
-        }
-
-        public void SetCancelable(bool flag)
-        {
-            Cancelable = flag;
         }
 
         public virtual void Show()
@@ -313,7 +298,7 @@ namespace Android.App
                 {
                     if (string.Equals(button.Value.Text, text, comparison))
                     {
-                        button.Value.Handler?.Invoke(this, new DialogClickEventArgs(button.Key));
+                        button.Value.Handler?.Invoke(this, new DialogClickEventArgs());
                         Dismiss();
                         return true;
                     }
@@ -354,12 +339,6 @@ namespace Android.App
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) => SetButton(-2, text, handler);
 
             public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) => SetButton(-3, text, handler);
-
-            public Builder SetCancelable(bool cancelable)
-            {
-                _dialog.SetCancelable(cancelable);
-                return this;
-            }
 
             public AlertDialog Create()
             {

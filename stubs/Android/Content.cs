@@ -82,10 +82,6 @@ namespace Android.Content
         public const string ExtraIntent = "android.intent.extra.INTENT";
         public const string ExtraTitle = "android.intent.extra.TITLE";
 
-        public Intent()
-        {
-        }
-
         public Intent(string action)
         {
             Action = action;
@@ -163,12 +159,6 @@ namespace Android.Content
 
     public class DialogClickEventArgs : EventArgs
     {
-        public DialogClickEventArgs(int which)
-        {
-            Which = which;
-        }
-
-        public int Which { get; }
     }
 
     /// <summary>Opens file: URIs; queries the contacts provider (see Android.Provider.ContactsContract).</summary>
@@ -339,7 +329,6 @@ namespace Android.Content.PM
     {
         Multiple = 0,
         SingleTop = 1,
-        SingleTask = 2,
         SingleInstance = 3
     }
 
@@ -351,8 +340,6 @@ namespace Android.Content.PM
 
     public class PackageInfo : Java.Lang.Object
     {
-        public string PackageName { get; internal set; }
-
         public int VersionCode { get; internal set; }
 
         public string VersionName { get; internal set; }
@@ -373,7 +360,6 @@ namespace Android.Content.PM
             }
             return new PackageInfo
             {
-                PackageName = packageName,
                 VersionCode = int.Parse(Phone.ManifestValue("versionCode") ?? "1", CultureInfo.InvariantCulture),
                 VersionName = Phone.ManifestValue("versionName") ?? "1.0"
             };

@@ -51,13 +51,7 @@ namespace Android.Support.V4.App
 
         public string Tag { get; internal set; }
 
-        public int Id => ContainerId;
-
         public Android.Views.View View { get; private set; }
-
-        public bool IsAdded => Activity != null && FragmentManager != null;
-
-        public bool IsVisible => IsAdded && View != null && View.IsAttachedToWindow && View.Visibility == ViewStates.Visible;
 
         public Resources Resources => (Activity ?? throw new InvalidOperationException("Fragment " + GetType().Name + " not attached to Activity")).Resources;
 

@@ -1,5 +1,5 @@
-// Stand-in for Android's Android.Graphics (and Android.Text.TextPaint): plain objects that keep what is
-// set on them. Canvas draws nothing. A bitmap keeps its size and pixels (those given to CreateBitmap;
+// Stand-in for Android's Android.Graphics (and Android.Text.TextPaint): plain objects that keep what the
+// app reads back from them. Canvas draws nothing. A bitmap keeps its size and pixels (those given to CreateBitmap;
 // crops and scales follow them); Compress writes them as a PNG file whatever the format asked for;
 // BitmapFactory reads a PNG's size (its pixels stay blank) and gives null for other files.
 using System;
@@ -98,19 +98,7 @@ namespace Android.Graphics
     {
         public RectF(float left, float top, float right, float bottom)
         {
-            Left = left;
-            Top = top;
-            Right = right;
-            Bottom = bottom;
         }
-
-        public float Left { get; set; }
-
-        public float Top { get; set; }
-
-        public float Right { get; set; }
-
-        public float Bottom { get; set; }
     }
 
     public class Path : Java.Lang.Object
@@ -155,8 +143,6 @@ namespace Android.Graphics
 
         public float TextSize { get; set; } = 12;
 
-        internal Style PaintStyle { get; private set; }
-
         public void SetARGB(int a, int r, int g, int b)
         {
             Color = Color.Argb(a, r, g, b);
@@ -164,7 +150,6 @@ namespace Android.Graphics
 
         public void SetStyle(Style style)
         {
-            PaintStyle = style;
         }
 
         public void GetTextBounds(string text, int start, int end, Rect bounds)
@@ -182,16 +167,13 @@ namespace Android.Graphics
 
         public enum Align
         {
-            Left,
-            Center,
-            Right
+            Center
         }
 
         public enum Style
         {
             Fill,
-            Stroke,
-            FillAndStroke
+            Stroke
         }
 
         public class FontMetrics : Java.Lang.Object

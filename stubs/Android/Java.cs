@@ -161,9 +161,6 @@ namespace Android.Runtime
 {
     public enum JniHandleOwnership
     {
-        DoNotTransfer = 0,
-        TransferLocalRef = 1,
-        TransferGlobalRef = 2
     }
 
     /// <summary>The designer file calls this from every resource class; ids need no fixing here.</summary>

@@ -201,22 +201,9 @@ namespace Android.Views
                 _attributes = element.Attributes().Where(a => !a.IsNamespaceDeclaration).ToArray();
             }
 
-            public int AttributeCount => _attributes.Length;
-
-            public string GetAttributeName(int index) => _attributes[index].Name.LocalName;
-
-            public string GetAttributeValue(int index) => _attributes[index].Value;
-
             public string GetAttributeValue(string namespaceUri, string name)
             {
                 return _attributes.FirstOrDefault(a => a.Name.LocalName == name && (namespaceUri == null || a.Name.NamespaceName == namespaceUri))?.Value;
-            }
-
-            public int GetAttributeResourceValue(string namespaceUri, string attribute, int defaultValue)
-            {
-                var value = GetAttributeValue(namespaceUri, attribute);
-                var id = value != null && value.StartsWith("@") ? Phone.Resources.GetIdentifier(value, null, null) : 0;
-                return id != 0 ? id : defaultValue;
             }
         }
     }
@@ -227,10 +214,6 @@ namespace Android.Util
     /// <summary>The attributes of a layout element. A null namespace matches any namespace.</summary>
     public interface IAttributeSet
     {
-        int AttributeCount { get; }
-        string GetAttributeName(int index);
-        string GetAttributeValue(int index);
         string GetAttributeValue(string namespaceUri, string name);
-        int GetAttributeResourceValue(string namespaceUri, string attribute, int defaultValue);
     }
 }

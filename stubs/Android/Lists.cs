@@ -18,10 +18,6 @@ namespace Android.Database
         public virtual void OnChanged()
         {
         }
-
-        public virtual void OnInvalidated()
-        {
-        }
     }
 
     internal sealed class CallbackObserver : DataSetObserver
@@ -63,8 +59,6 @@ namespace Android.Widget
     public interface IAdapter
     {
         int Count { get; }
-        Java.Lang.Object GetItem(int position);
-        long GetItemId(int position);
         View GetView(int position, View convertView, ViewGroup parent);
         void RegisterDataSetObserver(DataSetObserver observer);
         void UnregisterDataSetObserver(DataSetObserver observer);
@@ -80,10 +74,6 @@ namespace Android.Widget
 
         public abstract int Count { get; }
 
-        public abstract Java.Lang.Object GetItem(int position);
-
-        public abstract long GetItemId(int position);
-
         public abstract View GetView(int position, View convertView, ViewGroup parent);
 
         public virtual void NotifyDataSetChanged() => _observers.NotifyChanged();
@@ -97,10 +87,6 @@ namespace Android.Widget
     {
         int GroupCount { get; }
         int GetChildrenCount(int groupPosition);
-        Java.Lang.Object GetGroup(int groupPosition);
-        Java.Lang.Object GetChild(int groupPosition, int childPosition);
-        long GetGroupId(int groupPosition);
-        long GetChildId(int groupPosition, int childPosition);
         View GetGroupView(int groupPosition, bool isExpanded, View convertView, ViewGroup parent);
         View GetChildView(int groupPosition, int childPosition, bool isLastChild, View convertView, ViewGroup parent);
         void RegisterDataSetObserver(DataSetObserver observer);
@@ -114,14 +100,6 @@ namespace Android.Widget
         public abstract int GroupCount { get; }
 
         public abstract int GetChildrenCount(int groupPosition);
-
-        public abstract Java.Lang.Object GetGroup(int groupPosition);
-
-        public abstract Java.Lang.Object GetChild(int groupPosition, int childPosition);
-
-        public abstract long GetGroupId(int groupPosition);
-
-        public abstract long GetChildId(int groupPosition, int childPosition);
 
         public abstract View GetGroupView(int groupPosition, bool isExpanded, View convertView, ViewGroup parent);
 
@@ -160,13 +138,10 @@ namespace Android.Widget
             }
         }
 
-        public int SelectedItemPosition { get; private set; } = -1;
-
         public event EventHandler<ItemClickEventArgs> ItemClick;
 
         public virtual void SetSelection(int position)
         {
-            SelectedItemPosition = position;
         }
 
         public virtual bool PerformItemClick(View view, int position, long id)
@@ -175,7 +150,7 @@ namespace Android.Widget
             {
                 return false;
             }
-            ItemClick(this, new ItemClickEventArgs(this, view, position, id));
+            ItemClick(this, new ItemClickEventArgs(position));
             return true;
         }
 
@@ -191,21 +166,12 @@ namespace Android.Widget
 
         public class ItemClickEventArgs : EventArgs
         {
-            public ItemClickEventArgs(AdapterView parent, View view, int position, long id)
+            public ItemClickEventArgs(int position)
             {
-                Parent = parent;
-                View = view;
                 Position = position;
-                Id = id;
             }
 
-            public AdapterView Parent { get; }
-
-            public View View { get; }
-
             public int Position { get; }
-
-            public long Id { get; }
         }
     }
 
@@ -233,10 +199,6 @@ namespace Android.Widget
 
     public class GridView : AbsListView
     {
-        public GridView(Context context) : base(context)
-        {
-        }
-
         public GridView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -250,10 +212,6 @@ namespace Android.Widget
         private readonly DataSetObserver _expandableObserver;
         private IExpandableListAdapter _expandableAdapter;
         private IOnGroupClickListener _groupClickListener;
-
-        public ExpandableListView(Context context) : this(context, null)
-        {
-        }
 
         public ExpandableListView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
@@ -334,7 +292,7 @@ namespace Android.Widget
             {
                 return false;
             }
-            var args = new ChildClickEventArgs(true, this, view, group, child, id);
+            var args = new ChildClickEventArgs(true, group, child);
             ChildClick(this, args);
             return args.Handled;
         }
@@ -369,27 +327,18 @@ namespace Android.Widget
 
         public class ChildClickEventArgs : EventArgs
         {
-            public ChildClickEventArgs(bool handled, ExpandableListView parent, View clickedView, int groupPosition, int childPosition, long id)
+            public ChildClickEventArgs(bool handled, int groupPosition, int childPosition)
             {
                 Handled = handled;
-                Parent = parent;
-                ClickedView = clickedView;
                 GroupPosition = groupPosition;
                 ChildPosition = childPosition;
-                Id = id;
             }
 
             public bool Handled { get; set; }
 
-            public ExpandableListView Parent { get; }
-
-            public View ClickedView { get; }
-
             public int GroupPosition { get; }
 
             public int ChildPosition { get; }
-
-            public long Id { get; }
         }
     }
 }
@@ -428,10 +377,6 @@ namespace Android.Support.V4.View
         private PagerAdapter _pageAdapter;
         private int _pagePosition;
         private Java.Lang.Object _page;
-
-        public ViewPager(Context context) : this(context, null)
-        {
-        }
 
         public ViewPager(Context context, IAttributeSet attrs) : base(context, attrs)
         {

@@ -134,7 +134,7 @@ namespace Android.Media
         {
             context.Resources.GetResourceEntryName(resId);
             var sampleId = ++_samples;
-            Phone.UiThread.Post(_ => LoadComplete?.Invoke(this, new LoadCompleteEventArgs(sampleId, 0)), null);
+            Phone.UiThread.Post(_ => LoadComplete?.Invoke(this, new LoadCompleteEventArgs()), null);
             return sampleId;
         }
 
@@ -146,15 +146,6 @@ namespace Android.Media
 
         public class LoadCompleteEventArgs : EventArgs
         {
-            public LoadCompleteEventArgs(int sampleId, int status)
-            {
-                SampleId = sampleId;
-                Status = status;
-            }
-
-            public int SampleId { get; }
-
-            public int Status { get; }
         }
     }
 }

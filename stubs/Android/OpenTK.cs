@@ -17,25 +17,12 @@ namespace OpenTK.Graphics
     {
         public ColorFormat(int red, int green, int blue, int alpha)
         {
-            Red = red;
-            Green = green;
-            Blue = blue;
-            Alpha = alpha;
         }
-
-        public int Red { get; }
-
-        public int Green { get; }
-
-        public int Blue { get; }
-
-        public int Alpha { get; }
     }
 
     public enum GLVersion
     {
-        ES1 = 1,
-        ES2 = 2
+        ES1 = 1
     }
 }
 

@@ -32,7 +32,6 @@ namespace Android.App.StandIn
     {
         private static readonly List<Activity> ActivityStack = new List<Activity>();
         private static readonly List<Dialog> ShownDialogs = new List<Dialog>();
-        private static readonly List<Exception> UiErrors = new List<Exception>();
         private static readonly UiContext Ui = new UiContext();
         private static readonly object OutLock = new object();
         private static Resources _resources;
@@ -48,16 +47,10 @@ namespace Android.App.StandIn
 
         public static TextWriter Out { get; set; } = Console.Out;
 
-        /// <summary>The activity stack, bottom first.</summary>
-        public static IReadOnlyList<Activity> Activities => ActivityStack;
-
         public static Activity TopActivity => ActivityStack.LastOrDefault();
 
         /// <summary>The dialogs on screen, the newest last.</summary>
         public static IReadOnlyList<Dialog> Dialogs => ShownDialogs;
-
-        /// <summary>Exceptions thrown by work posted to the UI thread (each is also printed on Out).</summary>
-        public static IReadOnlyList<Exception> Errors => UiErrors;
 
         public static SynchronizationContext UiThread => Ui;
 
@@ -102,7 +95,6 @@ namespace Android.App.StandIn
                 _manifest = null;
                 ActivityStack.Clear();
                 ShownDialogs.Clear();
-                UiErrors.Clear();
                 StartActivity(new Intent(App, launcher) { Action = Intent.ActionMain }, -1);
             });
         }
@@ -149,7 +141,7 @@ namespace Android.App.StandIn
             return false;
         }
 
-        /// <summary>The Back key: cancels the newest dialog if it is cancelable, else the top activity's OnBackPressed.</summary>
+        /// <summary>The Back key: cancels the newest dialog, else the top activity's OnBackPressed.</summary>
         public static void Back()
         {
             Run(() =>
@@ -159,7 +151,7 @@ namespace Android.App.StandIn
                 {
                     TopActivity?.OnBackPressed();
                 }
-                else if (dialog.Cancelable)
+                else
                 {
                     dialog.Cancel();
                 }
@@ -201,18 +193,6 @@ namespace Android.App.StandIn
         internal static bool HasPermission(string permission)
         {
             return Manifest?.Elements("uses-permission").Any(p => (string)p.Attribute(XName.Get("name", "http://schemas.android.com/apk/res/android")) == permission) == true;
-        }
-
-        internal static void RunOnUiThread(Action action)
-        {
-            if (Ui.IsCurrent)
-            {
-                action();
-            }
-            else
-            {
-                Ui.Post(_ => action(), null);
-            }
         }
 
         internal static void Print(string line)
@@ -367,10 +347,6 @@ namespace Android.App.StandIn
 
         private static void Report(Exception error)
         {
-            lock (UiErrors)
-            {
-                UiErrors.Add(error);
-            }
             Print("phone: error on the UI thread: " + error.GetType().Name + ": " + error.Message);
         }
 

@@ -80,10 +80,6 @@ namespace Android.Preferences
 
             public override int Count => _rows.Count;
 
-            public override Java.Lang.Object GetItem(int position) => null;
-
-            public override long GetItemId(int position) => position;
-
             public override View GetView(int position, View convertView, ViewGroup parent)
             {
                 var row = new LinearLayout(_context);

@@ -37,17 +37,13 @@ namespace Android.Content.Res
 {
     public enum Orientation
     {
-        Undefined = 0,
         Portrait = 1,
         Landscape = 2
     }
 
     public enum Access
     {
-        Unknown = 0,
-        Random = 1,
-        Streaming = 2,
-        Buffer = 3
+        Streaming = 2
     }
 
     public class Configuration : Java.Lang.Object
@@ -205,11 +201,6 @@ namespace Android.Content.Res
             var value = _values[index];
             var id = value != null && value.StartsWith("@") ? Phone.Resources.GetIdentifier(value, null, null) : 0;
             return id != 0 ? id : defValue;
-        }
-
-        public string GetString(int index)
-        {
-            return Phone.Resources.ResolveText(_values[index]);
         }
 
         public void Recycle()

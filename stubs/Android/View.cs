@@ -69,8 +69,6 @@ namespace Android.Views
 
         public int Id { get; set; } = -1;
 
-        public Java.Lang.Object Tag { get; set; }
-
         public ViewStates Visibility { get; set; }
 
         public bool Enabled { get; set; } = true;
@@ -119,7 +117,7 @@ namespace Android.Views
         {
             if (Touch != null)
             {
-                var args = new TouchEventArgs(true, e);
+                var args = new TouchEventArgs(true);
                 Touch(this, args);
                 if (args.Handled)
                 {
@@ -219,15 +217,12 @@ namespace Android.Views
 
         public class TouchEventArgs : EventArgs
         {
-            public TouchEventArgs(bool handled, MotionEvent e)
+            public TouchEventArgs(bool handled)
             {
                 Handled = handled;
-                Event = e;
             }
 
             public bool Handled { get; set; }
-
-            public MotionEvent Event { get; }
         }
     }
 
@@ -240,10 +235,6 @@ namespace Android.Views
         }
 
         public ViewGroup(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public ViewGroup(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle)
         {
         }
 
@@ -323,7 +314,6 @@ namespace Android.Views
         public class LayoutParams : Java.Lang.Object
         {
             public const int MatchParent = -1;
-            public const int FillParent = -1;
             public const int WrapContent = -2;
 
             public LayoutParams(int width, int height)
@@ -353,9 +343,8 @@ namespace Android.Views
         private readonly float _x;
         private readonly float _y;
 
-        private MotionEvent(long downTime, long eventTime, MotionEventActions action, float x, float y)
+        private MotionEvent(long eventTime, MotionEventActions action, float x, float y)
         {
-            DownTime = downTime;
             EventTime = eventTime;
             Action = action;
             _x = x;
@@ -364,16 +353,14 @@ namespace Android.Views
 
         public MotionEventActions Action { get; }
 
-        public long DownTime { get; }
-
-        /// <summary>Milliseconds, on the same clock as DownTime.</summary>
+        /// <summary>Milliseconds, on the same clock as Obtain's downTime.</summary>
         public long EventTime { get; }
 
         public int PointerCount => 1;
 
         public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, int metaState)
         {
-            return new MotionEvent(downTime, eventTime, action, x, y);
+            return new MotionEvent(eventTime, action, x, y);
         }
 
         public float GetX() => _x;
@@ -532,7 +519,6 @@ namespace Android.Views
 
     public interface IMenuItem
     {
-        int ItemId { get; }
         Java.Lang.ICharSequence TitleFormatted { get; }
     }
 
@@ -543,7 +529,7 @@ namespace Android.Views
 
         public IMenuItem Add(int groupId, int itemId, int order, string title)
         {
-            var item = new MenuItem { ItemId = itemId, TitleFormatted = new Java.Lang.CharSequence(title) };
+            var item = new MenuItem { TitleFormatted = new Java.Lang.CharSequence(title) };
             var index = _items.FindIndex(entry => entry.Order > order);
             _items.Insert(index < 0 ? _items.Count : index, (order, item));
             return item;
@@ -555,8 +541,6 @@ namespace Android.Views
 
         private sealed class MenuItem : Java.Lang.Object, IMenuItem
         {
-            public int ItemId { get; set; }
-
             public Java.Lang.ICharSequence TitleFormatted { get; set; }
         }
     }

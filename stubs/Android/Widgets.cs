@@ -42,19 +42,12 @@ namespace Android.Widget
         {
             public LayoutParams(int width, int height, float weight) : base(width, height)
             {
-                Weight = weight;
             }
-
-            public float Weight { get; set; }
         }
     }
 
     public class RelativeLayout : ViewGroup
     {
-        public RelativeLayout(Context context) : base(context)
-        {
-        }
-
         public RelativeLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -62,10 +55,6 @@ namespace Android.Widget
 
     public class ScrollView : FrameLayout
     {
-        public ScrollView(Context context) : base(context)
-        {
-        }
-
         public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -102,7 +91,7 @@ namespace Android.Widget
                 _text = value ?? string.Empty;
                 if (_text != old)
                 {
-                    TextChanged?.Invoke(this, new TextChangedEventArgs(_text, 0, old.Length, _text.Length));
+                    TextChanged?.Invoke(this, new TextChangedEventArgs());
                 }
             }
         }
@@ -156,7 +145,7 @@ namespace Android.Widget
                 if (_checked != value)
                 {
                     _checked = value;
-                    CheckedChange?.Invoke(this, new CheckedChangeEventArgs(value));
+                    CheckedChange?.Invoke(this, new CheckedChangeEventArgs());
                 }
             }
         }
@@ -177,12 +166,6 @@ namespace Android.Widget
 
         public class CheckedChangeEventArgs : EventArgs
         {
-            public CheckedChangeEventArgs(bool isChecked)
-            {
-                IsChecked = isChecked;
-            }
-
-            public bool IsChecked { get; }
         }
     }
 
@@ -199,10 +182,6 @@ namespace Android.Widget
 
     public class ToggleButton : CompoundButton
     {
-        public ToggleButton(Context context) : base(context)
-        {
-        }
-
         public ToggleButton(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -210,10 +189,6 @@ namespace Android.Widget
 
     public class Switch : CompoundButton
     {
-        public Switch(Context context) : base(context)
-        {
-        }
-
         public Switch(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -221,10 +196,6 @@ namespace Android.Widget
 
     public class ImageView : View
     {
-        public ImageView(Context context) : base(context)
-        {
-        }
-
         public ImageView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -232,10 +203,6 @@ namespace Android.Widget
 
     public class ImageButton : ImageView
     {
-        public ImageButton(Context context) : base(context)
-        {
-        }
-
         public ImageButton(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -244,10 +211,6 @@ namespace Android.Widget
     public class ProgressBar : View
     {
         private int _progress;
-
-        public ProgressBar(Context context) : base(context)
-        {
-        }
 
         public ProgressBar(Context context, IAttributeSet attrs) : base(context, attrs)
         {
@@ -282,10 +245,6 @@ namespace Android.Widget
 
     public class SeekBar : ProgressBar
     {
-        public SeekBar(Context context) : base(context)
-        {
-        }
-
         public SeekBar(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -304,23 +263,11 @@ namespace Android.Widget
 
         internal override void OnProgressChanged(int progress)
         {
-            ProgressChanged?.Invoke(this, new ProgressChangedEventArgs(this, progress, false));
+            ProgressChanged?.Invoke(this, new ProgressChangedEventArgs());
         }
 
         public class ProgressChangedEventArgs : EventArgs
         {
-            public ProgressChangedEventArgs(SeekBar seekBar, int progress, bool fromUser)
-            {
-                SeekBar = seekBar;
-                Progress = progress;
-                FromUser = fromUser;
-            }
-
-            public SeekBar SeekBar { get; }
-
-            public int Progress { get; }
-
-            public bool FromUser { get; }
         }
     }
 }
@@ -333,21 +280,6 @@ namespace Android.Text
 
     public class TextChangedEventArgs : EventArgs
     {
-        public TextChangedEventArgs(IEnumerable<char> text, int start, int beforeCount, int afterCount)
-        {
-            Text = text;
-            Start = start;
-            BeforeCount = beforeCount;
-            AfterCount = afterCount;
-        }
-
-        public IEnumerable<char> Text { get; }
-
-        public int Start { get; }
-
-        public int BeforeCount { get; }
-
-        public int AfterCount { get; }
     }
 
     public static class Html

@@ -27,10 +27,7 @@ namespace CSLib.Net.Annotations
         /// <param name="formatParameterName">Specifies which parameter of an annotated method should be treated as format string.</param>
         public StringFormatMethodAttribute(string formatParameterName)
         {
-            FormatParameterName = formatParameterName;
         }
-
-        public string FormatParameterName { get; private set; }
     }
 
     /// <summary>
@@ -57,10 +54,7 @@ namespace CSLib.Net.Annotations
     {
         public AssertionConditionAttribute(AssertionConditionType conditionType)
         {
-            ConditionType = conditionType;
         }
-
-        public AssertionConditionType ConditionType { get; private set; }
     }
 
     /// <summary>
@@ -81,19 +75,12 @@ namespace CSLib.Net.Annotations
     public sealed class UsedImplicitlyAttribute : Attribute
     {
         public UsedImplicitlyAttribute()
-            : this(ImplicitUseKindFlags.Default, ImplicitUseTargetFlags.Default)
         {
         }
 
         public UsedImplicitlyAttribute(ImplicitUseKindFlags useKindFlags, ImplicitUseTargetFlags targetFlags)
         {
-            UseKindFlags = useKindFlags;
-            TargetFlags = targetFlags;
         }
-
-        public ImplicitUseKindFlags UseKindFlags { get; private set; }
-
-        public ImplicitUseTargetFlags TargetFlags { get; private set; }
     }
 
     [Flags]

@@ -10,9 +10,6 @@ namespace Velrilin.Design.TurboViewer.Business.Export
     {
         public AttachedFileAttribute(string contentType)
         {
-            ContentType = contentType;
         }
-
-        public string ContentType { get; private set; }
     }
 }

@@ -5,11 +5,8 @@ namespace Velrilin.Design.TurboViewer.Navigation.Indoor
     /// </summary>
     public class StepDetectorWithMM : StepDetectorBase
     {
-        private readonly IHardwareMotionManager _motionManager;
-
         public StepDetectorWithMM(IHardwareMotionManager motionManager)
         {
-            _motionManager = motionManager;
         }
     }
 }

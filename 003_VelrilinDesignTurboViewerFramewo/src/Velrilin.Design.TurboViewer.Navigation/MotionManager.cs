@@ -4,20 +4,16 @@ using Velrilin.Design.TurboViewer.Navigation.Indoor;
 namespace Velrilin.Design.TurboViewer.Navigation
 {
     /// <summary>
-    /// Sensor-driven navigation: holds the navigator state, the step detector and the controller
-    /// whose GL navigator it may lock. Every state assignment is reported through StateChanged, so
-    /// setting the same state again (as each file load does) resets the native navigator too.
+    /// Sensor-driven navigation: holds the navigator state. Every state assignment is reported
+    /// through StateChanged, so setting the same state again (as each file load does) resets the
+    /// native navigator too.
     /// </summary>
     public class MotionManager
     {
-        private readonly IGLNavigatorLockingFlagController _lockingFlagController;
-        private readonly StepDetectorBase _stepDetector;
         private NavigatorStates _state;
 
         public MotionManager(IGLNavigatorLockingFlagController lockingFlagController, StepDetectorBase stepDetector)
         {
-            _lockingFlagController = lockingFlagController;
-            _stepDetector = stepDetector;
         }
 
         public event Action<NavigatorStates> StateChanged;

@@ -82,26 +82,6 @@ namespace Velrilin.Design.TurboViewer.CustomControls.ExpandableListView
             return group == null ? null : group.Cast<object>().ElementAtOrDefault(childPosition);
         }
 
-        public override Java.Lang.Object GetGroup(int groupPosition)
-        {
-            return new MvxJavaContainer(GetRawGroup(groupPosition));
-        }
-
-        public override Java.Lang.Object GetChild(int groupPosition, int childPosition)
-        {
-            return new MvxJavaContainer(GetRawItem(groupPosition, childPosition));
-        }
-
-        public override long GetGroupId(int groupPosition)
-        {
-            return groupPosition;
-        }
-
-        public override long GetChildId(int groupPosition, int childPosition)
-        {
-            return childPosition;
-        }
-
         public override View GetGroupView(int groupPosition, bool isExpanded, View convertView, ViewGroup parent)
         {
             return new MvxListItemView(_context, GroupTemplateId, GetRawGroup(groupPosition));

@@ -12,11 +12,6 @@ namespace Cirrious.MvvmCross.Binding.Droid.BindingContext
     {
         private readonly Context _context;
 
-        public MvxAndroidBindingContext(Context context)
-        {
-            _context = context;
-        }
-
         public MvxAndroidBindingContext(Context context, object dataContext) : base(dataContext)
         {
             _context = context;

@@ -12,8 +12,6 @@ namespace Cirrious.MvvmCross.Binding.Droid.Views
     {
         IEnumerable ItemsSource { get; set; }
 
-        int ItemTemplateId { get; set; }
-
         /// <summary>
         /// The item at that position; null when there is none.
         /// </summary>
@@ -24,11 +22,12 @@ namespace Cirrious.MvvmCross.Binding.Droid.Views
     {
         private readonly Context _context;
         private IEnumerable _itemsSource;
-        private int _itemTemplateId;
+        private readonly int _itemTemplateId;
 
-        public MvxAdapter(Context context)
+        public MvxAdapter(Context context, int itemTemplateId)
         {
             _context = context;
+            _itemTemplateId = itemTemplateId;
         }
 
         /// <summary>
@@ -55,23 +54,6 @@ namespace Cirrious.MvvmCross.Binding.Droid.Views
                     newCollection.CollectionChanged += OnCollectionChanged;
                 }
                 NotifyDataSetChanged();
-            }
-        }
-
-        public int ItemTemplateId
-        {
-            get { return _itemTemplateId; }
-            set
-            {
-                if (_itemTemplateId == value)
-                {
-                    return;
-                }
-                _itemTemplateId = value;
-                if (_itemsSource != null)
-                {
-                    NotifyDataSetChanged();
-                }
             }
         }
 
@@ -119,16 +101,6 @@ namespace Cirrious.MvvmCross.Binding.Droid.Views
             return null;
         }
 
-        public override Java.Lang.Object GetItem(int position)
-        {
-            return new MvxJavaContainer(GetRawItem(position));
-        }
-
-        public override long GetItemId(int position)
-        {
-            return position;
-        }
-
         /// <summary>
         /// A view made before for the same template is bound to the new item; else the template is inflated.
         /// </summary>
@@ -148,18 +120,5 @@ namespace Cirrious.MvvmCross.Binding.Droid.Views
         {
             NotifyDataSetChanged();
         }
-    }
-
-    /// <summary>
-    /// An item of the app's list, wrapped for Android.
-    /// </summary>
-    public class MvxJavaContainer : Java.Lang.Object
-    {
-        public MvxJavaContainer(object item)
-        {
-            Object = item;
-        }
-
-        public object Object { get; private set; }
     }
 }

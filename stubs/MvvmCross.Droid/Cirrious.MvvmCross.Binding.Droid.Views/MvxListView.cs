@@ -10,69 +10,40 @@ namespace Cirrious.MvvmCross.Binding.Droid.Views
 {
     public class MvxListView : ListView
     {
-        private ICommand _itemClick;
-        private bool _itemClickOverloaded;
-
         public MvxListView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
-            Adapter = new MvxAdapter(context) { ItemTemplateId = MvxAttributeHelpers.ReadListItemTemplateId(context, attrs) };
+            base.Adapter = new MvxAdapter(context, MvxAttributeHelpers.ReadListItemTemplateId(context, attrs));
+            base.ItemClick += (sender, args) => MvxAdapterCommands.Execute(Adapter, ItemClick, args.Position);
         }
 
         public new IMvxAdapter Adapter
         {
             get { return base.Adapter as IMvxAdapter; }
-            set { base.Adapter = value; }
         }
 
         public IEnumerable ItemsSource
         {
             get { return Adapter.ItemsSource; }
             set { Adapter.ItemsSource = value; }
-        }
-
-        public int ItemTemplateId
-        {
-            get { return Adapter.ItemTemplateId; }
-            set { Adapter.ItemTemplateId = value; }
         }
 
         /// <summary>
         /// Runs, on a click, with the clicked item when it can execute with it.
         /// </summary>
-        public new ICommand ItemClick
-        {
-            get { return _itemClick; }
-            set
-            {
-                _itemClick = value;
-                if (_itemClick != null && !_itemClickOverloaded)
-                {
-                    _itemClickOverloaded = true;
-                    base.ItemClick += (sender, args) => ExecuteCommandOnItem(ItemClick, args.Position);
-                }
-            }
-        }
-
-        protected virtual void ExecuteCommandOnItem(ICommand command, int position)
-        {
-            MvxAdapterCommands.Execute(Adapter, command, position);
-        }
+        public new ICommand ItemClick { get; set; }
     }
 
     public class MvxGridView : GridView
     {
-        private ICommand _itemClick;
-        private bool _itemClickOverloaded;
-
         public MvxGridView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
-            Adapter = new MvxAdapter(context) { ItemTemplateId = MvxAttributeHelpers.ReadListItemTemplateId(context, attrs) };
+            base.Adapter = new MvxAdapter(context, MvxAttributeHelpers.ReadListItemTemplateId(context, attrs));
+            base.ItemClick += (sender, args) => ExecuteCommandOnItem(ItemClick, args.Position);
         }
 
         public new IMvxAdapter Adapter
         {
             get { return base.Adapter as IMvxAdapter; }
-            set { base.Adapter = value; }
         }
 
         public IEnumerable ItemsSource
@@ -81,28 +52,10 @@ namespace Cirrious.MvvmCross.Binding.Droid.Views
             set { Adapter.ItemsSource = value; }
         }
 
-        public int ItemTemplateId
-        {
-            get { return Adapter.ItemTemplateId; }
-            set { Adapter.ItemTemplateId = value; }
-        }
-
         /// <summary>
         /// Runs, on a click, with the clicked item when it can execute with it (ExecuteCommandOnItem decides).
         /// </summary>
-        public new ICommand ItemClick
-        {
-            get { return _itemClick; }
-            set
-            {
-                _itemClick = value;
-                if (_itemClick != null && !_itemClickOverloaded)
-                {
-                    _itemClickOverloaded = true;
-                    base.ItemClick += (sender, args) => ExecuteCommandOnItem(ItemClick, args.Position);
-                }
-            }
-        }
+        public new ICommand ItemClick { get; set; }
 
         protected virtual void ExecuteCommandOnItem(ICommand command, int position)
         {

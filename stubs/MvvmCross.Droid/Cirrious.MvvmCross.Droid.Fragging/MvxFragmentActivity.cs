@@ -16,7 +16,7 @@ namespace Cirrious.MvvmCross.Droid.Fragging
     {
         protected MvxFragmentActivity()
         {
-            BindingContext = new MvxAndroidBindingContext(this);
+            BindingContext = new MvxAndroidBindingContext(this, null);
         }
 
         public IMvxBindingContext BindingContext { get; set; }

@@ -1,4 +1,5 @@
-// Stand-in for MvvmCross's Cirrious.CrossCore.Plugins (IMvxPluginLoader, IMvxPlugin, IMvxPluginManager): loading plug-ins and their platform parts.
+// Stand-in for MvvmCross's Cirrious.CrossCore.Plugins (IMvxPluginLoader, IMvxPlugin, IMvxPluginManager): loading plug-ins and their platform parts;
+// MvxPluginLoader<TLoader> is the stand-in's shared body of each plug-in's PluginLoader.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,7 +12,22 @@ namespace Cirrious.CrossCore.Plugins
     /// </summary>
     public interface IMvxPluginLoader
     {
-        void EnsureLoaded();
+    }
+
+    /// <summary>
+    /// The loader of the plug-in named by TLoader's namespace, with its static Instance.
+    /// </summary>
+    public abstract class MvxPluginLoader<TLoader> : IMvxPluginLoader where TLoader : MvxPluginLoader<TLoader>, new()
+    {
+        public static readonly TLoader Instance = new TLoader();
+
+        /// <summary>
+        /// Loads the plug-in once per setup; later calls do nothing.
+        /// </summary>
+        public void EnsureLoaded()
+        {
+            Mvx.Resolve<IMvxPluginManager>().EnsurePluginLoaded<TLoader>();
+        }
     }
 
     /// <summary>

@@ -1,5 +1,4 @@
 // Stand-in for MvvmCross's Cirrious.CrossCore.Plugins.MvxPluginBootstrapAction<T>: an app class whose type argument names a plug-in to load at setup.
-using System.Reflection;
 using Cirrious.CrossCore.Platform;
 
 namespace Cirrious.CrossCore.Plugins
@@ -8,8 +7,7 @@ namespace Cirrious.CrossCore.Plugins
     {
         public virtual void Run()
         {
-            var loader = (IMvxPluginLoader)typeof(TLoader).GetField("Instance", BindingFlags.Public | BindingFlags.Static).GetValue(null);
-            loader.EnsureLoaded();
+            Mvx.Resolve<IMvxPluginManager>().EnsurePluginLoaded<TLoader>();
         }
     }
 }

@@ -27,10 +27,6 @@ namespace Cirrious.MvvmCross.Binding.BindingContext
         private readonly List<MvxBinding> _bindings = new List<MvxBinding>();
         private object _dataContext;
 
-        public MvxBindingContext()
-        {
-        }
-
         public MvxBindingContext(object dataContext)
         {
             _dataContext = dataContext;

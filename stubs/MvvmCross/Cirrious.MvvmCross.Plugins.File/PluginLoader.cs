@@ -1,19 +1,9 @@
-// Stand-in for MvvmCross's the File plug-in: its loader (its Plugin registers IMvxFileStore).
-using Cirrious.CrossCore;
+// Stand-in for MvvmCross's File plug-in: its loader (its Plugin registers IMvxFileStore).
 using Cirrious.CrossCore.Plugins;
 
 namespace Cirrious.MvvmCross.Plugins.File
 {
-    public class PluginLoader : IMvxPluginLoader
+    public class PluginLoader : MvxPluginLoader<PluginLoader>
     {
-        public static readonly PluginLoader Instance = new PluginLoader();
-
-        /// <summary>
-        /// Loads the plug-in once per setup; later calls do nothing.
-        /// </summary>
-        public void EnsureLoaded()
-        {
-            Mvx.Resolve<IMvxPluginManager>().EnsurePluginLoaded<PluginLoader>();
-        }
     }
 }

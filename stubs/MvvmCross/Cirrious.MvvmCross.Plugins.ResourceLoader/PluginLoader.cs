@@ -1,19 +1,9 @@
-// Stand-in for MvvmCross's the ResourceLoader plug-in: its loader (its Android part registers IMvxResourceLoader over the app's assets).
-using Cirrious.CrossCore;
+// Stand-in for MvvmCross's ResourceLoader plug-in: its loader (its Android part registers IMvxResourceLoader over the app's assets).
 using Cirrious.CrossCore.Plugins;
 
 namespace Cirrious.MvvmCross.Plugins.ResourceLoader
 {
-    public class PluginLoader : IMvxPluginLoader
+    public class PluginLoader : MvxPluginLoader<PluginLoader>
     {
-        public static readonly PluginLoader Instance = new PluginLoader();
-
-        /// <summary>
-        /// Loads the plug-in once per setup; later calls do nothing.
-        /// </summary>
-        public void EnsureLoaded()
-        {
-            Mvx.Resolve<IMvxPluginManager>().EnsurePluginLoaded<PluginLoader>();
-        }
     }
 }

@@ -7,10 +7,6 @@ namespace Cirrious.MvvmCross.ViewModels
 {
     public class MvxViewModelRequest
     {
-        public MvxViewModelRequest()
-        {
-        }
-
         public MvxViewModelRequest(Type viewModelType, IDictionary<string, string> parameterValues, IDictionary<string, string> presentationValues)
         {
             ViewModelType = viewModelType;
