@@ -98,7 +98,6 @@ namespace CSLib.Net.Annotations
     [Flags]
     public enum ImplicitUseTargetFlags
     {
-        Default = Itself,
         Itself = 1,
         Members = 2,
         WithMembers = Itself | Members,
