@@ -10,19 +10,22 @@ namespace Cirrious.MvvmCross.Droid.Fragging.Fragments
 {
     public class MvxDialogFragment : DialogFragment, IMvxBindingContextOwner
     {
-        private object _dataContext;
+        private IMvxViewModel _viewModel;
 
         /// <summary>
         /// Made by EnsureBindingContextSet; null before.
         /// </summary>
         public IMvxBindingContext BindingContext { get; set; }
 
-        public object DataContext
+        /// <summary>
+        /// Setting it after BindingInflate re-evaluates the bindings already made.
+        /// </summary>
+        public IMvxViewModel ViewModel
         {
-            get { return _dataContext; }
+            get { return _viewModel; }
             set
             {
-                _dataContext = value;
+                _viewModel = value;
                 if (BindingContext != null)
                 {
                     BindingContext.DataContext = value;
@@ -30,20 +33,11 @@ namespace Cirrious.MvvmCross.Droid.Fragging.Fragments
             }
         }
 
-        /// <summary>
-        /// Setting it after BindingInflate re-evaluates the bindings already made.
-        /// </summary>
-        public IMvxViewModel ViewModel
-        {
-            get { return DataContext as IMvxViewModel; }
-            set { DataContext = value; }
-        }
-
         public void EnsureBindingContextSet(Bundle savedInstanceState)
         {
             if (BindingContext == null)
             {
-                BindingContext = new MvxAndroidBindingContext(Activity, _dataContext);
+                BindingContext = new MvxAndroidBindingContext(Activity, _viewModel);
             }
         }
 

@@ -11,33 +11,27 @@ namespace Cirrious.MvvmCross.Droid.Fragging.Fragments
 {
     public class MvxFragment : Fragment, IMvxBindingContextOwner
     {
-        private object _dataContext;
+        private IMvxViewModel _viewModel;
 
         /// <summary>
         /// Made by OnCreateView; null before.
         /// </summary>
         public IMvxBindingContext BindingContext { get; set; }
 
-        public object DataContext
-        {
-            get { return _dataContext; }
-            set
-            {
-                _dataContext = value;
-                if (BindingContext != null)
-                {
-                    BindingContext.DataContext = value;
-                }
-            }
-        }
-
         /// <summary>
         /// May be set before the view exists; the bindings read it when made, and again whenever it is set.
         /// </summary>
         public IMvxViewModel ViewModel
         {
-            get { return DataContext as IMvxViewModel; }
-            set { DataContext = value; }
+            get { return _viewModel; }
+            set
+            {
+                _viewModel = value;
+                if (BindingContext != null)
+                {
+                    BindingContext.DataContext = value;
+                }
+            }
         }
 
         /// <summary>
@@ -47,7 +41,7 @@ namespace Cirrious.MvvmCross.Droid.Fragging.Fragments
         {
             if (BindingContext == null)
             {
-                BindingContext = new MvxAndroidBindingContext(Activity, _dataContext);
+                BindingContext = new MvxAndroidBindingContext(Activity, _viewModel);
             }
             return null;
         }

@@ -21,21 +21,15 @@ namespace Cirrious.MvvmCross.Droid.Fragging
 
         public IMvxBindingContext BindingContext { get; set; }
 
-        public object DataContext
-        {
-            get { return BindingContext.DataContext; }
-            set { BindingContext.DataContext = value; }
-        }
-
         /// <summary>
         /// Setting it makes it the data context of the bindings, then calls OnViewModelSet.
         /// </summary>
         public IMvxViewModel ViewModel
         {
-            get { return DataContext as IMvxViewModel; }
+            get { return BindingContext.DataContext as IMvxViewModel; }
             set
             {
-                DataContext = value;
+                BindingContext.DataContext = value;
                 OnViewModelSet();
             }
         }
