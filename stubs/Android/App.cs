@@ -104,9 +104,10 @@ namespace Android.App
             Phone.UiThread.Post(_ => Phone.Recreate(this), null);
         }
 
+        /// <summary>Queries the contacts provider (see Android.Provider.ContactsContract).</summary>
         public ICursor ManagedQuery(Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder)
         {
-            return ContentResolver.Query(uri, projection, selection, selectionArgs, sortOrder);
+            return Android.Provider.ContactsContract.Query(uri, projection, selection, selectionArgs);
         }
 
         public virtual void OnBackPressed()

@@ -161,7 +161,7 @@ namespace Android.Content
     {
     }
 
-    /// <summary>Opens file: URIs; queries the contacts provider (see Android.Provider.ContactsContract).</summary>
+    /// <summary>Opens file: URIs.</summary>
     public class ContentResolver : Java.Lang.Object
     {
         internal ContentResolver()
@@ -175,11 +175,6 @@ namespace Android.Content
                 throw new FileNotFoundException("No content provider: " + uri);
             }
             return File.OpenRead(uri.Path);
-        }
-
-        public ICursor Query(Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder)
-        {
-            return Android.Provider.ContactsContract.Query(uri, projection, selection, selectionArgs);
         }
     }
 

@@ -11,12 +11,10 @@ namespace Cirrious.MvvmCross.Droid.Views
 {
     public abstract class MvxSplashScreenActivity : Activity
     {
-        public const int NoContent = 0;
-
         private readonly int _resourceId;
         private bool _started;
 
-        protected MvxSplashScreenActivity(int resourceId = NoContent)
+        protected MvxSplashScreenActivity(int resourceId)
         {
             _resourceId = resourceId;
         }
@@ -27,10 +25,7 @@ namespace Cirrious.MvvmCross.Droid.Views
         protected override void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);
-            if (_resourceId != NoContent)
-            {
-                SetContentView(_resourceId);
-            }
+            SetContentView(_resourceId);
             MvxAndroidSetupSingleton.EnsureSingletonAvailable(ApplicationContext).EnsureInitialized();
             Mvx.Resolve<MvxAndroidLifetimeMonitor>().OnCreate(this);
         }

@@ -25,12 +25,12 @@ namespace Cirrious.MvvmCross.ViewModels
 
     public interface IMvxAppStart
     {
-        void Start(object hint = null);
+        void Start();
     }
 
     public class MvxAppStart<TViewModel> : MvxNavigatingObject, IMvxAppStart where TViewModel : IMvxViewModel
     {
-        public void Start(object hint = null)
+        public void Start()
         {
             ShowViewModel<TViewModel>();
         }
