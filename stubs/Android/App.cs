@@ -34,7 +34,7 @@ namespace Android.App
 
         public string Theme { get; set; }
 
-        /// <summary>SingleTop, SingleTask and SingleInstance bring an existing instance to the top.</summary>
+        /// <summary>SingleTop and SingleInstance bring an existing instance to the top.</summary>
         public LaunchMode LaunchMode { get; set; }
     }
 
@@ -52,8 +52,6 @@ namespace Android.App
         public Intent Intent { get; set; }
 
         public bool IsFinishing { get; private set; }
-
-        public Application Application => Phone.App;
 
         internal FrameLayout Content
         {
@@ -90,11 +88,6 @@ namespace Android.App
             Phone.StartActivity(intent, requestCode);
         }
 
-        public void RunOnUiThread(Action action)
-        {
-            Phone.RunOnUiThread(action);
-        }
-
         /// <summary>Leaves the screen on the UI thread's next turn.</summary>
         public virtual void Finish()
         {
@@ -111,9 +104,10 @@ namespace Android.App
             Phone.UiThread.Post(_ => Phone.Recreate(this), null);
         }
 
+        /// <summary>Queries the contacts provider (see Android.Provider.ContactsContract).</summary>
         public ICursor ManagedQuery(Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder)
         {
-            return ContentResolver.Query(uri, projection, selection, selectionArgs, sortOrder);
+            return Android.Provider.ContactsContract.Query(uri, projection, selection, selectionArgs);
         }
 
         public virtual void OnBackPressed()
@@ -240,9 +234,6 @@ namespace Android.App
         /// <summary>Stand-in: the view shown in the dialog's body.</summary>
         public View ContentView { get; private set; }
 
-        /// <summary>Stand-in: whether Back cancels the dialog.</summary>
-        public bool Cancelable { get; private set; } = true;
-
         public event EventHandler DismissEvent;
 
         public event EventHandler CancelEvent;
@@ -255,11 +246,6 @@ namespace Android.App
         public void SetContentView(View view)
         {
             ContentView = view;
-        }
-
-        public void SetCancelable(bool flag)
-        {
-            Cancelable = flag;
         }
 
         public virtual void Show()
@@ -313,7 +299,7 @@ namespace Android.App
                 {
                     if (string.Equals(button.Value.Text, text, comparison))
                     {
-                        button.Value.Handler?.Invoke(this, new DialogClickEventArgs(button.Key));
+                        button.Value.Handler?.Invoke(this, new DialogClickEventArgs());
                         Dismiss();
                         return true;
                     }
@@ -354,12 +340,6 @@ namespace Android.App
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) => SetButton(-2, text, handler);
 
             public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) => SetButton(-3, text, handler);
-
-            public Builder SetCancelable(bool cancelable)
-            {
-                _dialog.SetCancelable(cancelable);
-                return this;
-            }
 
             public AlertDialog Create()
             {

@@ -82,10 +82,6 @@ namespace Android.Content
         public const string ExtraIntent = "android.intent.extra.INTENT";
         public const string ExtraTitle = "android.intent.extra.TITLE";
 
-        public Intent()
-        {
-        }
-
         public Intent(string action)
         {
             Action = action;
@@ -163,15 +159,9 @@ namespace Android.Content
 
     public class DialogClickEventArgs : EventArgs
     {
-        public DialogClickEventArgs(int which)
-        {
-            Which = which;
-        }
-
-        public int Which { get; }
     }
 
-    /// <summary>Opens file: URIs; queries the contacts provider (see Android.Provider.ContactsContract).</summary>
+    /// <summary>Opens file: URIs.</summary>
     public class ContentResolver : Java.Lang.Object
     {
         internal ContentResolver()
@@ -185,11 +175,6 @@ namespace Android.Content
                 throw new FileNotFoundException("No content provider: " + uri);
             }
             return File.OpenRead(uri.Path);
-        }
-
-        public ICursor Query(Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder)
-        {
-            return Android.Provider.ContactsContract.Query(uri, projection, selection, selectionArgs);
         }
     }
 
@@ -339,7 +324,6 @@ namespace Android.Content.PM
     {
         Multiple = 0,
         SingleTop = 1,
-        SingleTask = 2,
         SingleInstance = 3
     }
 
@@ -351,8 +335,6 @@ namespace Android.Content.PM
 
     public class PackageInfo : Java.Lang.Object
     {
-        public string PackageName { get; internal set; }
-
         public int VersionCode { get; internal set; }
 
         public string VersionName { get; internal set; }
@@ -373,7 +355,6 @@ namespace Android.Content.PM
             }
             return new PackageInfo
             {
-                PackageName = packageName,
                 VersionCode = int.Parse(Phone.ManifestValue("versionCode") ?? "1", CultureInfo.InvariantCulture),
                 VersionName = Phone.ManifestValue("versionName") ?? "1.0"
             };
