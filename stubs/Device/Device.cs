@@ -145,10 +145,8 @@ namespace DeviceProgram
             {
                 case "show":
                     break;
-                case "tap" when parts.Length == 2:
-                    Phone.Run(() => problem = OnView(parts[1], view => view.PerformClick() ? null : "nothing listens to a tap on " + parts[1]));
-                    break;
-                case "tap" when parts.Length == 3 && int.TryParse(parts[2], out var nth):
+                case "tap" when parts.Length == 2 || parts.Length == 3 && int.TryParse(parts[2], out _):
+                    var nth = parts.Length == 3 ? int.Parse(parts[2]) : 0;
                     Phone.Run(() => problem = OnView(parts[1], view => view.PerformClick() ? null : "nothing listens to a tap on " + parts[1], nth));
                     break;
                 case "type" when parts.Length >= 2:
