@@ -6,7 +6,8 @@
 // starts the app's MainLauncher activity as the launcher does and waits until the phone is idle.
 // Execute(command) runs one command and returns the screen after it:
 //   show                 nothing more
-//   tap ID [N]           clicks the view with that id name (the Nth such view, from 0, when N is given)
+//   tap ID [N]           clicks the view with that id name (the Nth such view, from 0, when N is given),
+//                        unless it is disabled
 //   type ID TEXT         sets the view's text, as typing does
 //   item ID N            clicks item N of the list (or the strip, as of tabs) with that id name
 //   touch ID X Y         a finger down and up at X,Y (the view's own pixels) on the view with that id name
@@ -16,9 +17,10 @@
 // The screen: "activity NAME", then a line per view that has an id (kind, id name, "text", checked or
 // unchecked, disabled, gone or invisible - its views then hidden -, image=its ImageUrl), a list's (or a
 // strip's) items as [index] with their texts (and checked or unchecked for each check box or toggle in
-// them; selected for a list's selected item); then each dialog: its title, message, [buttons] and views. A text
-// box made in code without an id (an input prompt's) is shown and typed to as EditText; a colour
-// picker shows its colour index as color=, a seek bar its position as progress=.
+// them, image= for each image view; selected for a list's selected item); then each dialog: its title,
+// message, [buttons] and views. A text box made in code without an id (an input prompt's) is shown and
+// typed to as EditText; a colour picker shows its colour index as color=, a seek bar its position as
+// progress=.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -147,7 +149,7 @@ namespace DeviceProgram
                     break;
                 case "tap" when parts.Length == 2 || parts.Length == 3 && int.TryParse(parts[2], out _):
                     var nth = parts.Length == 3 ? int.Parse(parts[2]) : 0;
-                    Phone.Run(() => problem = OnView(parts[1], view => view.PerformClick() ? null : "nothing listens to a tap on " + parts[1], nth));
+                    Phone.Run(() => problem = OnView(parts[1], view => Click(view, parts[1]), nth));
                     break;
                 case "type" when parts.Length >= 2:
                     Phone.Run(() => problem = OnView(parts[1], view => Type(view, parts.Length == 3 ? parts[2] : string.Empty)));
@@ -205,6 +207,16 @@ namespace DeviceProgram
             return null;
         }
 
+        /// <summary>A tap, which the phone does not pass to a disabled view.</summary>
+        private static string Click(View view, string what)
+        {
+            if (!view.Enabled)
+            {
+                return what + " is disabled";
+            }
+            return view.PerformClick() ? null : "nothing listens to a tap on " + what;
+        }
+
         private static string Type(View view, string text)
         {
             if (view is not TextView textView)
@@ -220,7 +232,7 @@ namespace DeviceProgram
             var strip = Strip(view);
             if (strip != null && position >= 0 && position < strip.Count)
             {
-                return strip[position].PerformClick() ? null : "nothing listens to a tap on item " + position;
+                return Click(strip[position], "item " + position);
             }
             if (view is not AdapterView list || position < 0 || position >= list.ChildCount)
             {
@@ -332,6 +344,10 @@ namespace DeviceProgram
                 return Enumerable.Empty<string>();
             }
             var own = view is TextView textView && textView.Text.Length > 0 ? new[] { textView.Text } : Enumerable.Empty<string>();
+            if (view is MvxImageView image && image.ImageUrl != null)
+            {
+                own = own.Append("image=" + image.ImageUrl);
+            }
             if (view is CompoundButton button)
             {
                 own = own.Append(button.Checked ? "checked" : "unchecked");

@@ -162,6 +162,7 @@ namespace Velrilin.Design.TurboViewer.Framework
         public static bool LoadFile(string fileName, string cachePath)
         {
             _core.LoadingAborted = false;
+            SetProgress(ProgressState.Loading, 0);
             var document = CoreDocument.Read(fileName) ?? CoreDocument.Read(cachePath);
             if (document == null || _core.LoadingAborted)
             {

@@ -4,13 +4,10 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using Android.App.StandIn;
-using Android.Widget;
 using Cirrious.CrossCore;
-using Cirrious.MvvmCross.Binding.Droid.Views;
 using Cirrious.MvvmCross.Droid.Fragging;
 using Cirrious.MvvmCross.Droid.Fragging.Fragments;
 using DeviceProgram;
-using Velrilin.Design.TurboViewer;
 using Velrilin.Design.TurboViewer.Business.ViewModels;
 using Velrilin.Design.TurboViewer.Core.SettingsManager;
 using Velrilin.Design.TurboViewer.Framework;
@@ -52,9 +49,8 @@ namespace TurboViewer.Tests
         {
             var screen = Lines(_device.Execute("tap UpgradeStringId"));
             Assert.Equal("activity iap_list", screen[0]);
-            Assert.Contains("    [0] TurboViewX upgrade | No advertising, Layers On/Off support, View Layouts", screen);
-            Assert.Contains(screen, line => line.StartsWith("    [1] TurboViewPro upgrade | "));
-            Assert.Equal(new[] { Locked, Locked }, ProductStates());
+            Assert.Contains("    [0] image=" + Locked + " | TurboViewX upgrade | No advertising, Layers On/Off support, View Layouts", screen);
+            Assert.Contains(screen, line => line.StartsWith("    [1] image=" + Locked + " | TurboViewPro upgrade | "));
 
             Assert.Equal("activity FileManager", Lines(_device.Execute("tap button1"))[0]);
             // The file manager's Buy opens the same list.
@@ -71,8 +67,9 @@ namespace TurboViewer.Tests
             var screen = Lines(_device.Execute("show"));
             Assert.Contains("  MvxImageView mvx_MvxImageView1 image=" + Unlocked, screen);
             Assert.Contains("  MvxImageView proSticker image=" + Locked, screen);
-            _device.Execute("tap UpgradeStringId");
-            Assert.Equal(new[] { Unlocked, Locked }, ProductStates());
+            screen = Lines(_device.Execute("tap UpgradeStringId"));
+            Assert.Contains(screen, line => line.StartsWith("    [0] image=" + Unlocked + " | TurboViewX upgrade | "));
+            Assert.Contains(screen, line => line.StartsWith("    [1] image=" + Locked + " | TurboViewPro upgrade | "));
             // No advertising with X, and Pro is still for sale.
             Assert.DoesNotContain(Lines(_device.Execute("tap button1")), line => line.Contains("webView"));
             Assert.True(FileManagerViewModel().IsBuyAvailable);
@@ -140,20 +137,6 @@ namespace TurboViewer.Tests
         private static FileManagerViewModel FileManagerViewModel()
         {
             return ((FileManager)Phone.TopActivity).FileManagerViewModel;
-        }
-
-        /// <summary>The lock sticker of each row of the purchase list.</summary>
-        private static string[] ProductStates()
-        {
-            string[] states = null;
-            Phone.Run(() =>
-            {
-                var list = (ListView)Phone.TopActivity.FindViewById(Resource.Id.listProducts);
-                states = Enumerable.Range(0, list.ChildCount)
-                    .Select(index => ((MvxImageView)list.GetChildAt(index).FindViewById(Resource.Id.imageFeatureState)).ImageUrl)
-                    .ToArray();
-            });
-            return states;
         }
 
         private static string[] Lines(string screen)

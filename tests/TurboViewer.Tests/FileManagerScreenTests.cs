@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Cirrious.CrossCore;
 using DeviceProgram;
 using Velrilin.Design.TurboViewer.Core.SettingsManager;
@@ -214,11 +215,11 @@ namespace TurboViewer.Tests
             return screen.Split(Environment.NewLine);
         }
 
-        /// <summary>The file list's rows without their dates.</summary>
+        /// <summary>The file list's rows without their icons and dates.</summary>
         private static string[] Rows(string[] screen)
         {
             return screen.SkipWhile(line => line != "  VelrilinMvxGridView mvx_MvxGridView1").Skip(1).TakeWhile(line => line.StartsWith("    [", StringComparison.Ordinal))
-                .Select(line => line.Substring(4, line.LastIndexOf(" | ", StringComparison.Ordinal) - 4)).ToArray();
+                .Select(line => Regex.Replace(line.Substring(4, line.LastIndexOf(" | ", StringComparison.Ordinal) - 4), @"image=\S* \| ", string.Empty)).ToArray();
         }
     }
 }

@@ -261,6 +261,9 @@ namespace TurboViewer.Tests
             Assert.Equal("ErrorOccurred", Step(rename, () => rename.Resume("x/y.dwg")));
             Assert.Equal(FileManagerError.InvalidName, rename.Error);
             Assert.Equal("Suspended", Step(rename, () => rename.Resume(false)));
+            Assert.Equal("ErrorOccurred", Step(rename, () => rename.Resume(".dwg")));
+            Assert.Equal(FileManagerError.InvalidName, rename.Error);
+            Step(rename, () => rename.Resume(false));
             Assert.Equal("ErrorOccurred", Step(rename, () => rename.Resume("b.dwg")));
             Assert.Equal(FileManagerError.DuplicateName, rename.Error);
             Assert.Equal("b.dwg", rename.ConflictingItem.Name);

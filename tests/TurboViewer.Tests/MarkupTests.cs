@@ -137,7 +137,7 @@ namespace TurboViewer.Tests
             _device.Execute("back");
             var screen = Lines(_device.Execute("tap button18"));
             var styles = Array.IndexOf(screen, "  MvxListView mvx_MvxListView5");
-            Assert.Equal("    [2] selected", screen[styles + 3]);
+            Assert.Equal("    [2] image=res:@drawable/line_3 | selected", screen[styles + 3]);
             Assert.Equal(3, Entities().Last().Properties.LineStyleIndex);
         }
 

@@ -56,7 +56,7 @@ namespace TurboViewer.Tests
         public void MailsTheDrawingToTwoContactsAndNextMovesOnOnlyFromTheRecipients()
         {
             var screen = Run("tap ExportLayout");
-            Assert.Equal(new[] { "    [0] Manage Contacts", "    [1] Mail", "    [2] Dropbox", "    [3] Box.Net" }, Items(screen));
+            Assert.Equal(new[] { "    [0] image=res:@drawable/contacts_icon | Manage Contacts", "    [1] image=res:@drawable/mail_icon | Mail", "    [2] image=res:@drawable/dropbox_icon | Dropbox", "    [3] image=res:@drawable/box_icon | Box.Net" }, Items(screen));
             Assert.Contains("  Button button16 \"Next\" disabled gone", screen);
             // Managing contacts ends on the contacts page.
             screen = Run("item ListView 0");
@@ -67,14 +67,14 @@ namespace TurboViewer.Tests
             screen = Share(1, 0, 1);
             Assert.Contains("  TextView textView9 \"Attach\"", screen);
             Assert.Contains("  Button button16 \"Next\" disabled gone", screen);
-            Assert.StartsWith("    [0] Original File (.DXF) | ", Items(screen)[0]);
+            Assert.StartsWith("    [0] image=res:@drawable/document_dxf_64 | Original File (.DXF) | ", Items(screen)[0]);
             Assert.DoesNotContain("textView9", Run("item ListView 0"));
             Assert.Contains("phone: SEND (chooser \"Send mail\") type=message/rfc822 SUBJECT=\"Sharing: Plan.dxf\" BCC=[ann@example.com, bob@example.org] "
                 + "TEXT=\"Sending you the following file: Plan.dxf (", _phone.ToString());
             Assert.Contains(" STREAM=file://" + Path.Combine(_folder, "sdcard", "TurboViewer", "Plan.dxf") + Environment.NewLine, _phone.ToString());
 
             // No attachment: the recipients only.
-            Assert.Equal("    [7] No Attachment", Items(Share(1, 1)).Last());
+            Assert.Equal("    [7] image=res:@drawable/document_empty_64 | No Attachment", Items(Share(1, 1)).Last());
             Run("item ListView 7");
             Assert.Contains("phone: SEND (chooser \"Send mail\") type=message/rfc822 SUBJECT=\"\" BCC=[bob@example.org] TEXT=\"\"", _phone.ToString());
         }
@@ -85,7 +85,7 @@ namespace TurboViewer.Tests
             Share(2, 1);
             var screen = Run("item ListView 0");
             Assert.Contains("  TextView textView9 \"Upload To\"", screen);
-            Assert.StartsWith("    [0] Plans | ", Assert.Single(Items(screen)));
+            Assert.StartsWith("    [0] image=res:@drawable/folder_blue | Plans | ", Assert.Single(Items(screen)));
             Assert.Contains("  TextView textView5 \"Plans\"", Run("item ListView 0"));
 
             Assert.DoesNotContain("textView9", Run("tap button17"));

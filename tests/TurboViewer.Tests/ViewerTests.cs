@@ -302,7 +302,7 @@ namespace TurboViewer.Tests
         /// <summary>Picks the file in the file manager's grid and opens it.</summary>
         private string[] Open(string name)
         {
-            var row = Lines(_device.Execute("show")).Single(line => line.StartsWith("    [") && line.Contains("] " + name + " |"));
+            var row = Lines(_device.Execute("show")).Single(line => line.StartsWith("    [") && line.Contains(" " + name + " |"));
             _device.Execute("item mvx_MvxGridView1 " + row.Substring(5, row.IndexOf(']') - 5));
             return Lines(_device.Execute("tap buttonLoadFile"));
         }

@@ -115,7 +115,8 @@ namespace Velrilin.Design.TurboViewer.Framework.FileSystem
             }
 
             var fileSystem = CurrentItem.FileSystem;
-            if (newName.Trim().Length == 0 || !fileSystem.IsValidName(newName))
+            var baseName = CurrentItem is IFile ? System.IO.Path.GetFileNameWithoutExtension(newName) : newName;
+            if (baseName.Trim().Length == 0 || !fileSystem.IsValidName(newName))
             {
                 OnError(FileManagerError.InvalidName, null, null);
                 return false;
