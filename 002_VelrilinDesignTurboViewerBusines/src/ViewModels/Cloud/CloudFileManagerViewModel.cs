@@ -185,6 +185,12 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Cloud
                 }
 
                 _selectedItem = value;
+                if (_selectedItem == null)
+                {
+                    this.RaisePropertyChanged(() => SelectedItem);
+                    return;
+                }
+
                 _selectedItem.Selected = true;
                 var itemModel = _selectedItem as CloudListItemModel;
                 // Selecting a folder navigates into it, and the refresh then replaces DataSource
