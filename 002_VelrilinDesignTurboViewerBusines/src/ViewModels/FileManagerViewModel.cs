@@ -645,12 +645,18 @@ using AsyncCommand = Velrilin.Design.TurboViewer.Core.Commands.AsyncCommand;
             _itemClick = true;
 
             if (!parameters.Any())
+            {
+                _itemClick = false;
                 return;
+            }
 
             SelectedItem = parameters[0] as FileManagerItemModel;
 
             if (SelectedItem == null || SelectedItem.IsDirectory)
+            {
+                _itemClick = false;
                 return;
+            }
 
             if (_isFileItemDoubleTap)
             {
@@ -1122,7 +1128,7 @@ using AsyncCommand = Velrilin.Design.TurboViewer.Core.Commands.AsyncCommand;
         /// </summary>
         private void UpdateFilter(params object[] properties)
         {
-            if (properties == null)
+            if (properties == null || properties[0] == null)
             {
                 _filterCommand.CancelCommand.DoExecute();
                 return;
