@@ -258,7 +258,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
 			_doneSelected = false;
 
 			// Checks are cleared on the whole cached list, including items the filter hides.
-			foreach (ContactItem contactItem in _repositoryContactItems)
+			foreach (ContactItem contactItem in _repositoryContactItems ?? Enumerable.Empty<ContactItem>())
 			{
 				if (contactItem.Checked)
 				{
