@@ -110,7 +110,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
         {
             get
             {
-                return SelectedUnit.Name;
+                return SelectedUnit == null ? null : SelectedUnit.Name;
             }
         }
 
