@@ -192,7 +192,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
                                                          // _exportItem was stored when the folder step was
                                                          // first reached. That step is the only place
                                                          // Disconnect is offered.
-                                                         _cloudFileManagerViewModel.Initialize(fileSystem, new[]{_exportItem.Extension});
+                                                         _cloudFileManagerViewModel.Initialize(fs, new[]{_exportItem.Extension});
                                                          _previousViewModels.Push(CurrentViewModel);
                                                          Mvx.Resolve<IUserInteraction>().ShowNextFragment(_cloudFileManagerViewModel);
                                                          CurrentViewModel = _cloudFileManagerViewModel;
