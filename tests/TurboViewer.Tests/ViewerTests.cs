@@ -174,6 +174,16 @@ namespace TurboViewer.Tests
             _device.Execute("tap backgroundBlue");
             NativeMethods.GetBGColor(out var red, out var green, out var blue);
             Assert.Equal((20, 20, 118), (red, green, blue));
+
+            // Shaded with edges, which comes with Pro, is lit as shaded is.
+            FeatureSet.SetPurchased(PurchaseProductType.TurboViewerProUpgrade.ProductId(), DateTime.Now);
+            Start();
+            Open("Plan.dxf");
+            _device.Execute("tap button6");
+            _device.Execute("tap WireFrame");
+            screen = Lines(_device.Execute("tap toggleButton2"));
+            Assert.Contains(screen, line => line.StartsWith("  ToggleButton toggleButton5 ") && !line.EndsWith(" disabled"));
+            Assert.Contains(screen, line => line.StartsWith("  ToggleButton toggleButton6 ") && !line.EndsWith(" disabled"));
         }
 
         [Fact]

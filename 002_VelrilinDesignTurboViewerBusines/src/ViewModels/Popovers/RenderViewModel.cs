@@ -192,6 +192,8 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
 			ShadedButtonPressed = false;
 			ShadedWithEdgesButtonPressed = true;
 			RenderingQualityEnabled = true;
+			DefaultLightsEnabled = true;
+			MaterialsEnabled = true;
 			AlphaFrameFactorEnabled = true;
 			LightingSliderEnabled = true;
 			RenderingQualityChecked = _drawingController.IsQualityRenderEnabled;
