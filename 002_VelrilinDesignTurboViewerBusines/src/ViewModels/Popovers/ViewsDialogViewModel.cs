@@ -249,8 +249,10 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
 
             // Passes the index recorded when the list was built.
             _drawingController.SelectView(stdView.Index);
+            _isPerspectiveEnabled = _drawingController.IsPerspectiveRenderingEnabled;
 
             RaisePropertyChanged(() => IsPerspectiveRenderingEnabled);
+            PerspectiveItemClickCommand.NotifyCanExecuteChanged ();
         }
 
         private Boolean PerspectiveItemClickCommandCanExecute(object obj)
