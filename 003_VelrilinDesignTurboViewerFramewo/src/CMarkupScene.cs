@@ -110,6 +110,7 @@ namespace Velrilin.Design.TurboViewer.Framework
             MeasurementSystem = drawingcontroller.MarkupController.GetMarkupSceneMeasurementSystem(activeSceneContext);
             Units = drawingcontroller.MarkupController.GetMarkupSceneUnits(activeSceneContext);
             DimensionScale = drawingcontroller.MarkupController.GetMarkupSceneScaleDimIn2DPDF( activeSceneContext );
+            ReadOnly = drawingcontroller.MarkupController.IsMarkupSceneReadOnly( activeSceneContext );
 
             // The count caps the walk; the chain also stops early at a zero handle.
             int editableObjectCount = NativeMethods.GetEditableObjectsCount(activeSceneContext);
