@@ -290,8 +290,8 @@ namespace Velrilin.Design.TurboViewer.Framework.Collections
 		{
 			T item = this[oldIndex];
 
-			RemoveAt( oldIndex );
-			Insert( newIndex, item );
+			_items.RemoveAt( oldIndex );
+			_items.Insert( newIndex, item );
 
 			OnCollectionChanged( NotifyCollectionChangedEventArgs<T>.Initialize( item, newIndex, oldIndex ) );
 		}
