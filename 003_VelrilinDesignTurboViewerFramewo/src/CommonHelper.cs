@@ -22,8 +22,13 @@ namespace Velrilin.Design.TurboViewer.Framework
 
             try
             {
-                // An existing file is deleted before writing; if writing then fails, the old file
-                // is gone and the error is only logged.
+                // The object is serialised into memory first, so a failing serialisation leaves an
+                // existing file in place; the error is only logged.
+                var buffer = new MemoryStream();
+                var writer = new XmlTextWriter(buffer, Encoding.UTF8);
+                xmlSaver.Serialize(writer, item);
+                writer.Flush();
+
                 if (File.Exists(path))
                 {
                     File.Delete(path);
@@ -35,11 +40,8 @@ namespace Velrilin.Design.TurboViewer.Framework
 
                 stream = new FileStream(path, FileMode.Create, FileAccess.Write);
 
-                // The writer is never flushed or closed itself; output reaches the file only
-                // through the stream disposal below.
-                var writer = new XmlTextWriter(stream, Encoding.UTF8);
-
-                xmlSaver.Serialize(writer, item);
+                // The buffered output is copied to the file; it is flushed by the stream disposal below.
+                buffer.WriteTo(stream);
             }
             catch (Exception e)
             {
@@ -67,7 +69,7 @@ namespace Velrilin.Design.TurboViewer.Framework
             FileStream sr = null;
             try
             {
-                sr = new FileStream(path, FileMode.Open);
+                sr = new FileStream(path, FileMode.Open, FileAccess.Read);
                 doc.Load(sr);
                 // Takes the first Version element anywhere in the document; a missing element ends
                 // in the catch and gives null.
@@ -97,7 +99,7 @@ namespace Velrilin.Design.TurboViewer.Framework
                 FileStream stream = null;
                 try
                 {
-                    stream = new FileStream(path, FileMode.Open);
+                    stream = new FileStream(path, FileMode.Open, FileAccess.Read);
 
                     return xmlSaver.Deserialize(stream);
                 }
