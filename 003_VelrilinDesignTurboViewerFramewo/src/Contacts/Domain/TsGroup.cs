@@ -11,7 +11,7 @@ namespace Velrilin.Design.TurboViewer.Framework.Contacts.Domain
 
         public override bool Equals(object obj)
         {
-            return Title.GetHashCode() == obj.GetHashCode();
+            return obj is TsGroup && string.Equals(Title, ((TsGroup)obj).Title);
         }
 
         public override int GetHashCode()
