@@ -96,7 +96,8 @@ namespace Velrilin.Design.TurboViewer.Framework
     /// Поток отрисовки
     /// </summary>
     private Thread _renderingThread;
-    private Thread _loadingThread;
+    private Task _loadingTask;
+    private bool _markupReadFailed;
     private bool _isClosingFile;
     private bool _abortRendering;
     private readonly List<string> _layouts = new List<string>();
@@ -1225,9 +1226,16 @@ namespace Velrilin.Design.TurboViewer.Framework
       CloseFile();
       // Background work must finish before NativeMethods.CloseFile below, so the native file is
       // not closed under a running thread.
-      if (_loadingThread != null && _loadingThread.IsAlive)
+      Task loadingTask = _loadingTask;
+      if (loadingTask != null && !loadingTask.IsCompleted)
       {
-        _loadingThread.Join();
+        try
+        {
+          loadingTask.Wait();
+        }
+        catch (AggregateException)
+        {
+        }
       }
       if (_renderingThread != null && _renderingThread.IsAlive)
       {
@@ -1311,8 +1319,10 @@ namespace Velrilin.Design.TurboViewer.Framework
     /// <returns></returns>
     public Task LoadFile(IFile file, IFile embeddedFile, Action beforeLoadingAction)
     {
-      return Task.Factory.StartNew(
+      Task task = Task.Factory.StartNew(
         () => LoadFileInternal(file, embeddedFile, beforeLoadingAction));
+      _loadingTask = task;
+      return task;
     }
 
     /// <summary>
@@ -3543,6 +3553,10 @@ namespace Velrilin.Design.TurboViewer.Framework
       {
         var newHypermarks = markupscene.Entities.Where(e => e.Type == CommandID.Hypermark).ToList();
         var existmarkupscene = GetMarkupSceneFromFile(scenecontext, false);
+        if (existmarkupscene == null && _markupReadFailed)
+        {
+          return;
+        }
         if(existmarkupscene!=null)
         {
           var hypermarksFromExist = existmarkupscene.Entities.Where(e => e.Type == CommandID.Hypermark).ToList();
@@ -3578,6 +3592,7 @@ namespace Velrilin.Design.TurboViewer.Framework
     private CMarkupScene GetMarkupSceneFromFile(IntPtr scenecontext, bool raiseEvent)
     {
       CMarkupScene markupscene = null;
+      _markupReadFailed = false;
       try
       {
         // The same embedded-file naming rule as SaveMarkupScene, so load and save address the same
@@ -3604,6 +3619,7 @@ namespace Velrilin.Design.TurboViewer.Framework
       }
       catch
       {
+        _markupReadFailed = true;
       }
 
       // Any exception while reading is swallowed, and null is returned, the same as when no markup
