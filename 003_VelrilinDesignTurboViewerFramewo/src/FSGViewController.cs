@@ -515,7 +515,7 @@ namespace Velrilin.Design.TurboViewer.Framework
 
             // When both properties are the same, only one sort level is built. The then-direction
             // is ignored in that case.
-            if (String.CompareOrdinal(_sortby, _thensortby) != 0)
+            if (_thensortby != null && String.CompareOrdinal(_sortby, _thensortby) != 0)
             {
                 GenerateSortingQueries(new SortDescription(_sortby, IsAscending),
                     new SortDescription(_thensortby, isAscendingThen));
@@ -551,9 +551,10 @@ namespace Velrilin.Design.TurboViewer.Framework
             // runtime.
             var contains = typeof(string).GetMethods().First(m => m.Name == "Contains");
             // First overload named ToUpper. This assumes it is the parameterless one, so
-            // Expression.Call gets no arguments. A null property value throws at call time.
+            // Expression.Call gets no arguments. A null property value is treated as empty.
             var toUpper = typeof(string).GetMethods().First(m => m.Name == "ToUpper");
-            var propertyUpper = Expression.Lambda(Expression.Call(propertyLambda.Body, toUpper),
+            var propertyUpper = Expression.Lambda(Expression.Call(
+                    Expression.Coalesce(propertyLambda.Body, Expression.Constant(String.Empty)), toUpper),
                 propertyLambda.Parameters.ToArray());
 
             return
