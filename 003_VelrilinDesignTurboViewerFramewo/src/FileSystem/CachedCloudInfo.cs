@@ -131,7 +131,9 @@ namespace Velrilin.Design.TurboViewer.Framework.FileSystem
 
         public ICloudFileSystemEntry GetChild(string name, bool bThrowException)
         {
-            // Throws whatever the flag, when no child matches.
+            // Throws when no child matches only if the flag is set; otherwise returns null.
+            if (!bThrowException)
+                return GetChild(name);
             return _children.Single(c => c.Name.ToUpperInvariant() == name.ToUpperInvariant());
         }
 
