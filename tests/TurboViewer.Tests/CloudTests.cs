@@ -103,6 +103,13 @@ namespace TurboViewer.Tests
             Assert.False(missing.FileExists);
             Assert.False(Directory.Exists(Path.Combine(_remote, "Plans")));
             Assert.Throws<DirectoryNotFoundException>(() => plans.GetItems());
+
+            // A folder held only on the phone is not on the server either; nothing lands in its parent.
+            var root = dropbox.RootDirectory;
+            Directory.CreateDirectory(Path.Combine(root.Path, "Drafts"));
+            var local = ((CloudDirectory)root.GetDirectory("Drafts")).Upload(_source, null, true);
+            Assert.Equal("Failed", Finish(local));
+            Assert.False(File.Exists(Path.Combine(_remote, "c.dwg")));
         }
 
         private DropboxFileSystem NewDropbox()

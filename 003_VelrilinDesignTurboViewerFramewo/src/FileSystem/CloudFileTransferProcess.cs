@@ -48,7 +48,7 @@ namespace Velrilin.Design.TurboViewer.Framework.FileSystem
         {
             get
             {
-                return UploadedFile.GetDataTransferAccessor().GetCloudType();
+                return UploadedFile != null ? UploadedFile.GetDataTransferAccessor().GetCloudType() : null;
             }
         }
 
@@ -122,7 +122,7 @@ namespace Velrilin.Design.TurboViewer.Framework.FileSystem
                     }
                     // Falls back to looking the folder up by path when no remote entry is held.
                     if (currentFolder == null)
-                        currentFolder = storage.GetFolder(destinationFolder.RemoteDirectory);
+                        currentFolder = storage.GetFolder(destinationFolder.RemotePath);
                     UploadedFile = storage.UploadFile(filePath, currentFolder, targetFileName, OnTransferProgressChanged);
                 }
                 catch (Exception ex)
