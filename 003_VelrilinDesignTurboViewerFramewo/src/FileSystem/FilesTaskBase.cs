@@ -38,7 +38,7 @@ namespace Velrilin.Design.TurboViewer.Framework.FileSystem
     {
       // Set before joining so that a running loop that checks IsCancelled stops at its next item.
       IsCancelled = true;
-      if (_thread != null && _thread.IsAlive)
+      if (_thread != null && _thread.IsAlive && _thread != Thread.CurrentThread)
       {
         _thread.Join();
         // If the worker already called Complete, Completed is not raised a second time.
