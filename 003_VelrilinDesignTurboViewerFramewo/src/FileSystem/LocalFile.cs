@@ -271,7 +271,7 @@ namespace Velrilin.Design.TurboViewer.Framework.FileSystem
             }
             catch
             {
-                return false;
+                return true;
             }
             finally
             {
