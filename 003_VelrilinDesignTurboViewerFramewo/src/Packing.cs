@@ -120,7 +120,7 @@ namespace Velrilin.Design.TurboViewer.Framework
                     if (string.IsNullOrEmpty(entry.Name))
                         continue;
 
-                    if (entry.Name == sourceName)
+                    if (entry.Name == sourceName || entry.IsDirectory)
                         continue;
 
                     // Replace changes every occurrence of sourceName in the entry name, not only a
@@ -419,6 +419,7 @@ namespace Velrilin.Design.TurboViewer.Framework
                 ZipEntry entry;
                 while ((entry = innerZipStream.GetNextEntry()) != null)
                 {
+                    entry.CompressedSize = -1;
                     zipStream.PutNextEntry(entry);
 
                     byte[] buffer = new byte[4096];

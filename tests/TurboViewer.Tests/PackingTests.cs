@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using ICSharpCode.SharpZipLib.Zip;
 using Velrilin.Design.TurboViewer.Framework;
 using Velrilin.Design.TurboViewer.Framework.FileSystem;
 using Xunit;
@@ -51,6 +53,26 @@ namespace TurboViewer.Tests
             Assert.Equal("<Scene/>", File.ReadAllText(Path.Combine(copy.MarkupPath, "User", "markup.xml")));
             Assert.Equal("photo", File.ReadAllText(Path.Combine(copy.MarkupDataPath, "photo.jpg")));
             Assert.False(File.Exists(Path.Combine(copy.MarkupDataPath, "unused.jpg")));
+
+            // Zip tools write a folder's own entry too; it is made, not written as a file.
+            var zipped = Path.Combine(fileSystem.GetRootPath(), "Zipped", "plan.tap");
+            Directory.CreateDirectory(Path.GetDirectoryName(zipped));
+            using (var source = new ZipFile(tap))
+            using (var target = new ZipOutputStream(File.Create(zipped)))
+            {
+                foreach (ZipEntry entry in source)
+                {
+                    var user = entry.Name.IndexOf("/User/");
+                    if (user >= 0)
+                    {
+                        target.PutNextEntry(new ZipEntry(entry.Name.Substring(0, user + "/User/".Length)));
+                    }
+                    target.PutNextEntry(new ZipEntry(entry.Name));
+                    source.GetInputStream(entry).CopyTo(target);
+                }
+            }
+            Packing.UnpackDirectory(zipped, Path.GetDirectoryName(zipped), drawingFile, drawingFile, true);
+            Assert.Equal("<Scene/>", File.ReadAllText(Directory.GetFiles(Path.GetDirectoryName(zipped), "markup.xml", SearchOption.AllDirectories).Single()));
         }
 
         private static IFile Write(string path, string text, LocalFileSystem fileSystem)
