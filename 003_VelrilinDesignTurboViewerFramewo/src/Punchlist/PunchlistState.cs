@@ -60,9 +60,8 @@ namespace Velrilin.Design.TurboViewer.Framework.Punchlist
 
         public override int GetHashCode()
         {
-            // The hash mixes in Color, which equality ignores. Equal states with different colours
-            // can hash differently, and a null Name throws here.
-            return Name.GetHashCode() ^ Color.GetHashCode();
+            // The hash uses Name only, as equality does; a null Name hashes to zero.
+            return Name == null ? 0 : Name.GetHashCode();
         }
 
         #endregion
