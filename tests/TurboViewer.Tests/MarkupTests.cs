@@ -13,7 +13,7 @@ namespace TurboViewer.Tests
     /// Markup on the sample Plan.dxf through stubs/Device: the markup toolbar (button14), a tool,
     /// a touch on the DrawingView, the toolbar's Undo, Redo, Save, Properties and Delete (button15
     /// to button19), the properties popover's Line, Fill and Text pages; checked against the markup
-    /// scene the core stand-in then holds. A touch at (9, 137) on the colour picker is palette
+    /// scene the core stand-in then holds. A touch at (20, 137) on the colour picker is palette
     /// colour 10 (red).
     /// </summary>
     [Collection("LocalFileSystem")]
@@ -44,7 +44,7 @@ namespace TurboViewer.Tests
             Assert.Equal(CommandID.Line, Assert.Single(Entities()).Type);
 
             Assert.Contains("  ColorPicker colorPicker1 color=1", Lines(_device.Execute("tap button18")));
-            Assert.Contains("  ColorPicker colorPicker1 color=10", Lines(_device.Execute("touch colorPicker1 9 137")));
+            Assert.Contains("  ColorPicker colorPicker1 color=10", Lines(_device.Execute("touch colorPicker1 20 137")));
             _device.Execute("back");
             _device.Execute("tap button17");
 
@@ -63,7 +63,7 @@ namespace TurboViewer.Tests
             _device.Execute("tap AddLine");
             _device.Execute("touch DrawingView 100 200");
             _device.Execute("tap button18");
-            _device.Execute("touch colorPicker1 9 137");
+            _device.Execute("touch colorPicker1 20 137");
             _device.Execute("back");
 
             _device.Execute("tap button15");

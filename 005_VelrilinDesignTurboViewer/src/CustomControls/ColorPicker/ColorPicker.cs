@@ -254,7 +254,7 @@ namespace Velrilin.Design.TurboViewer.CustomControls.ColorPicker
                 // Items 0..6 map to _grayscaleIndexes.
                 itemId = (x - horOffset - (_upperColorGapWidth + _upperColorRectSize + _upperColorGapWidth)) / itemWidth;
 
-                if (itemId > 6)
+                if (itemId > 6 || x - horOffset < _upperColorGapWidth + _upperColorRectSize + _upperColorGapWidth)
                 {
                     return -1;
                 }
@@ -305,8 +305,8 @@ namespace Velrilin.Design.TurboViewer.CustomControls.ColorPicker
         private int DetectPaletteClick(int x, int y)
         {
             int rowId = (y - _paletteStartYCoord) / _paletterItemSize;
-            // Columns are measured from x 0, while drawing starts at _paletteStartXCoord.
-            int colId = x / _paletterItemSize;
+            // Columns are measured from _paletteStartXCoord, where drawing starts.
+            int colId = x < _paletteStartXCoord ? -1 : (x - _paletteStartXCoord) / _paletterItemSize;
 
             var predefinedIndex = GetPredefinedColorByIndexesInDisplayedPalette(rowId, colId);
 
