@@ -64,7 +64,10 @@ namespace Velrilin.Design.TurboViewer.CustomControls
             // The item command still runs on a double tap; ItemDoubleClick follows with a null
             // parameter.
             ExecuteCommand(command, position);
-            ItemDoubleClick.Execute(null);
+            if (ItemDoubleClick != null)
+            {
+                ItemDoubleClick.Execute(null);
+            }
         }
 
         private void ExecuteCommand(ICommand command, int position)

@@ -52,7 +52,10 @@ namespace Velrilin.Design.TurboViewer.CustomControls
             }
             _isDoubleClick = false;
             ExecuteCommand(command, position);
-            ItemDoubleClick.Execute(null);
+            if (ItemDoubleClick != null)
+            {
+                ItemDoubleClick.Execute(null);
+            }
         }
 
         private void ExecuteCommand(ICommand command, int position)
