@@ -57,7 +57,7 @@ namespace Velrilin.Design.TurboViewer.CustomControls.Plot
             if (_canvas != null)
             {
                 _canvas.DrawColor(Color.Black);
-                _canvas.SaveLayerAlpha(0.0f, 0.0f, 500.0f, 200.0f, 0x88, SaveFlags.All);
+                _canvas.SaveLayerAlpha(0.0f, 0.0f, width, height, 0x88, SaveFlags.All);
 
                 DrawAxis();
                 _paint.Color = Color.Blue;
