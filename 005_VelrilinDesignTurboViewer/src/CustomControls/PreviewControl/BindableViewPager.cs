@@ -13,7 +13,6 @@ namespace Velrilin.Design.TurboViewer.CustomControls.PreviewControl
 	{
 		#region Backing Fields
 
-		private int _currentItem;
 		private bool _itemPageSelectedOverloaded;
 		private ICommand _itemPageSelected;
 
@@ -35,16 +34,15 @@ namespace Velrilin.Design.TurboViewer.CustomControls.PreviewControl
 		#region Properties
 
 		/// <summary>
-		/// The index is cached here, so a swipe that moves the base pager does not update this
-		/// value.
+		/// The index is read from the base pager, so a swipe that moves the base pager is
+		/// reflected in this value.
 		/// </summary>
 		public override int CurrentItem
 		{
-			get { return _currentItem; }
+			get { return base.CurrentItem; }
 			set
 			{
-				if (value == _currentItem) return;
-				_currentItem = value;
+				if (value == base.CurrentItem) return;
 				// Jumps without animation.
 				SetCurrentItem(value, false);
 			}

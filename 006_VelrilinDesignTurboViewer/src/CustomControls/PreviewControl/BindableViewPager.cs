@@ -40,19 +40,17 @@ namespace Velrilin.Design.TurboViewer.CustomControls.PreviewControl
             this.Adapter = adapter;
         }
 
-		private int _currentItem = 0;
 		/// <summary>
-		/// The cached value changes only through this setter, not when the user swipes. Setting the
+		/// The index is read from the base pager, so a swipe is reflected in this value. Setting the
 		/// same value does nothing, and other values jump without animation.
 		/// </summary>
 		public override int CurrentItem
         { 
-			get{ return _currentItem;}
+			get{ return base.CurrentItem;}
 			set  
 			 {
-				if (value == _currentItem)
+				if (value == base.CurrentItem)
 					return;
-				_currentItem = value;
 				this.SetCurrentItem(value, false);
 			}
 		}
