@@ -61,8 +61,7 @@ namespace Velrilin.Design.TurboViewer.CustomControls.TabControl
 		public ICommand TabSelected { get; set; }
 
 		/// <summary>
-		/// Rebuilds every tab; TabList must not be null and must hold at least _selectedTabIndex +
-		/// 1 items.
+		/// Rebuilds every tab; TabList must not be null.
 		/// </summary>
 		public void NotifyDataSetChanged()
 		{
@@ -78,7 +77,8 @@ namespace Velrilin.Design.TurboViewer.CustomControls.TabControl
 				AddTab(i, text);
 			}
 
-			_tabLayout.GetChildAt(_selectedTabIndex).Selected = true;
+			var selectedTab = _tabLayout.GetChildAt(_selectedTabIndex);
+			if (selectedTab != null) selectedTab.Selected = true;
 			_tabLayout.RequestLayout();
 		}
 
