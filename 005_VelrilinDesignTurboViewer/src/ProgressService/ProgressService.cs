@@ -221,6 +221,11 @@ namespace Velrilin.Design.TurboViewer.ProgressService
         {
         Application.SynchronizationContext.Send(ignored =>
             {
+                if (_numberOfElements == 0)
+                {
+                    return;
+                }
+
                 Progress = (int)(++_counter % _numberOfElements);
             }, null);
 
