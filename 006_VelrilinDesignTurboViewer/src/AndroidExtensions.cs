@@ -40,6 +40,7 @@ namespace Velrilin.Design.TurboViewer
                 return path;
             }
 
+            Directory.CreateDirectory(System.IO.Path.GetDirectoryName(path));
             var output = new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite);
             try
             {
@@ -53,6 +54,9 @@ namespace Velrilin.Design.TurboViewer
             catch (System.Exception e)
             {
                 System.Console.WriteLine(e);
+                output.Close();
+                System.IO.File.Delete(path);
+                throw;
             }
             finally
             {
