@@ -317,6 +317,7 @@ namespace Velrilin.Design.TurboViewer.CustomControls.DrawingView
 			flags &= ~GLDrawFlags.DrawFrame;
 			flags |= GLDrawFlags.DrawBody;
 			DrawingController.GlDrawFlags = flags;
+			GL11.Clear (OpenTK.Graphics.ES11.ClearBufferMask.ColorBufferBit | OpenTK.Graphics.ES11.ClearBufferMask.DepthBufferBit);
 			DrawingController.Render ();
 			CreateBitmap (fileName, needPreview);
 			DrawingController.GlDrawFlags = saveFlags;
