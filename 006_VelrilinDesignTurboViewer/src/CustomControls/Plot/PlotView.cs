@@ -56,7 +56,7 @@ namespace Velrilin.Design.TurboViewer.CustomControls.Plot
             {
                 _canvas.DrawColor(Color.Black);
                 // Everything drawn until Restore is blended in at alpha 0x88, about half opacity.
-                _canvas.SaveLayerAlpha(0f, 0f, 500f, 200f, 0x88, SaveFlags.All);
+                _canvas.SaveLayerAlpha(0f, 0f, width, height, 0x88, SaveFlags.All);
                 DrawAxis();
 
                 _paint.Color = Color.Blue;
