@@ -41,7 +41,9 @@ namespace Velrilin.Design.TurboViewer.CustomControls
             // Base handling runs before the detector, and every touch event is claimed.
             base.OnTouchEvent(e);
 
-            _gestureScanner.OnTouchEvent(e);
+            // The detector exists only once GestureListener has been read.
+            if (_gestureScanner != null)
+                _gestureScanner.OnTouchEvent(e);
 
             return true;
         }
