@@ -37,7 +37,8 @@ namespace  Velrilin.Design.TurboViewer.CustomControls
 		{
 			base.OnTouchEvent(e);
 			// The detector exists only after GestureListener has been read once.
-			_gestureScanner.OnTouchEvent(e);
+			if (_gestureScanner != null)
+				_gestureScanner.OnTouchEvent(e);
 			// Returning true keeps later events of each touch sequence coming, which the detector
 			// needs to recognise taps.
 			return true;

@@ -40,7 +40,8 @@ namespace Velrilin.Design.TurboViewer.CustomControls
         {
             // The base runs first, so the image view's own touch handling still happens.
             base.OnTouchEvent(e);
-            var retVal = _gestureScanner.OnTouchEvent(e);
+            // The detector exists only once GestureListener has been read.
+            var retVal = _gestureScanner != null && _gestureScanner.OnTouchEvent(e);
             return !retVal || true;
         }
     }
