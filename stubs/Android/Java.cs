@@ -79,11 +79,26 @@ namespace Java.IO
         }
     }
 
+    /// <summary>Java's IOException: what the Java readers below throw when a file can't be read.</summary>
+    public class IOException : Exception
+    {
+        public IOException(string message) : base(message)
+        {
+        }
+    }
+
     public class FileReader : Java.Lang.Object
     {
         public FileReader(string fileName)
         {
-            Reader = new StreamReader(fileName);
+            try
+            {
+                Reader = new StreamReader(fileName);
+            }
+            catch (System.IO.IOException e)
+            {
+                throw new IOException(e.Message);
+            }
         }
 
         internal StreamReader Reader { get; }

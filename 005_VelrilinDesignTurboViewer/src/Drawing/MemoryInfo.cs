@@ -21,7 +21,7 @@ namespace Velrilin.Design.TurboViewer.Drawing
 				var freememory = reader.ReadLine();
 				return ParseMemoryInfoString(freememory);
 			}
-			catch (System.IO.IOException)
+			catch (Java.IO.IOException)
 			{
 				// A failed read returns -1. A line without digits returns 0.
 				return -1;
@@ -51,7 +51,7 @@ namespace Velrilin.Design.TurboViewer.Drawing
 				// For example, 2000000 kB total with 500000 kB free gives 75.
 				return 100f * (1f - ((float)nfreeMem / (float)ntotalMem));
 			}
-			catch (System.IO.IOException)
+			catch (Java.IO.IOException)
 			{
 			}
 
@@ -66,7 +66,7 @@ namespace Velrilin.Design.TurboViewer.Drawing
 				var totalmemory = reader.ReadLine();
 				return ParseMemoryInfoString(totalmemory);
 			}
-			catch (System.IO.IOException)
+			catch (Java.IO.IOException)
 			{
 				return -1;
 			}

@@ -29,7 +29,7 @@ namespace Velrilin.Design.TurboViewer.Drawing
 
                 return memory;
             }
-            catch (System.IO.IOException)
+            catch (Java.IO.IOException)
             {
                 return -1;
             }
@@ -67,7 +67,7 @@ namespace Velrilin.Design.TurboViewer.Drawing
 
                 return 100.0f * (1.0f - (float)memoryAvail / (float)(memoryTotal));
             }
-            catch (System.IO.IOException)
+            catch (Java.IO.IOException)
             {
                 // Ignore.
             }
@@ -93,7 +93,7 @@ namespace Velrilin.Design.TurboViewer.Drawing
 
                 return memory;
             }
-            catch (System.IO.IOException)
+            catch (Java.IO.IOException)
             {
                 return -1;
             }
