@@ -22,9 +22,8 @@ namespace Velrilin.Design.TurboViewer
                 format = Bitmap.CompressFormat.Jpeg;
             }
 
-            // OpenOrCreate does not truncate, so a shorter image written over a longer existing
-            // file leaves its trailing bytes in place.
-            using (var stream = new FileStream(fileName, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite))
+            // Create truncates an existing file, so no trailing bytes from a longer image remain.
+            using (var stream = new FileStream(fileName, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite))
             {
                 bitmap.Compress(format, 100, stream);
             }
