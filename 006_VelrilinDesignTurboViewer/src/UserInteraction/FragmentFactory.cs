@@ -43,13 +43,13 @@ namespace Velrilin.Design.TurboViewer.UserInteraction
                 case PopoverTypes.Settings:
                     return new Settings();
                 case PopoverTypes.Groups:
-                    return new Info();
+                    return new Group();
                 case PopoverTypes.Info:
-                    return new PeopleGroup();
+                    return new Info();
                 case PopoverTypes.People:
                     return new AddressBook();
                 case PopoverTypes.PeopleGroup:
-                    return new Info();
+                    return new PeopleGroup();
                 case PopoverTypes.SetupContactManager:
                     return new SetupContactManager();
             }
