@@ -231,12 +231,16 @@ namespace TurboViewer.Tests
             // A .tap is opened whatever it holds; its drawing is checked once unpacked.
             Pack("Chair.tap", "Chair.skp", "solid");
             Pack("Manual.tap", "Manual.pdf", "%PDF");
+            Pack("Door.tap", "Door.skp", "solid");
             Start();
 
             Assert.Contains("dialog \"\" \"This version doesn't support this file format. Please upgrade.\" [OK]", Open("Chair.tap"));
             Assert.Equal("activity FileManager", Lines(_device.Execute("dialog OK"))[0]);
             Assert.Contains("dialog \"\" \"Unsupported source file format\" [OK]", Open("Manual.tap"));
             Assert.Equal("activity FileManager", Lines(_device.Execute("dialog OK"))[0]);
+            // Back closes the alert as OK does.
+            Open("Door.tap");
+            Assert.Equal("activity FileManager", Lines(_device.Execute("back"))[0]);
         }
 
         [Fact]

@@ -447,12 +447,16 @@ namespace Velrilin.Design.TurboViewer.UserInteraction
         }
         public void Confirm(string message, Action<bool> answer, string title = null, string okButton = "OK", string cancelButton = "Cancel")
         {
-            // Post returns at once. When there is no current activity the dialog is never built
-            // and answer is never called, so a task from ConfirmAsync stays incomplete.
+            // Post returns at once. When there is no current activity, or the dialog is cancelled,
+            // answer gets false.
             Application.SynchronizationContext.Post(_ =>
             {
                 if (CurrentActivity == null)
                 {
+                    if (answer != null)
+                    {
+                        answer(false);
+                    }
                     return;
                 }
 
@@ -473,7 +477,13 @@ namespace Velrilin.Design.TurboViewer.UserInteraction
                                 answer(false);
                             }
                         })
-                    .Show();
+                    .Show().CancelEvent += (_1, _2) =>
+                        {
+                            if (answer != null)
+                            {
+                                answer(false);
+                            }
+                        };
             }, null);
         }
 
@@ -492,8 +502,14 @@ namespace Velrilin.Design.TurboViewer.UserInteraction
             Application.SynchronizationContext.Post(
                     _ =>
                         {
+                            // With no current activity, or when the alert is cancelled, done
+                            // runs as for the button.
                             if (CurrentActivity == null)
                             {
+                                if (done != null)
+                                {
+                                    done();
+                                }
                                 return;
                             }
 
@@ -507,7 +523,13 @@ namespace Velrilin.Design.TurboViewer.UserInteraction
                                             done();
                                         }
                                     })
-                                .Show();
+                                .Show().CancelEvent += (_1, _2) =>
+                                    {
+                                        if (done != null)
+                                        {
+                                            done();
+                                        }
+                                    };
                         },
                     null);
         }
@@ -571,7 +593,13 @@ namespace Velrilin.Design.TurboViewer.UserInteraction
                            answer(false, input.Text);
                        }
                    })
-                   .Show();
+                   .Show().CancelEvent += (_1, _2) =>
+                   {
+                       if (answer != null)
+                       {
+                           answer(false, input.Text);
+                       }
+                   };
             }, null);
         }
 

@@ -460,7 +460,7 @@ namespace Velrilin.Design.TurboViewer.UserInteraction
 
         /// <summary>
         /// Post queues the dialog and returns at once; the answer arrives later through the
-        /// callback. Nothing is called if there is no current activity.
+        /// callback. The callback gets false if there is no current activity or the dialog is cancelled.
         /// </summary>
         public void Confirm(string message, Action<bool> answer, string title = null, string okButton = "OK", string cancelButton = "Cancel")
         {
@@ -468,7 +468,10 @@ namespace Velrilin.Design.TurboViewer.UserInteraction
                 _ =>
                     {
                         if (CurrentActivity == null)
+                        {
+                            if (answer != null) answer(false);
                             return;
+                        }
 
                         new AlertDialog.Builder(CurrentActivity)
                             .SetMessage(message)
@@ -477,13 +480,13 @@ namespace Velrilin.Design.TurboViewer.UserInteraction
                                 // Ok button
                             .SetNegativeButton(cancelButton, (s, a) => { if (answer != null) answer(false); })
                                 // Cancel Button
-                            .Show();
+                            .Show().CancelEvent += (s, a) => { if (answer != null) answer(false); };
                     }, null);
         }
 
         /// <summary>
-        /// The task never completes if no activity is current, and it also stays pending if the
-        /// dialog is dismissed without pressing a button.
+        /// The task gives false if no activity is current or the dialog is dismissed without
+        /// pressing a button.
         /// </summary>
         public Task<bool> ConfirmAsync(string message, string title = "", string okButton = "OK", string cancelButton = "Cancel")
         {
@@ -498,7 +501,10 @@ namespace Velrilin.Design.TurboViewer.UserInteraction
                 _ =>
                     {
                         if (CurrentActivity == null)
+                        {
+                            if (done != null) done();
                             return;
+                        }
 
                         new AlertDialog.Builder(CurrentActivity)
                             .SetMessage(message)
@@ -508,12 +514,12 @@ namespace Velrilin.Design.TurboViewer.UserInteraction
                                     {
                                         if (done != null) done();
                                     }) // Ok button
-                            .Show();
+                            .Show().CancelEvent += (s, a) => { if (done != null) done(); };
                     }, null);
         }
 
         /// <summary>
-        /// Like ConfirmAsync, this never completes if no alert is shown or it is dismissed without
+        /// Like ConfirmAsync, this also completes if no alert is shown or it is dismissed without
         /// a button press.
         /// </summary>
         public Task AlertAsync(string message, string title = "", string okButton = "OK")
@@ -570,7 +576,11 @@ namespace Velrilin.Design.TurboViewer.UserInteraction
                                                 answer(false, input.Text);
                                         }
                                 // Cancel Button
-                                ).Show();
+                                ).Show().CancelEvent += (s, a) =>
+                                    {
+                                        if (answer != null)
+                                            answer(false, input.Text);
+                                    };
                     }, null);
         }
 
