@@ -1,4 +1,4 @@
-using Android.Os;
+using Android.OS;
 using Android.Views;
 using Velrilin.Design.TurboViewer.Core.UserInteraction;
 using Cirrious.CrossCore;
