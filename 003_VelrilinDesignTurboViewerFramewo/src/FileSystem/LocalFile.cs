@@ -263,7 +263,7 @@ namespace Velrilin.Design.TurboViewer.Framework.FileSystem
             }
 
             var sr = new XmlSerializer(currentFileInfo.GetType());
-            var fs = new FileStream(fileInfoPath, FileMode.Open);
+            var fs = new FileStream(fileInfoPath, FileMode.Open, FileAccess.Read);
             try
             {
                 var oldFileInfo = (FileStatus)sr.Deserialize(fs);
