@@ -167,17 +167,17 @@ namespace Velrilin.Design.TurboViewer.Drawing
 			                                        {
                 // Position in this array decides the native texture id, so insert or reorder
                 // entries only together with the id mapping below.
-                string[] texs = {
+                string[] textureNames = {
                                   "handle-red.png", "handle-orange.png", "handle-yello.png", "handle-green.png",
                                   "handle-cyan.png", "handle-blue.png", "handle-magenta.png", "handle-gray.png", "handle-white.png", "handle-hypermark.png", "handle-place-redpin.png", "handle-place-bluepin.png",
                                   "handle-select-64.png", "handle-remove.png",
                                   "handle-place-red.png", "handle-property.png", "handle-target.png", "handle-links.png", "handle-finish.png",
                                   "gps-horiz-error.png", "gps-red.png", "handle-text.png"
                                       };
-                for (int i = 0; i < texs.Length; i++)
+                for (int i = 0; i < textureNames.Length; i++)
                 {              
                     // Every name must exist under the Textures asset folder.
-                    var assetfile = Application.Context.Assets.Open("Textures/" + texs[i], Android.Content.Res.Access.Streaming);
+                    var assetfile = Application.Context.Assets.Open("Textures/" + textureNames[i], Android.Content.Res.Access.Streaming);
 		    // Sample size 1 and no density scaling keep the decoded bitmap at the PNG's stored
 		    // pixel size on every screen.
 		    var options = new BitmapFactory.Options
@@ -283,50 +283,48 @@ namespace Velrilin.Design.TurboViewer.Drawing
 			// it does not depend on which glyphs the text holds.
 			int mh = (int)(fontMetrics.Descent - fontMetrics.Ascent + fontMetrics.Leading + pixelsize + pixelsize);
 
-			int btw = mw;
-			int bth = mh;
+			int textureWidth = mw;
+			int textureHeight = mh;
 
-			int ibtw = 8;
+			int roundedWidth = 8;
 
 			// Rounds up to a power of two, starting at 8. For example, 118 becomes 128 and 22
 			// becomes 32.
-			while (ibtw < btw)
+			while (roundedWidth < textureWidth)
 			{
-				ibtw <<= 1;
+				roundedWidth <<= 1;
 				// Growth stops at 2048, so text wider than that is clipped.
-				if (ibtw >= 2048)
+				if (roundedWidth >= 2048)
 				{
 					break;
 				}
 			}
 
-			btw = ibtw;
+			textureWidth = roundedWidth;
 
-			int ibth = 8;
+			int roundedHeight = 8;
 
-			while (ibth < bth)
+			while (roundedHeight < textureHeight)
 			{
-				ibth <<= 1;
-				if (ibth >= 2048)
+				roundedHeight <<= 1;
+				if (roundedHeight >= 2048)
 				{
 					break;
 				}
 			}
 
-			bth = ibth;
-
-			System.Drawing.RectangleF rt = new System.Drawing.RectangleF(0, 0, btw, bth);
+			textureHeight = roundedHeight;
 
 			// This is the left edge that would centre the measured text horizontally.
-			int lX = (btw - textBounds.Width()) / 2;
+			int lX = (textureWidth - textBounds.Width()) / 2;
 
 			// create rasters
-			Bitmap bitmap = Bitmap.CreateBitmap(btw, bth, Bitmap.Config.Argb8888);
+			Bitmap bitmap = Bitmap.CreateBitmap(textureWidth, textureHeight, Bitmap.Config.Argb8888);
 			Canvas canvas = new Canvas(bitmap);
 			// Alpha 0 clears to fully transparent, so only the fill and the glyphs are opaque.
 			canvas.DrawColor(Color.Argb(0, 0xff, 0xff, 0xff));
 
-			System.Drawing.RectangleF finalRect = new System.Drawing.RectangleF((lX - 2 - pixelsize - 5), bth - (textBounds.Height() + pixelsize + pixelsize), (float)mw, (float)mh);
+			System.Drawing.RectangleF finalRect = new System.Drawing.RectangleF((lX - 2 - pixelsize - 5), textureHeight - (textBounds.Height() + pixelsize + pixelsize), (float)mw, (float)mh);
 
 			int r = obj.Properties.LineColorR;
 			int g = obj.Properties.LineColorG;
@@ -343,12 +341,12 @@ namespace Velrilin.Design.TurboViewer.Drawing
 			// height, with a corner radius of a quarter of that height.
 			if (obj.Properties.FillPatternIndex != 0)
 			{
-				float reg = finalRect.Height / 4;
+				float cornerRadius = finalRect.Height / 4;
 				Paint paintbg = new Paint();
 
 				RectF rFill = new RectF(finalRect.Left, 0, finalRect.Left + finalRect.Width, finalRect.Height);
 				paintbg.Color = Color.Argb(alpha, r2, g2, b2);
-				canvas.DrawRoundRect(rFill, reg, reg, paintbg);
+				canvas.DrawRoundRect(rFill, cornerRadius, cornerRadius, paintbg);
 				paintbg.Color = Color.Argb(alpha, r2, g2, b2);
 			}
 			// draw text
@@ -357,12 +355,12 @@ namespace Velrilin.Design.TurboViewer.Drawing
 			canvas.Matrix = new Matrix();
 			// The drawing origin moves to 2 px above the vertical middle, which becomes the text
 			// baseline.
-			canvas.Translate(0, bth / 2 - pixelsize);
+			canvas.Translate(0, textureHeight / 2 - pixelsize);
 
 			finalRect.Y = 1;
 
 			// With Align.Center, the x passed here is the text's centre, not its left edge.
-			canvas.DrawText(text, btw / 2, 0, textPaint);
+			canvas.DrawText(text, textureWidth / 2, 0, textPaint);
 
 			return bitmap;
 		}
