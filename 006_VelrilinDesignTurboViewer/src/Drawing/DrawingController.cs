@@ -114,15 +114,15 @@ namespace Velrilin.Design.TurboViewer.Drawing
 
             bmp.CopyPixelsToBuffer(buffer);
 
-            byte[] imageData = new byte[(int)size];
+            byte[] imageData = new byte[size];
             // CopyPixelsToBuffer moves the buffer position to the end, so it is rewound before the
             // bytes are read back out.
             buffer.Rewind();
             buffer.Get(imageData);
 
-            // This counts bits per pixel, not bytes: 4 bytes x 8 = 32.
-            int bytes_per_pixcel = 32;
-            base.CreateEditableObjectLebelTexture(context, imageData, w, h, bytes_per_pixcel);
+            // 4 bytes x 8 = 32.
+            int bitsPerPixel = 32;
+            base.CreateEditableObjectLebelTexture(context, imageData, w, h, bitsPerPixel);
         }
 
         /// <summary>
@@ -149,14 +149,14 @@ namespace Velrilin.Design.TurboViewer.Drawing
 
             bmpBackbuffer.CopyPixelsToBuffer(buffer);
 
-            byte[] imageData = new byte[(int)size];
+            byte[] imageData = new byte[size];
             // The buffer is rewound after the pixel copy; otherwise Get would start at the end and
             // fail.
             buffer.Rewind();
             buffer.Get(imageData);
 
-            int bytes_per_pixcel = 32;
-            base.CreateEditableObjectMarkerTexture(context, imageData, w, h, bytes_per_pixcel);
+            int bitsPerPixel = 32;
+            base.CreateEditableObjectMarkerTexture(context, imageData, w, h, bitsPerPixel);
         }
 
         /// <summary>
@@ -221,7 +221,7 @@ namespace Velrilin.Design.TurboViewer.Drawing
                         ByteBuffer buffer = ByteBuffer.AllocateDirect(imageSize);
                         texture.CopyPixelsToBuffer(buffer);
 
-                        byte[] imageData = new byte[(int)imageSize];
+                        byte[] imageData = new byte[imageSize];
                         buffer.Rewind();
                         buffer.Get(imageData);
 
@@ -234,9 +234,8 @@ namespace Velrilin.Design.TurboViewer.Drawing
                             key += 6;
                         }
 
-                        // This is a count of bits per pixel, not bytes.
-                        int bytes_per_pixcel = 32;
-                        NativeMethods.CreateTexture(key, imageData, imageData.Length, nTextureWidth, nTextureHeight, bytes_per_pixcel);
+                        int bitsPerPixel = 32;
+                        NativeMethods.CreateTexture(key, imageData, imageData.Length, nTextureWidth, nTextureHeight, bitsPerPixel);
                     }
                 }, null);
         }
