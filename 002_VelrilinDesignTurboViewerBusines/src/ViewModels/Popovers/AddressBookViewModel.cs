@@ -170,12 +170,12 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
 						Contact item = wrapper.ContactInstance;
 						if (item == null)
 							continue;
-						var viewitemItem = new ContactItem(wrapper)
+						var contactItem = new ContactItem(wrapper)
 						{
 							Text = item.DisplayName,
 							EditMode = false
 						};
-						dataSource.Add(viewitemItem);
+						dataSource.Add(contactItem);
 					}
 					// The unfiltered list is kept so later filter changes do not need a repository
 					// reload.

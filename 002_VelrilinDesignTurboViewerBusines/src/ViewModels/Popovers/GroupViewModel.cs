@@ -116,7 +116,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
 						var contact = wrapper.ContactInstance;
 						if (contact == null)
 							continue;
-						var viewitemItem = new ContactItem(wrapper)
+						var contactItem = new ContactItem(wrapper)
 						{
 							Text = contact.DisplayName,
 							EditMode = false
@@ -125,9 +125,9 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
 						// A non-empty CurrentTitleGroup means the contact is in this group.
 						if (!string.IsNullOrEmpty(wrapper.CurrentTitleGroup))
 						{
-							viewitemItem.Checked = true;
+							contactItem.Checked = true;
 						}
-						contactsInGroup.Add(viewitemItem);
+						contactsInGroup.Add(contactItem);
 					}
 					// Loaded must be set first, because the DataSource setter drops values while
 					// Loaded is false.

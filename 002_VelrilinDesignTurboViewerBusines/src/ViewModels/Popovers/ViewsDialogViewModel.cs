@@ -137,8 +137,8 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
 				// Compares the incoming text with the current value as invariant text. "35.0"
 				// differs from "35", so it passes here, parses to 35, and LensLength then returns
 				// early because the number is unchanged.
-				var LenLenStr = _lensLength.ToString(CultureInfo.InvariantCulture);
-                if (value == LenLenStr) return;
+				var currentText = _lensLength.ToString(CultureInfo.InvariantCulture);
+                if (value == currentText) return;
 
                 double lensLength;
 
