@@ -39,8 +39,9 @@ namespace Velrilin.Design.TurboViewer.CustomControls
             // The base runs first, so normal grid handling still happens.
             base.OnTouchEvent(e);
             // The detector exists only once GestureListener has been read.
-            var retVal = _gestureScanner != null && _gestureScanner.OnTouchEvent(e);
-            return !retVal || true;
+            if (_gestureScanner != null)
+                _gestureScanner.OnTouchEvent(e);
+            return true;
         }
     }
 }

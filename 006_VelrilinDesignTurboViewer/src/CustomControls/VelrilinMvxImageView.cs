@@ -41,8 +41,9 @@ namespace Velrilin.Design.TurboViewer.CustomControls
             // The base runs first, so the image view's own touch handling still happens.
             base.OnTouchEvent(e);
             // The detector exists only once GestureListener has been read.
-            var retVal = _gestureScanner != null && _gestureScanner.OnTouchEvent(e);
-            return !retVal || true;
+            if (_gestureScanner != null)
+                _gestureScanner.OnTouchEvent(e);
+            return true;
         }
     }
 }
