@@ -790,7 +790,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels
             int activeTool;
             // A parameter that is not a CommandID falls to the default case and clears the active
             // tool.
-            var toolCandidate = objects[0] as CommandID? ?? (CommandID) (-1);
+            var toolCandidate = objects[0] as CommandID? ?? CommandID.None;
             switch (toolCandidate)
             {
                 case CommandID.AutoShape:
