@@ -639,24 +639,24 @@ namespace Velrilin.Design.TurboViewer.Framework
           switch (value)
           {
             case RenderMode.Wireframe:
-              requestedRenderMode = 0;
+              requestedRenderMode = (int)GLRenderMode.Wireframe;
               break;
             case RenderMode.HiddenLine:
-              requestedRenderMode = 1;
+              requestedRenderMode = (int)GLRenderMode.HiddenLine;
               requestedDrawFlags = (ushort)(GlDrawFlags & ~GLDrawFlags.Selected);
               break;
             case RenderMode.XRay:
-              requestedRenderMode = 1;
+              requestedRenderMode = (int)GLRenderMode.HiddenLine;
 
               requestedDrawFlags = (ushort)(GlDrawFlags | GLDrawFlags.Selected);
               break;
             case RenderMode.Shaded:
-              requestedRenderMode = 2;
+              requestedRenderMode = (int)GLRenderMode.Shaded;
 
               requestedDrawFlags = (ushort)(GlDrawFlags & ~GLDrawFlags.SectionGrid);
               break;
             case RenderMode.ShadedWithEdges:
-              requestedRenderMode = 2;
+              requestedRenderMode = (int)GLRenderMode.Shaded;
 
               requestedDrawFlags = (ushort)(GlDrawFlags | GLDrawFlags.SectionGrid);
               break;
@@ -698,25 +698,25 @@ namespace Velrilin.Design.TurboViewer.Framework
         switch (value)
         {
           case RenderMode.Wireframe:
-            NativeMethods.SetRenderMode(0);
+            NativeMethods.SetRenderMode((int)GLRenderMode.Wireframe);
             break;
           case RenderMode.HiddenLine:
-            NativeMethods.SetRenderMode(1);
+            NativeMethods.SetRenderMode((int)GLRenderMode.HiddenLine);
 
             NativeMethods.SetDrawFlags((ushort)(GlDrawFlags & ~GLDrawFlags.Selected));
             break;
           case RenderMode.XRay:
-            NativeMethods.SetRenderMode(1);
+            NativeMethods.SetRenderMode((int)GLRenderMode.HiddenLine);
 
             NativeMethods.SetDrawFlags((ushort)(GlDrawFlags | GLDrawFlags.Selected));
             break;
           case RenderMode.Shaded:
-            NativeMethods.SetRenderMode(2);
+            NativeMethods.SetRenderMode((int)GLRenderMode.Shaded);
 
             NativeMethods.SetDrawFlags((ushort)(GlDrawFlags & ~GLDrawFlags.SectionGrid));
             break;
           case RenderMode.ShadedWithEdges:
-            NativeMethods.SetRenderMode(2);
+            NativeMethods.SetRenderMode((int)GLRenderMode.Shaded);
 
             NativeMethods.SetDrawFlags((ushort)(GlDrawFlags | GLDrawFlags.SectionGrid));
             break;
