@@ -45,7 +45,7 @@ namespace Velrilin.Design.TurboViewer.Framework
             }
             catch (Exception e)
             {
-                Console.Error.WriteLine("Error saving file: {0}", (object)e);
+                Console.Error.WriteLine("Error saving file: {0}", e);
             }
             finally
             {
