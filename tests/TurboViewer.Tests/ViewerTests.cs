@@ -174,6 +174,16 @@ namespace TurboViewer.Tests
             _device.Execute("tap backgroundBlue");
             NativeMethods.GetBGColor(out var red, out var green, out var blue);
             Assert.Equal((20, 20, 118), (red, green, blue));
+
+            // Shaded with edges, which comes with Pro, is lit as shaded is.
+            FeatureSet.SetPurchased(PurchaseProductType.TurboViewerProUpgrade.ProductId(), DateTime.Now);
+            Start();
+            Open("Plan.dxf");
+            _device.Execute("tap button6");
+            _device.Execute("tap WireFrame");
+            screen = Lines(_device.Execute("tap toggleButton2"));
+            Assert.Contains(screen, line => line.StartsWith("  ToggleButton toggleButton5 ") && !line.EndsWith(" disabled"));
+            Assert.Contains(screen, line => line.StartsWith("  ToggleButton toggleButton6 ") && !line.EndsWith(" disabled"));
         }
 
         [Fact]
@@ -221,12 +231,16 @@ namespace TurboViewer.Tests
             // A .tap is opened whatever it holds; its drawing is checked once unpacked.
             Pack("Chair.tap", "Chair.skp", "solid");
             Pack("Manual.tap", "Manual.pdf", "%PDF");
+            Pack("Door.tap", "Door.skp", "solid");
             Start();
 
             Assert.Contains("dialog \"\" \"This version doesn't support this file format. Please upgrade.\" [OK]", Open("Chair.tap"));
             Assert.Equal("activity FileManager", Lines(_device.Execute("dialog OK"))[0]);
             Assert.Contains("dialog \"\" \"Unsupported source file format\" [OK]", Open("Manual.tap"));
             Assert.Equal("activity FileManager", Lines(_device.Execute("dialog OK"))[0]);
+            // Back closes the alert as OK does.
+            Open("Door.tap");
+            Assert.Equal("activity FileManager", Lines(_device.Execute("back"))[0]);
         }
 
         [Fact]

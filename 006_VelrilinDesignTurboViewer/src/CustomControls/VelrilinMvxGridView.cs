@@ -38,8 +38,10 @@ namespace Velrilin.Design.TurboViewer.CustomControls
         {
             // The base runs first, so normal grid handling still happens.
             base.OnTouchEvent(e);
-            var retVal = _gestureScanner.OnTouchEvent(e);
-            return !retVal || true;
+            // The detector exists only once GestureListener has been read.
+            if (_gestureScanner != null)
+                _gestureScanner.OnTouchEvent(e);
+            return true;
         }
     }
 }

@@ -170,12 +170,12 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
 						Contact item = wrapper.ContactInstance;
 						if (item == null)
 							continue;
-						var viewitemItem = new ContactItem(wrapper)
+						var contactItem = new ContactItem(wrapper)
 						{
 							Text = item.DisplayName,
 							EditMode = false
 						};
-						dataSource.Add(viewitemItem);
+						dataSource.Add(contactItem);
 					}
 					// The unfiltered list is kept so later filter changes do not need a repository
 					// reload.
@@ -258,7 +258,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
 			_doneSelected = false;
 
 			// Checks are cleared on the whole cached list, including items the filter hides.
-			foreach (ContactItem contactItem in _repositoryContactItems)
+			foreach (ContactItem contactItem in _repositoryContactItems ?? Enumerable.Empty<ContactItem>())
 			{
 				if (contactItem.Checked)
 				{

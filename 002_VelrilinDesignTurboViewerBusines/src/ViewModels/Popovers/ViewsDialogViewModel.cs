@@ -137,8 +137,8 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
 				// Compares the incoming text with the current value as invariant text. "35.0"
 				// differs from "35", so it passes here, parses to 35, and LensLength then returns
 				// early because the number is unchanged.
-				var LenLenStr = _lensLength.ToString(CultureInfo.InvariantCulture);
-                if (value == LenLenStr) return;
+				var currentText = _lensLength.ToString(CultureInfo.InvariantCulture);
+                if (value == currentText) return;
 
                 double lensLength;
 
@@ -249,8 +249,10 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
 
             // Passes the index recorded when the list was built.
             _drawingController.SelectView(stdView.Index);
+            _isPerspectiveEnabled = _drawingController.IsPerspectiveRenderingEnabled;
 
             RaisePropertyChanged(() => IsPerspectiveRenderingEnabled);
+            PerspectiveItemClickCommand.NotifyCanExecuteChanged ();
         }
 
         private Boolean PerspectiveItemClickCommandCanExecute(object obj)
