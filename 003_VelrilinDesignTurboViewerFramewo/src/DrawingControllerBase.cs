@@ -97,7 +97,6 @@ namespace Velrilin.Design.TurboViewer.Framework
     /// </summary>
     private Thread _renderingThread;
     private Task _loadingTask;
-    private bool _markupReadFailed;
     private bool _isClosingFile;
     private bool _abortRendering;
     private readonly List<string> _layouts = new List<string>();
@@ -2966,7 +2965,8 @@ namespace Velrilin.Design.TurboViewer.Framework
       {
         return false;
       }
-      var data = GetMarkupSceneFromFile(scenecontext, true);
+      bool readFailed;
+      var data = GetMarkupSceneFromFile(scenecontext, true, out readFailed);
 
       if (data != null)
       {
@@ -3552,8 +3552,9 @@ namespace Velrilin.Design.TurboViewer.Framework
       if (AppEdition.IsMarkupReadOnly)
       {
         var newHypermarks = markupscene.Entities.Where(e => e.Type == CommandID.Hypermark).ToList();
-        var existmarkupscene = GetMarkupSceneFromFile(scenecontext, false);
-        if (existmarkupscene == null && _markupReadFailed)
+        bool readFailed;
+        var existmarkupscene = GetMarkupSceneFromFile(scenecontext, false, out readFailed);
+        if (existmarkupscene == null && readFailed)
         {
           return;
         }
@@ -3588,11 +3589,12 @@ namespace Velrilin.Design.TurboViewer.Framework
     /// </summary>
     /// <param name="scenecontext">The scenecontext.</param>
     /// <param name="raiseEvent">if set to <c>true</c> [raise event].</param>
+    /// <param name="readFailed">Set when reading threw, as against no stored markup.</param>
     /// <returns></returns>
-    private CMarkupScene GetMarkupSceneFromFile(IntPtr scenecontext, bool raiseEvent)
+    private CMarkupScene GetMarkupSceneFromFile(IntPtr scenecontext, bool raiseEvent, out bool readFailed)
     {
       CMarkupScene markupscene = null;
-      _markupReadFailed = false;
+      readFailed = false;
       try
       {
         // The same embedded-file naming rule as SaveMarkupScene, so load and save address the same
@@ -3619,7 +3621,7 @@ namespace Velrilin.Design.TurboViewer.Framework
       }
       catch
       {
-        _markupReadFailed = true;
+        readFailed = true;
       }
 
       // Any exception while reading is swallowed, and null is returned, the same as when no markup
