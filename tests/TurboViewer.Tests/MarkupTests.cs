@@ -141,6 +141,35 @@ namespace TurboViewer.Tests
             Assert.Equal(3, Entities().Last().Properties.LineStyleIndex);
         }
 
+        [Fact]
+        public void AStyleNoListOffersLeavesThatListUnmarkedAndAClickMarksOnlyItsOwnList()
+        {
+            _device.Execute("tap button14");
+            _device.Execute("tap AddLine");
+            _device.Execute("touch DrawingView 100 200");
+            _device.Execute("tap button14");
+            _device.Execute("tap AddLine");
+            _device.Execute("touch DrawingView 300 600");
+            _device.Execute("tap button17");
+            // The second line's saved markup has no left arrow and no line style (-1).
+            var markup = Directory.GetFiles(_folder, "Model.xml", SearchOption.AllDirectories).Single();
+            var xml = File.ReadAllText(markup);
+            var second = xml.LastIndexOf("<CMarkupEntity>", StringComparison.Ordinal);
+            File.WriteAllText(markup, xml.Substring(0, second) + xml.Substring(second)
+                .Replace("<LeftArrowIndex>1<", "<LeftArrowIndex>-1<").Replace("<LineStyleIndex>0<", "<LineStyleIndex>-1<"));
+            Open();
+
+            // With the properties open on the first line, the second is touched, then line style 1.
+            _device.Execute("touch DrawingView 100 200");
+            _device.Execute("tap button18");
+            var screen = Lines(_device.Execute("touch DrawingView 300 600"));
+            Assert.Equal(new[] { "    [1] image=res:@drawable/arrow_1_right | selected" }, screen.Where(line => line.EndsWith("| selected")));
+            screen = Lines(_device.Execute("item mvx_MvxListView5 1"));
+            Assert.Equal(new[] { "    [1] image=res:@drawable/arrow_1_right | selected", "    [1] image=res:@drawable/line_1 | selected" },
+                screen.Where(line => line.EndsWith("| selected")));
+            Assert.Equal((-1, 1, 1), (Entities()[1].Properties.LeftArrowIndex, Entities()[1].Properties.RightArrowIndex, Entities()[1].Properties.LineStyleIndex));
+        }
+
         /// <summary>The app started (again) and Plan.dxf opened from the file manager.</summary>
         private void Open()
         {

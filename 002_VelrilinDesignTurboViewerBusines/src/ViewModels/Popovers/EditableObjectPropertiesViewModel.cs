@@ -308,6 +308,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
 			}
 			_selectedFillPatternItem = selected;
 			
+			selected = null;
 			var leftArrowIndex = _editableProperties.LeftArrowIndex;
 			foreach (var leftArrow in LeftArrows) {
 				if (leftArrow.Index == leftArrowIndex) {
@@ -320,6 +321,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
 			}
 			_selectedLeftArrowItem = selected;
 			
+			selected = null;
 			var rightArrowIndex = _editableProperties.RightArrowIndex;
 			foreach (var rightArrow in RightArrows) {
 				if (rightArrow.Index == rightArrowIndex) {
@@ -332,6 +334,7 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
 			}
 			_selectedRightArrowItem = selected;
 			
+			selected = null;
 			var lineStyleIndex = _editableProperties.LineStyleIndex;
 			foreach (var lineStyle in LineStyleArray) {
 				if (lineStyle.Index == lineStyleIndex) {
@@ -380,7 +383,8 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
 		{
 			var imageItem = obj[0] as ListImageItem;
 			if (imageItem == null) return;
-			_selectedLeftArrowItem.Selected = false;
+			if (_selectedLeftArrowItem != null)
+				_selectedLeftArrowItem.Selected = false;
 			imageItem.Selected = true;
 			_selectedLeftArrowItem = imageItem;
 			_editableProperties.LeftArrowIndex = imageItem.Index;
@@ -391,7 +395,8 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
 		{
 			var imageItem = obj[0] as ListImageItem;
 			if (imageItem == null) return;
-			_selectedLineStyleItem.Selected = false;
+			if (_selectedLineStyleItem != null)
+				_selectedLineStyleItem.Selected = false;
 			imageItem.Selected = true;
 			_selectedLineStyleItem = imageItem;
 			_editableProperties.LineStyleIndex = imageItem.Index;
@@ -402,7 +407,8 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
 		{
 			var imageItem = obj[0] as ListImageItem;
 			if (imageItem == null) return;
-			_selectedRightArrowItem.Selected = false;
+			if (_selectedRightArrowItem != null)
+				_selectedRightArrowItem.Selected = false;
 			imageItem.Selected = true;
 			_selectedRightArrowItem = imageItem;
 			_editableProperties.RightArrowIndex = imageItem.Index;
@@ -413,7 +419,8 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
 		{
 			var imageItem = obj[0] as ListImageItem;
 			if (imageItem == null) return;
-			_selectedFillPatternItem.Selected = false;
+			if (_selectedFillPatternItem != null)
+				_selectedFillPatternItem.Selected = false;
 			imageItem.Selected = true;
 			_selectedFillPatternItem = imageItem;
 			_editableProperties.FillPatternIndex = imageItem.Index;
