@@ -170,6 +170,13 @@ namespace TurboViewer.Tests
             Run("tap button12");
             Assert.Contains("dialog \"\" \"Are you sure want to remove all contacts from Team ?\" [OK] [Cancel]", Run("tap button5"));
             Assert.Equal(new[] { "    [0] Remove", "    [1] Bob Stone" }, Items(Run("dialog OK"), "ListView"));
+
+            // The nameless group's Remove takes every contact, also those imported while the groups
+            // are shown (the address book's first two, now Ann and Carl).
+            ImportAnnAndBob();
+            Assert.Contains("dialog \"\" \"Are you sure want to remove all contacts from My Contacts?\" [OK] [Cancel]", Run("tap button5 0"));
+            Run("dialog OK");
+            Assert.Equal(0, Repository.ContactsCount());
         }
 
         private void ImportAnnAndBob()

@@ -640,9 +640,9 @@ namespace Velrilin.Design.TurboViewer.Business.ViewModels.Popovers
                         {
                             if (isOk)
                             {
-                                // The cache is the flat-mode list from the last flat load. Every
-                                // contact in it is removed, not only ungrouped ones.
-                                foreach (var item in _repositoryContactItems)
+                                // The cache is the grouped list on screen, from the last grouped
+                                // load. Every contact in it is removed, not only ungrouped ones.
+                                foreach (var item in _repositoryGroupContactItems)
                                 {
                                     _contactRepository.RemoveContact(item.Tag);
                                 }
