@@ -600,7 +600,7 @@ namespace Velrilin.Design.TurboViewer.Framework
                         continue;
                     }
 
-                    var lambdaEx = GetFilterLambdaExpression(paramItemEx, propertyInfo);
+                    var lambdaEx = GetFilterLambdaExpression(paramItemEx, propertyInfo, pattern);
 
                     // A null lambdaEx, for example from an unsupported type or unparsable values,
                     // is still taken as the first term. A later non-null term then dereferences
@@ -801,7 +801,7 @@ namespace Velrilin.Design.TurboViewer.Framework
 
 
         [CanBeNull]
-        private LambdaExpression GetFilterLambdaExpression([NotNull] ParameterExpression sourceItem, [NotNull] MemberInfo propertyInfo)
+        private LambdaExpression GetFilterLambdaExpression([NotNull] ParameterExpression sourceItem, [NotNull] MemberInfo propertyInfo, [NotNull] string propertyName)
         {
             LambdaExpression lambdaAnd = null;
             Type propType;
@@ -817,8 +817,9 @@ namespace Velrilin.Design.TurboViewer.Framework
                 lambdaPropEx = Expression.Property(sourceItem, propertyInfo.Name);
             }
 
-            // Looked up by property name, which is the key GetValuesFromQuery stored values under.
-            var keys = _queryParser.GetValuesFromKeyName(propertyInfo.Name);
+            // Looked up by the property name from the query, the key GetValuesFromQuery stored values
+            // under. For a simple source type propertyInfo is the type, whose name is no such key.
+            var keys = _queryParser.GetValuesFromKeyName(propertyName);
             foreach (var key in keys)
             {
                 // Values that fail to parse for the property's type are skipped. Types other than

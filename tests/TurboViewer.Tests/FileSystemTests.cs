@@ -53,6 +53,9 @@ namespace TurboViewer.Tests
             // 006 Setup puts a default drawing's preview where the viewer looks for it.
             var cacheFolder = LocalFileSystem.GetInstance().GetCacheFolderPath(drawing.Path);
             Assert.Equal(drawing.PreviewImagePath, Path.Combine(cacheFolder, LocalFileSystemExtender.PrefixPreviewFile + ".png"));
+            // A folder's path, given as a directory, has its cache folder where the folder's own is.
+            Assert.Equal(_fileSystem.GetCacheFolderPath((LocalDirectory)plans) + Path.DirectorySeparatorChar,
+                _fileSystem.GetCacheFolderPath(plans.Path + Path.DirectorySeparatorChar));
 
             // A listing taken again shows what changed on disk since.
             File.Delete(drawing.Path);
@@ -185,6 +188,12 @@ namespace TurboViewer.Tests
 
             controller.SetGroupingQuery("Name");
             Assert.Equal(3, controller.GetGrouppedCollection(items).Count());
+
+            // A list of plain names filters on the names themselves.
+            var names = new FSGViewController<string>();
+            names.RegisterPatterns("Name", "Name");
+            Assert.True(names.SetFilterQuery("plan"));
+            Assert.Equal(new[] { "plan-big.dwg", "plan-small.dwg" }, names.GetFilteredAndSortedCollection(items.Select(i => i.Name)));
         }
 
         [Fact]

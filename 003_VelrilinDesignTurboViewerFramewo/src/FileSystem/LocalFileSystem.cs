@@ -60,9 +60,9 @@ namespace Velrilin.Design.TurboViewer.Framework.FileSystem
             }
 
             // Otherwise assuming that this is a directory
-            var directory = filePath.Replace(CurrentFolder, string.Empty);
-            // A path with no file name is taken as a directory: its CurrentFolder prefix is
-            // removed and the remainder is placed under the cache folder.
+            var directory = filePath.Substring(1);
+            // A path with no file name is taken as a directory. As for files and LocalDirectory,
+            // its absolute path without the leading separator is placed under the cache folder.
             return Path.Combine(CurrentFolder, _cacheFolderName, directory);
         }
 
