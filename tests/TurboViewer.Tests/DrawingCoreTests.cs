@@ -183,6 +183,24 @@ namespace TurboViewer.Tests
         }
 
         [Fact]
+        public void APunchlistDeadlineReadFromTheCoreIsSavedBackUnchangedInAnyTimeZone()
+        {
+            var zone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Asia/Tokyo");
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                var deadline = MarkUpController.ConvertFromUnixTimestamp(1767225600);
+                Assert.Equal(1767225600, MarkUpController.ConvertToUnixTimestamp(deadline));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
+        }
+
+        [Fact]
         public void ReportsDrawingThatDoesNotLoad()
         {
             Open("Plan.dxf");
