@@ -48,6 +48,9 @@ namespace TurboViewer.Tests
             Assert.False(dropbox.IsConnected);
             SignIn(dropbox);
             Assert.True(dropbox.IsConnected);
+            // The saved token's file is closed once written.
+            var token = Directory.GetFiles(_device, "access.token", SearchOption.AllDirectories).Single();
+            new FileStream(token, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
 
             var root = (CloudDirectory)dropbox.RootDirectory;
             Assert.Equal(new[] { "Plans", "a.dwg" }, Names(root));

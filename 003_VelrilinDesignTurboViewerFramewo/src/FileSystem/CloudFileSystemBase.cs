@@ -117,7 +117,10 @@ namespace Velrilin.Design.TurboViewer.Framework.FileSystem
             File.Delete(cacheFilePath);
          }
 
-         _entriesCache = null;
+         lock ( _syncRoot )
+         {
+            _entriesCache = null;
+         }
          _historyCursor = null;
 
          // Clear the security token
@@ -197,7 +200,11 @@ namespace Velrilin.Design.TurboViewer.Framework.FileSystem
 
          try
          {
-            directoryInfo = UpdateCache(directory);
+            // The cache is read and changed under the lock that upload completions take.
+            lock ( _syncRoot )
+            {
+               directoryInfo = UpdateCache(directory);
+            }
          }
          catch (Exception ex )
          {
@@ -375,8 +382,11 @@ namespace Velrilin.Design.TurboViewer.Framework.FileSystem
             lock ( _syncRoot )
             {
                // The uploaded entry is added to or merged into the cache, so it shows up without
-               // another remote request.
-               CacheEntry(process.UploadPath, process.UploadedFile);
+               // another remote request; after Disconnect there is no cache to add it to.
+               if ( _entriesCache != null )
+               {
+                  CacheEntry(process.UploadPath, process.UploadedFile);
+               }
             }
          }
       }
@@ -412,8 +422,10 @@ namespace Velrilin.Design.TurboViewer.Framework.FileSystem
             }
 
             var tokenFileName = GetAccessTokenFileName();
-            var fs = new FileStream(tokenFileName, FileMode.Create);
-            Storage.SerializeSecurityTokenToStream(tokenToSerialize, fs);
+            using ( var fs = new FileStream(tokenFileName, FileMode.Create) )
+            {
+               Storage.SerializeSecurityTokenToStream(tokenToSerialize, fs);
+            }
          }
          catch ( Exception )
          {
